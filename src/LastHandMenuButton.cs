@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LastHandMenuButton : MonoBehaviour
+{
+    public void OnClick()
+    {
+        MenuManager.Instance.Show<LastHandMenu>();
+    }
+}

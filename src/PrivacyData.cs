@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+using UnityEngine.Networking;
+/// <summary>
+/// Serializable so JsonUtility can read and write it.
+/// </summary>
+[Serializable]
+public class PrivacyData
+{
+    public string countryCode;
+    public bool fromEU;
+    public bool consentGiven;
+}
