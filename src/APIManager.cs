@@ -124,7 +124,7 @@ public class APIManager : Singleton<APIManager> {
 		}
 	}
 
-	public void CompleteAPIAction(string actionName, IAPIProxy senderAPI, string message, params object[] args) {
+	public void CompleteAPIAction(string actionName, IAPIProxy senderAPI, string message = "", params object[] args) {
 		if (OnAPIActionComplete != null) {
 			OnAPIActionComplete(actionName, senderAPI, message, args);
 		}

@@ -119,7 +119,7 @@ public class BaseMenu : MonoBehaviour
         }
 
         // Fullscreen menus hide the World layer, and Hide renders it again.
-        if (MenuType == MenuType.FULLSCREEN)
+        if (MenuType == MenuType.BOTTOM)
         {
             //Hide world
             if (CameraControl.Instance != null)
@@ -174,7 +174,7 @@ public class BaseMenu : MonoBehaviour
 
     public virtual void Hide()
     {
-        if (MenuType == MenuType.FULLSCREEN)
+        if (MenuType == MenuType.BOTTOM)
         {
             //Check if animationMenu bool is true, and if this object has a Canvas group attached
             if (animateMenu && menuCanvas != null)

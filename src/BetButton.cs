@@ -26,7 +26,7 @@ public class BetButton : MonoBehaviour
 
     public void ButtonClicked()
     {
-        PokerEventHandler.PokerDecision(PlayerManager.Instance.UserInfo.PlayerId, PokerAction.BET, decisionInterface.chipBet);
+        PokerEventHandler.PokerDecision(PlayerManager.Instance.UserInfo.PlayerId, PokerAction.BET, (long)decisionInterface.chipBet);
     }
 
     public void ShowAllIn(bool show)

@@ -192,7 +192,7 @@ public class BlackjackBetInterface : MonoBehaviour {
 		}
 		if (BlackJackManager.Instance.GetMaxBetAmount() > PlayerManager.Instance.UserChips)
 		{
-			MenuManager.Instance.Show<DecisionMenu>(DecisionMenu.DecisionMenuType.NOT_ENOUGH_CHIPS_BLACKJACK);
+			MenuManager.Instance.Show<DecisionMenu>(DecisionMenuType.NOT_ENOUGH_CHIPS_BLACKJACK);
 			return;
 		}
 		else {
@@ -246,7 +246,7 @@ public class BlackjackBetInterface : MonoBehaviour {
 				ShowExceedBetText(exceedString);
 			}
 			else if (totalBet + FicheManager.Instance.GetFicheValue(chipValueIndex[index]) > PlayerManager.Instance.UserChips) {
-				MenuManager.Instance.Show<DecisionMenu>(DecisionMenu.DecisionMenuType.NOT_ENOUGH_CHIPS_BLACKJACK);
+				MenuManager.Instance.Show<DecisionMenu>(DecisionMenuType.NOT_ENOUGH_CHIPS_BLACKJACK);
 			}
 			else {
 				SoundManager.Instance.PlaySound("AddChips");

@@ -1,7 +1,5 @@
 using DG.Tweening;
 using GameSparks.Core;
-using GameSparks.RT;
-using DrabeTia.ConfigModule;
 
 /// <summary>
 /// Snapshot used to resume a round, holding game state and the deck state together.

@@ -748,7 +748,7 @@ public class BuddyManager : Singleton<BuddyManager>
             return false;
         }
 
-        if (spot.spotType == SpotType.NormalSpot)
+        if (spot.spotType == SpotType.Normal)
         {
             // Normal spots count top three as won; other types need first place.
             return placeNumber <= 3;

@@ -78,7 +78,7 @@ public class ButtonTip : MonoBehaviour
         // Starts collapsed at 247 × 0.
         m_RectTransform.sizeDelta = new Vector2(247f, 0f);
         StartCoroutine(AnimateShow());
-        SoundManager.Instance.PlaySound("SponsorshipNotification", 0f, -1f, 1f, loop: false);
+        SoundManager.Instance.PlaySound("SponsorshipNotification", 0f, -1f, 1f, playOneShot: false);
     }
 
     /// <summary>

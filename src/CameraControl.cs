@@ -357,7 +357,7 @@ public class CameraControl : MonoBehaviour
 		ScrollTo(spotTransform, 0, Ease.Linear);
 	}
 
-	public void ScrollTo(Transform spotTransform, float duration, Ease easeType)
+	public void ScrollTo(Transform spotTransform, float duration = 0f, Ease easeType = Ease.Linear)
 	{
 		lastSpot = spotTransform;
 		ScrollTo(spotTransform.position, duration, easeType);

@@ -1,4 +1,3 @@
-using IxdeTo.PokerEngine.Scripts;
 using UnityEngine;
 using UnityEngine.UI;
 

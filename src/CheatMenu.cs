@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using GameSparks.Core;
-using IxdeTo.Common.Codebase.API;
 using IxdeTo.PokerWorld.Buttons;
 using UnityEngine;
 using UnityEngine.SceneManagement;

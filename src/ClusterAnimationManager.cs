@@ -559,14 +559,14 @@ public class ClusterAnimationManager : MonoBehaviour
 
     #region Cluster Unlock Animations
     /// <summary>
-    /// CLUSTER0 and CLUSTER6 have no next cluster to unlock, so only the lock is released.
+    /// NONE and CLUSTER6 have no next cluster to unlock, so only the lock is released.
     /// Otherwise the next cluster is clusterCompleted + 1, which relies on consecutive enum values.
     /// </summary>
     void OnClusterCompleted(Spot lastCompleted)
     {
         ClusterID clusterCompleted = lastCompleted.clusterId;
         introCanvas.gameObject.SetActive(true);
-        if (clusterCompleted != ClusterID.CLUSTER6 && clusterCompleted != ClusterID.CLUSTER0)
+        if (clusterCompleted != ClusterID.CLUSTER6 && clusterCompleted != ClusterID.NONE)
         {
             StartCoroutine(ClusterUnlockAnimation(WorldManager.Instance.GetCluster(clusterCompleted + 1), lastCompleted));
         }

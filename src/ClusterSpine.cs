@@ -6,29 +6,6 @@ using UnityEngine.SceneManagement;
 using Spine.Unity;
 using DG.Tweening;
 
-public enum ClusterID
-{
-	NONE,
-	CAPITAL,
-	DREAM,
-	FUSION,
-	FORTUNE,
-	VEGAS,
-	WONDER,
-	EXCITE,
-	PETS,
-	IMMORTAL,
-	CARNIVAL,
-	DIAMOND,
-	ISLAND,
-	LOYALTY,
-	ADVENTURE,
-	ATLANTIS,
-	WILDWEST,
-	PLAYER,
-	HELLFIRE
-}
-
 public class ClusterSpine : MonoBehaviour
 {
 	public SkeletonGraphic[] spines;
@@ -149,7 +126,7 @@ public class ClusterSpine : MonoBehaviour
 		Clear();
 	}
 
-	public void PlayIntro(string clusterDisplayName, bool alternate)
+	public void PlayIntro(string clusterDisplayName, bool alternate = false)
 	{
 		// Ignores repeat calls while a banner is showing, so the intro does not restart.
 		if (active)

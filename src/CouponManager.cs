@@ -40,7 +40,7 @@ public class CouponManager : Singleton<CouponManager>
     {
         if(_promoData == null)
         {
-            SteamRequest request = SteamRequest.Make(GameConfig.PROMO_URL);
+            SteamRequest request = SteamRequest.Make(GameConfig.PROMO_URL, "");
             request.OnComplete += PromoRequest_OnComplete;
             request.OnError += PromoRequest_OnError;
         }

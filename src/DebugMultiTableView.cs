@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using GameSparks.Core;
-using ServerClientCommon;
 
 /// <summary>
 /// Debug view that lists the players and their chips at the user's table and at another table after

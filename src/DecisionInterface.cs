@@ -148,8 +148,8 @@ public class DecisionInterface : MonoBehaviour
         // The steps must be built before GetPerc is used below to place the pot marker.
         _raiseValues.CreateSteps(bb, minimalBet, playerInfo.Stack);
 
-        FichesCalculator.CallStackData callStackData = FichesCalculator.GetCallStackData(call);
-        FichesCalculator.CallStackData raiseStackData = FichesCalculator.GetCallStackData(playerInfo.Stack);
+        var callStackData = FichesCalculator.GetCallStackData(call);
+        var raiseStackData = FichesCalculator.GetCallStackData(playerInfo.Stack);
 
         foldButton.ActivateButton(actions);
         checkButton.ActivateButton(actions, call);

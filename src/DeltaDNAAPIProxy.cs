@@ -7,6 +7,7 @@ using IxdeTo.PokerWorld;
 using IxdeTo.PokerWorld.Chests;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using Product = DeltaDNA.Product;
 
 public class DeltaDNAAPIProxy : IAPIProxy
 {
@@ -129,7 +130,7 @@ public class DeltaDNAAPIProxy : IAPIProxy
             FriendManager.OnFriendsLoaded += OnFriendsLoaded;
             ObjectivesManager.OnObjectiveStatisticsSaved += OnObjectiveStatisticsSaved;
             GameEvents.OnOutOfObjectives += OnOutOfObjectives;
-            Slots.Events.OnUserBankrupt += OnSlotBankrupt;
+            IxdeTo.PokerWorld.Slots.Events.OnUserBankrupt += OnSlotBankrupt;
         }
         else
         {
@@ -159,7 +160,7 @@ public class DeltaDNAAPIProxy : IAPIProxy
             FriendManager.OnFriendsLoaded -= OnFriendsLoaded;
             ObjectivesManager.OnObjectiveStatisticsSaved -= OnObjectiveStatisticsSaved;
             GameEvents.OnOutOfObjectives -= OnOutOfObjectives;
-            Slots.Events.OnUserBankrupt -= OnSlotBankrupt;
+            IxdeTo.PokerWorld.Slots.Events.OnUserBankrupt -= OnSlotBankrupt;
         }
     }
 

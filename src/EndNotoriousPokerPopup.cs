@@ -256,7 +256,7 @@ public class EndNotoriousPokerPopup : BaseMenu
 		yield return new WaitForSeconds(0.33f);
 		ticketRewardImages.MoveParticles(ParticleTarget.Tickets, ticketsWonLast);
 		DOTweenModuleUI.DOFade(ticketsWonText, 0f, 0.5f);
-		repReward.Hide(1f);
+		repReward.Hide(1f, true);
 		// Blocks until the full level animation reports completion; the flag is reset so a later
 		// run waits again.
 		yield return new WaitUntil(() => m_ReputationUpdated);

@@ -98,7 +98,11 @@ public enum BuildPlatform
     iOS,
     Steam,
     Gameroom,
-    CaptureBuild
+    CaptureBuild,
+    Amazon,
+    FacebookInstant,
+    Kongregate,
+    Web
 }
 
 /// <summary>

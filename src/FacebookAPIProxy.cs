@@ -1,7 +1,6 @@
 using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using IxdeTo.PokerWorld.Analytics;
 
 using System;
 using System.Collections.Generic;
@@ -28,7 +27,7 @@ public class FacebookAPIProxy : IAPIProxy
         {
             switch (GameManager.Instance.buildPlatform)
             {
-                case BuildPlatform.Android:
+                case BuildPlatform.GooglePlay:
                 case BuildPlatform.iOS:
                 case BuildPlatform.Gameroom:
                     m_FacebookPermissions = new List<string>() { "public_profile", "user_friends" };

@@ -3,7 +3,6 @@ using UnityEngine;
 using Firebase;
 using Firebase.Messaging;
 using UnityEngine.Purchasing;
-using IxdeTo.PokerWorld.Analytics;
 
 /// <summary>
 /// API Proxy for all Firebase Messaging functions.

@@ -42,7 +42,7 @@ public class FreeChipsMessage : MonoBehaviour
         switch(dailyNotificationType)
         {
             case DailyChallengeNotificationType.AVAILABLE_AND_ALMOST_EXPIRED:
-            case DailyChallengeNotificationType.AVAILABLE_NOT_EXPIRED:
+            case DailyChallengeNotificationType.AVAILABLE:
                 title.text = LanguageManager.GetText("DAILY_CHALLENGE_AVAILABLE");
                 title.color = UITools.COLOR_BLUE;
 

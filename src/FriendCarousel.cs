@@ -90,7 +90,7 @@ public class FriendCarousel : MonoBehaviour {
 
         if ( friends.Count > 1 )
         {
-            UITools.Shuffle( friends );
+            Extensions.Shuffle( friends );
         }
 
         // The friend count is capped at the holder count, since only that many avatars can be

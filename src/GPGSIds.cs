@@ -1,7 +1,6 @@
 using System; using System.Collections; using GooglePlayGames; using GooglePlayGames.BasicApi; using UnityEngine;  
 using UnityEngine.SceneManagement;
 using GameSparks.Core;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Each constant must match its id in the Play Games console; a wrong id targets a different or

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using GooglePlayGames;
 using BasicApi = GooglePlayGames.BasicApi;
-using UnityEngine.SocialPlatforms;
 using GooglePlayGames.BasicApi;
 
 /// <summary>

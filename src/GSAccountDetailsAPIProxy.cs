@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using GameSparks.Core;
-using PokerLordFree;
-using BuildPlatform = PokerLordFree.BuildPlatform;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
-using Assets.Common.Analytics;
-using IxdeTo.PokerWorld.Data;
 
 /// <summary>
 /// Handles "backendAccountDetails": it completes with a UserAccountDetails that holds only the

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GameSparks.Core;
 using UnityEngine;
-using BuildPlatform = PokerLordFree.BuildPlatform;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using System.Globalization;

@@ -5,7 +5,6 @@ using GameSparks;
 using GameSparks.Api;
 using GameSparks.Core;
 using GameSparks.Api.Messages;
-using GameSparks.RT;
 
 public class GSChallengeMessagesListenerAPIProxy : IAPIProxy
 {

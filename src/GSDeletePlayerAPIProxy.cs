@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BuildPlatform = PokerLordFree.BuildPlatform;
 
 /// <summary>
 /// Handles "backendDeletePlayer" by sending the DELETE_PLAYER event with no attributes. The server

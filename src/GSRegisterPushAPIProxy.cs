@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GameSparks.Core;
-using BuildPlatform = PokerLordFree.BuildPlatform;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using UnityEngine;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GameSparks.Core;
-using PokerLordFree;
 using UnityEngine;
-using BuildPlatform = PokerLordFree.BuildPlatform;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using System.Globalization;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using UnityEngine.SocialPlatforms.GameCenter;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Handles connection with GameCenter.

@@ -1,7 +1,5 @@
-using DataPacks;
 using GameSparks.Api.Responses;
 using IxdeTo.PokerWorld.Chests;
-using IxdeTo.PokerWorld.Currency;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

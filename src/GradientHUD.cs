@@ -28,7 +28,7 @@ public class GradientHUD : MonoBehaviour
     /// </summary>
     private void OnMenuActiveStateChanged(BaseMenu menu, bool active)
     {
-        if (SceneManager.GetActiveScene().name == "WorldSceneNewV3" && menu.MenuType == MenuType.WORLD)
+        if (SceneManager.GetActiveScene().name == "WorldSceneNewV3" && menu.MenuType == MenuType.BOTTOM)
         {
             gameObject.SetActive(!active);
         }

@@ -130,7 +130,7 @@ public class IdleWithObjectivesPanel : MonoBehaviour
         {
             // The list must hold at least as many entries as there are cards, or indexing throws.
             objectives[i].SetObjectiveData(objectiveList[i]);
-            if (objectives[i].GetObjectiveData.rewardType == ShopProductCurrencyType.CHIP)
+            if (objectives[i].GetObjectiveData.rewardType == ShopProductCurrencyType.CHIPS)
             {
                 chipHolder[i].gameObject.SetActive(true);
                 ticketHolder[i].gameObject.SetActive(false);

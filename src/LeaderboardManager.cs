@@ -116,7 +116,7 @@ public class LeaderboardManager : MonoBehaviour
     {
         for (int i = 0; i < leaderboardInfo.Count; i++)
         {
-            if (leaderboardInfo[i].type == LeaderboardType.TotalBankroll)
+            if (leaderboardInfo[i].type == LeaderboardType.ChipStack)
             {
                 // Keeps the best chip count seen, so losing chips never lowers it.
                 if(current > leaderboardInfo[i].progress)

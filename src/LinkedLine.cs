@@ -35,7 +35,7 @@ public class LinkedLine : MonoBehaviour
 	
 	// Update is called once per frame
 	void Update () {
-        if (lineState == LineState.Dashed)
+        if (lineState == LineState.Dotted)
         {
             float offset = Time.time * 0.4f;
             // Negative offset scrolls the texture along the line at 0.4 units per second.
@@ -58,7 +58,7 @@ public class LinkedLine : MonoBehaviour
 
             switch (lineState)
             {
-                case LineState.Dashed:
+                case LineState.Dotted:
                     // Material index 1 is the permanent line, so the renderer must carry at least
                     // two materials.
                     lineRenderer.materials[1].SetTextureOffset("_MainTex", new Vector2(.5f , 0));

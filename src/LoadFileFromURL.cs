@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /// <summary>
 /// Loads a file over HTTP through a coroutine hosted on this singleton.

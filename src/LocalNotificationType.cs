@@ -1,4 +1,4 @@
-using System; using System.Collections; using System.Collections.Generic; using GameSparks.Api.Bindings; using UnityEngine;  
+using System; using System.Collections; using System.Collections.Generic; using UnityEngine;  
 using TMPro;
 using UnityEngine.SceneManagement;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PokerStruct;
 using UnityEngine;
 
 /// <summary>

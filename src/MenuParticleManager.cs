@@ -103,7 +103,7 @@ public class MenuParticleManager : MonoBehaviour
     /// With opacity, uses the first inactive pooled particle; if all are busy, nothing is spawned
     /// and no event will fire for this ID.
     /// </summary>
-    public void SpawnParticles(Vector2 position, ParticleTarget target, long amount, float delay, string ID = null, bool opacity = true)
+    public void SpawnParticles(Vector2 position, ParticleTarget target, long amount, float delay = 0.5f, string ID = null, bool opacity = true)
     {
         if (opacity)
         {

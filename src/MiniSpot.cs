@@ -36,15 +36,15 @@ public class MiniSpot : MonoBehaviour
         ringLocked.gameObject.SetActive(false);
         ringUnlocked.gameObject.SetActive(false);
 
-        // FIRST_REGION_1 and any cluster with a higher enum value show the unlocked ring; lower
+        // CLUSTER1 and any cluster with a higher enum value show the unlocked ring; lower
         // values show the locked ring.
         switch(this.cluster)
         {
-            case ClusterID.FIRST_REGION_1:
+            case ClusterID.CLUSTER1:
                 ringUnlocked.gameObject.SetActive(true);
                 break;
             default:
-                if ((int)this.cluster > (int)ClusterID.FIRST_REGION_1)
+                if ((int)this.cluster > (int)ClusterID.CLUSTER1)
                     ringUnlocked.gameObject.SetActive(true);
                 else
                     ringLocked.gameObject.SetActive(true);

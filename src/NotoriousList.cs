@@ -467,7 +467,7 @@ public class NotoriousList : MonoBehaviour
             return true;
         }
 
-        if (notoriousPlayer.challengeRequirement.type == ChallengeRequirementType.None)
+        if (notoriousPlayer.challengeRequirement.type == ChallengeRequirementType.NONE)
         {
             return true;
         }

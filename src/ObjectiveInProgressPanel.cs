@@ -102,7 +102,7 @@ public class ObjectiveInProgressPanel : MonoBehaviour
         // There are three reward layouts: chips, a single ticket with singular wording, and two or
         // more tickets with plural wording. In each one the unused text is cleared and its holder
         // is hidden.
-        if (getObjective.rewardType == ShopProductCurrencyType.CHIP)
+        if (getObjective.rewardType == ShopProductCurrencyType.CHIPS)
         {
             _chipsText.gameObject.SetActive(true);
             _ticketText.gameObject.SetActive(false);

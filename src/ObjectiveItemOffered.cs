@@ -26,7 +26,7 @@ public class ObjectiveItemOffered : MonoBehaviour
 
 		// Only chip rewards and ticket rewards of one or more set the texts; any other case keeps
 		// what the previous objective set.
-		if (data.rewardType == ShopProductCurrencyType.CHIP)
+		if (data.rewardType == ShopProductCurrencyType.CHIPS)
 		{
 			_chipsText.gameObject.SetActive(true);
 			_ticketText.gameObject.SetActive(false);

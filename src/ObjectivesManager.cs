@@ -198,7 +198,7 @@ public class ObjectivesManager : Singleton<ObjectivesManager>
         {
             var objective = _saveData.selectedNewObjectives[i];
 
-            if (objective.rewardType == ShopProductCurrencyType.Chips)
+            if (objective.rewardType == ShopProductCurrencyType.CHIPS)
             {
                 // Chip rewards and WIN_CHIPS targets are scaled by the shop tier. For example, a
                 // 500 chip reward at index 2 becomes 5000.

@@ -130,7 +130,7 @@ public class OfferManager : MonoBehaviour
             {
                 Spot spot = regionSpots[i];
 
-                if (spot.state == Spot.State.UNLOCKED) // FIRST UI SPOT 
+                if (spot.state == SpotState.Unlocked) // FIRST UI SPOT 
                 {
                     // Only chip-only spots count. A spot with any ticket cost is ignored, even if
                     // chips are short.
@@ -172,7 +172,7 @@ public class OfferManager : MonoBehaviour
             {
                 Spot spot = regionSpots[i];
 
-                if (spot.state == Spot.State.UNLOCKED) // FIRST UI SPOT 
+                if (spot.state == SpotState.Unlocked) // FIRST UI SPOT 
                 {
                     // CHECK IF SPOT HAS BEEN PLAYED BEFORE
                     if (spot.data.finishedAtPosition < 1)

@@ -2,10 +2,8 @@ using DG.Tweening;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Tools;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Networking;
 
 /// <summary>
 /// Panel for one timed offer. SetOfferData must run before purchase or timer callbacks act, since

@@ -40,7 +40,7 @@ public class OfferReward : MonoBehaviour
 
     public void Show(long amount, ShopProductCurrencyType currencyType, string productId = "")
     {
-        if (currencyType == ShopProductCurrencyType.CHIP)
+        if (currencyType == ShopProductCurrencyType.CHIPS)
         {
             text.text = UITools.ShortFormatNumber(amount) + " " + LanguageManager.GetText("CHIPS").ToUpper();
             // Scans from the highest tier down, so amounts must be ascending and index-aligned

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using TinyIoC;
-using TORROZA.Core;
 using UnityEngine.SceneManagement;
 
 /// <summary>

@@ -518,7 +518,7 @@ public class PersonalMessageMenu : BaseMenu
             {
                 if (m_PlayNextBlipSound)
                 {
-                    SoundManager.Instance.PlaySound(m_BlipSound, 0f, loop: true);
+                    SoundManager.Instance.PlaySound(m_BlipSound, 0f, playOneShot: true);
                     m_PlayNextBlipSound = false;
                 }
             }

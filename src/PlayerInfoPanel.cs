@@ -375,7 +375,7 @@ public class PlayerInfoPanel : MonoBehaviour
 		_previousAction = action;
 	}
 
-	public void UpdateChips(long amount, bool animate)
+	public void UpdateChips(long amount, bool animate = false)
 	{
 		// Returns early when the amount is unchanged, so repeated calls with the same stack
 		// neither restart the count-up nor rebuild the chip stack.

@@ -1,17 +1,12 @@
-using DanielLochner.Assets.SimpleScrollSnap;
 using DG.Tweening;
 using GameSparks.Core;
 using GameSparks.Api.Requests;
-using I2.Loc;
-using IxdeTo.Localisation;
 using IxdeTo.PokerWorld.Items;
-using IxdeTo.PokerWorld.Items.Inventory;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;

@@ -1281,7 +1281,7 @@ public class PokerEngine : MonoBehaviour
         
         StopPoker();
         
-        PokerEventHandler.EndGame(mPlayerRankList);
+        PokerEventHandler.EndGame(mPlayerRankList, false);
     }
 
     private void handleStop()

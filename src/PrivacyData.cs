@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Networking;
 /// <summary>
 /// Serializable so JsonUtility can read and write it.
 /// </summary>

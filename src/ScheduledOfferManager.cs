@@ -124,7 +124,7 @@ public class ScheduledOfferManager : Singleton<ScheduledOfferManager>
     private LanguageObj GetLanguageObj(ScheduledOffer scheduledOffer)
     {
         string language = LanguageManager.SelectedLanguage.ToString().ToLower();
-        LanguageObj[] languages = scheduledOffer.languages;
+        LanguageObj[] languages = scheduledOffer.languages.ToArray();
         for (int i = 0; i < languages.Length; i++)
         {
             // Matches the lowercased language name against each entry exactly; the first match

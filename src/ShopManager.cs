@@ -199,6 +199,12 @@ public class ShopManager : MonoBehaviour
 		_ticketShopProductList = ticketShopProductList;
 	}
 
+	public void PurchaseProduct(ShopProduct shopProduct)
+	{
+		_pendingPurchase = true;
+		Singleton<APIManager>.Instance.ReportAPIAction("shopPurchaseProduct", new object[] { shopProduct });
+	}
+
 	private List<ShopProduct> InitShopProducts(ShopProductCurrencyType productType)
 	{
 		List<ShopProduct> list = new List<ShopProduct>();

@@ -75,7 +75,7 @@ public class ShopProductUI : MonoBehaviour
 		if (!gameObject.activeSelf || shopProduct.id != this.shopProduct.id)
 			return;
 		
-        if (shopProduct.currencyType == CurrencyType.CHIPS)
+        if (shopProduct.currencyType == ShopProductCurrencyType.CHIPS)
         {
             rewardParticles.MoveParticles(ParticleTarget.Chips, shopProduct.chips, .5f);
         }
@@ -97,7 +97,7 @@ public class ShopProductUI : MonoBehaviour
 	{
 		shopProduct = product;
 
-		if (product.currencyType == CurrencyType.CHIPS)
+		if (product.currencyType == ShopProductCurrencyType.CHIPS)
 		{
 			currencyIcon.sprite = currencySprite;
 			currencyIcon.SetNativeSize();
@@ -109,7 +109,7 @@ public class ShopProductUI : MonoBehaviour
 			shopTickets.SetTickets(product.tickets, ShopTicketAlignment.Left);
 		}
 
-		if (product.currencyType == CurrencyType.CHIPS)
+		if (product.currencyType == ShopProductCurrencyType.CHIPS)
 		{
 			currencyAmountText.text = UITools.StringFormatCurrencyWithoutSymbol(product.chips);
 		}

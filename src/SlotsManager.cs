@@ -1,4 +1,3 @@
-using Facebook.MiniJSON;
 using GameSparks.Core;
 using IxdeTo.PokerWorld.Slots;
 using IxdeTo.PokerWorld.Slots.Responses;

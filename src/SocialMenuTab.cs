@@ -1,4 +1,4 @@
-using System; using System.Collections; using System.Collections.Generic; using GameSparks.Api.Bindings; using GameSparks.Api.Requests; using UnityEngine; using UnityEngine.EventSystems; using UnityEngine.UI;  
+using System; using System.Collections; using System.Collections.Generic; using GameSparks.Api.Requests; using UnityEngine; using UnityEngine.EventSystems; using UnityEngine.UI;  
 using TMPro;
 using GameSparks.Api.Responses;
 using GameSparks.Core;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using M8;
 using UnityEngine;
 using UnityEngine.UI;
 using IxdeTo;

@@ -129,7 +129,7 @@ public class SpinProgressMenu : BaseMenu
 
     public void OnClickSpinNow()
     {
-        if (Singleton<SpinnerManager>.Instance.spinButtonState == SpinState.Ready)
+        if (Singleton<SpinnerManager>.Instance.spinButtonState == SpinState.Active)
         {
             Singleton<SpinnerManager>.Instance.ShowFreeSpinner();
         }

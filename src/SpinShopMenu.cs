@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using DarkTonic.MasterAudio;
 
 /// <summary>
 /// Spin-pack store menu: animates its content in on show, shows store prices or owned free-spin

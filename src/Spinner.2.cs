@@ -40,15 +40,3 @@ public enum SpinDirection
     /// </summary>
     Up, Down
 }
-
-/// <summary>
-/// Defines the state of the spinner
-/// </summary>
-[Serializable]
-public enum SpinState
-{
-    /// <summary>
-    /// Serializable; Active is zero and is the default.
-    /// </summary>
-    Active, Cooldown, Completed
-}

@@ -335,10 +335,10 @@ public class Spinner : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
     {
         switch (m_SpinnerData.spinnerType)
         {
-            case SpinnerType.Ad:
-            case SpinnerType.Gem:
-            case SpinnerType.Video:
-                // Ad, Gem and Video spins lead to the spin shop; every other spinner type goes
+            case SpinnerType.PaidSpinner1:
+            case SpinnerType.PaidSpinner10:
+            case SpinnerType.PaidSpinner30:
+                // Paid spins lead back to the spin shop; every other spinner type goes
                 // back to the progress menu.
                 MenuManager.Instance.ShowWithTransition<SpinShopMenu>(MenuManager.Instance.GetBottomMenu<SpinMenu>());
                 break;

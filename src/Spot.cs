@@ -807,7 +807,7 @@ public class Spot : MonoBehaviour
 		ringAnimation.gameObject.SetActive(enable);
 	}
 
-	public void FadeOutRing(float duration, float delay)
+	public void FadeOutRing(float duration, float delay = 0f)
 	{
 		if (state != SpotState.Unlocked)
 		{
@@ -995,7 +995,7 @@ public class Spot : MonoBehaviour
 				comet.Fly(line._points, 2f, spotRequesting);
 				SoundManager.Instance.PlaySound("CometSparkle", 0f, -1f);
 				SoundManager.Instance.FadeIn("CometSparkle", 1f);
-				SoundManager.Instance.FadeOutAfter("CometSparkle");
+				SoundManager.Instance.FadeOutAfter("CometSparkle", 2f);
 				if (followComet && comet.helper != null)
 				{
 					CameraControl.Instance.LookAtFor(comet.helperDuration, comet.helper.transform);

@@ -33,9 +33,9 @@ public class SpotInfoPopup : InfoPopup
 
         MatchInfo matchInfo = spot.matchInfo;
 
-        long chips = MatchManager.Instance.GetChipsPrize(spot);
-        int tickets = MatchManager.Instance.GetTicketPrize(spot);
-        long reputation = (long)MatchManager.Instance.GetReputationPrize(spot);
+        long chips = MatchManager.Instance.GetChipsPrize(spot, 1);
+        int tickets = MatchManager.Instance.GetTicketPrize(spot, 1);
+        long reputation = (long)MatchManager.Instance.GetReputationPrize(spot, 1);
 
         topText.ShowText(spot.spotId, true);
         numberOfPlayers.ShowText("X_PLAYERS", true, "", matchInfo.players.ToString());

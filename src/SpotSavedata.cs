@@ -1,4 +1,3 @@
-using PokerStruct;
 using UnityEngine;
 
 /// <summary>

@@ -23,5 +23,5 @@ public enum SpotState {
 /// Normal is zero and is the default spot type.
 /// </summary>
 public enum SpotType {
-    Normal, NotoriousSpot, MainSpot, DailyChallengeSpot
+    Normal, NotoriousSpot, MainSpot, DailyChallengeSpot, TROPHY
 }

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using MenuAssets;
 using UnityEngine;
 using UnityEngine.UI;
 

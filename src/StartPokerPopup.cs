@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using CalriTia;
 
 /// <summary>
 /// Intro popup for a normal or other spot: title, player count with poker type, and the podium
@@ -82,7 +81,7 @@ public class StartPokerPopup : BaseMenu
 		goldSection.DOAnchorPosY (-84, 0.33f).SetDelay (0.2f).SetEase (Ease.OutBack);
 		SoundManager.Instance.PlaySound (audioTrophyGold, 0.3f);
 		// Only NORMAL spots show silver and bronze prizes; any other type shows gold alone.
-		if (spot.spotType == SpotType.NORMAL)
+		if (spot.spotType == SpotType.Normal)
 		{
 			lines.DOFade (1, 0.33f).SetDelay (0.33f);
 			silverTrophy.gameObject.SetActive (true);

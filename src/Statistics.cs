@@ -1,4 +1,3 @@
-using IxdeTo.PokerWorld.Spots;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using PelneZoEngine;
 
 [RequireComponent(typeof(StatusSymbolConfig))]
 public class StatusSymbolManager : MonoBehaviour 

@@ -96,7 +96,6 @@ public class StatusSymbolMenuItem : MonoBehaviour
         
         if (info.chips > PlayerManager.Instance.UserInfo.TotalChips)
         {
-	        var decisionPopup =
 		        MenuManager.Instance.Show<DecisionMenu>(DecisionMenuType.NOT_ENOUGH_CHIPS_STATUS_SYMBOL);
 	        return;
         }
@@ -105,7 +104,6 @@ public class StatusSymbolMenuItem : MonoBehaviour
         // confirms.
         if (statusSymbolChipsLeft < cheapestSpot.matchInfo.buyinChips)
         {
-	        var decisionPopup =
 		        MenuManager.Instance.Show<DecisionMenu>(DecisionMenuType.STATUS_SYMBOL_WARNING, this);
             return;   
         }

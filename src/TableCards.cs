@@ -24,7 +24,7 @@ public class TableCards : MonoBehaviour {
         __card.gameObject.SetActive(true);
 
         CardImage __cardImage = __card.GetComponent<CardImage>();
-        __cardImage.Init(cardInfo, flip: true, result: true);
+        __cardImage.Init(cardInfo, animateShow: true, showFront: true);
     }
 
     public void HideCard(int index) {

@@ -46,7 +46,7 @@ public class TicketRewardImages : MonoBehaviour
         }
     }
 
-    public void Animate(int amount, float delay)
+    public void Animate(int amount, float delay = 0f)
     {
         StartCoroutine(AnimateRoutine(amount, delay));
     }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using System.Linq;
-using IxdeTo.PokerWorld.GameManagement;
 
 public class TournamentManager : Singleton<TournamentManager>
 {
@@ -74,12 +73,12 @@ public class TournamentManager : Singleton<TournamentManager>
         // later unlock from resetting it.
         if (spot.name == "ATLANTICCITY")
         {
-            if (spot.state == SpotState.UNLOCKED && !Singleton<SaveAndLoadProxy>.Instance.HasKey(SAVE_KEY_COMPLETE_MAIN_SPOT_WITHOUT_GOLD))
+            if (spot.state == SpotState.Unlocked && !Singleton<SaveAndLoadProxy>.Instance.HasKey(SAVE_KEY_COMPLETE_MAIN_SPOT_WITHOUT_GOLD))
             {
                 Singleton<SaveAndLoadProxy>.Instance.SaveInt(SAVE_KEY_COMPLETE_MAIN_SPOT_WITHOUT_GOLD, 0);
             }
         }
-        else if (spot.name == "LASVEGAS" && spot.state == SpotState.UNLOCKED)
+        else if (spot.name == "LASVEGAS" && spot.state == SpotState.Unlocked)
         {
             // The Las Vegas buddy message needs the flag set on the Atlantic City unlock; without
             // it the message is never shown.

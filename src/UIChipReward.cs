@@ -50,7 +50,7 @@ public class UIChipReward : MonoBehaviour {
 
     private void OnChallengeStarted()
     {
-        if (IxdeTo.PokerWorld.SceneLoader.Instance.GetActiveScene().name == "WorldSceneNewV3")
+        if (SceneLoader.Instance.GetActiveScene().name == "WorldSceneNewV3")
         {
             images.Reset();
         }

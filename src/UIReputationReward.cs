@@ -101,7 +101,7 @@ public class UIReputationReward : MonoBehaviour {
             timer = 0;
             this.duration = duration;
             this.countDown = true;
-            MenuParticleManager.Instance.SpawnParticles(new Vector2(0f, -200f), ParticleTarget.Reputation, 0, 0.5f, particleIDReference: IxdeTo.PokerWorld.Buttons.ProfileHUDButton.LevelParticlesID);
+            MenuParticleManager.Instance.SpawnParticles(new Vector2(0f, -200f), ParticleTarget.Reputation, 0, 0.5f, ID: IxdeTo.PokerWorld.Buttons.ProfileHUDButton.LevelParticlesID);
         }
 
         else

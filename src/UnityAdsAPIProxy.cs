@@ -57,7 +57,7 @@ public class UnityAdsAPIProxy : IAPIProxy
     {
         // Ads are initialized only on Android and iOS, but APIReady is still reported on every
         // platform.
-        if (GameManager.Instance.buildPlatform == BuildPlatform.Android)
+        if (GameManager.Instance.buildPlatform == BuildPlatform.GooglePlay)
         {
             Advertisement.Initialize(GameConfig.UNITY_ADS_GAMEID_ANDROID);
         }
@@ -65,7 +65,7 @@ public class UnityAdsAPIProxy : IAPIProxy
         {
             Advertisement.Initialize(GameConfig.UNITY_ADS_GAMEID_IOS);
         }
-        Singleton<APIManager>.Instance.APIReady(this);
+        Singleton<APIManager>.Instance.APIReady(this, true, "");
     }
 
     private void ShowInterstitial()

@@ -72,7 +72,7 @@ public class UnityInAppAPIProxy : IAPIProxy, IStoreListener
          {
            builder.AddProduct(_shopProductConfigList[i].id, ProductType.Consumable);
 
-           if (_shopProductConfigList[i].productType == ShopProductType.CHIPSPACK)
+           if (_shopProductConfigList[i].productType == ShopProductCurrencyType.CHIPS)
            {
                builder.AddProduct(_shopProductConfigList[i].id.Replace("chipspack", "offerpack"), ProductType.Consumable);
            }

@@ -22,7 +22,7 @@ public enum ShopProductCurrencyType {
     /// <summary>
     /// Values are implicit from zero, so append new currencies at the end.
     /// </summary>
-    CHIPS, TICKET, SPIN_TOKEN
+    CHIPS, TICKET, SPIN_TOKEN, MULTIPLIER
 }
 
 [Serializable]

@@ -14,7 +14,7 @@ public class WorldCluster : MonoBehaviour
     /// Changes the serialized list in place to add or remove mainSpot, and returns that same list.
     /// Callers holding an earlier result will see the change.
     /// </summary>
-    public List<Spot> GetSpots(bool includeMainSpot)
+    public List<Spot> GetSpots(bool includeMainSpot = true)
     {
         if (spots.Contains(mainSpot) && !includeMainSpot)
         {

@@ -179,7 +179,7 @@ public class WorldManager : MonoBehaviour
     {
         // The lobby always fades back to the starting colours over 0.5 s and ignores the duration
         // argument.
-        if (id == ClusterID.LOBBY)
+        if (id == ClusterID.NONE)
         {
             RevertWorldColor(0.5f);
         }

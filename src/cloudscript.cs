@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using IxdeTo.PokerWorld.Analytics;
 
 public class UserAccountDetails
 {

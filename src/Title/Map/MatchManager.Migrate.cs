@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Utils.BaseClasses;
-using GetYourSh;
 using UnityEngine;
-using GameEvents = Game.Track.GameEvents;
 
-namespace Title.Map
-{
     /// <summary>
     /// Owns the current spot, the current match and the in-progress poker save. It also keeps the
     /// persisted counters and the last result that the world scene reports after a match.
@@ -143,7 +138,7 @@ namespace Title.Map
 
                 if (_currentSpot.spotType == SpotType.DailyChallengeSpot)
                 {
-                    CameraControl.Instance.RevertToDefault();
+                    CameraControl.Instance.RevertToDefault(0f);
                 }
             }
         }
@@ -584,4 +579,3 @@ namespace Title.Map
             return false;
         }
     }
-}

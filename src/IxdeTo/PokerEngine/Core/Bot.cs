@@ -1,5 +1,4 @@
 using IxdeTo.PokerEngine;
-using IxdeTo.Core;
 using UnityEngine;
 using System;
 using System.Collections;

@@ -80,7 +80,7 @@ namespace IxdeTo.PokerWorld.Buttons
 
         public override void OnMenuActiveStateChanged(BaseMenu menu, bool active)
         {
-            if (menu.MenuType == MenuType.MENU)
+            if (menu.MenuType == MenuType.BOTTOM)
             {
                 if (active)
                 {

@@ -144,9 +144,9 @@ namespace IxdeTo.PokerWorld.Buttons
 
             switch (currentScene.name)
             {
-                case SceneConstants.Slots:
-                case SceneConstants.Blackjack:
-                case SceneConstants.World:
+                case SceneNames.SLOTS_SCENE:
+                case SceneNames.BLACKJACK_SCENE:
+                case SceneNames.WORLD_SCENE:
                     Show();
                     break;
 

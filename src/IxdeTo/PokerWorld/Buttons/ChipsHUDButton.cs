@@ -87,12 +87,12 @@ namespace IxdeTo.PokerWorld.Buttons
             {
                 if (m_ShopTab == ShopMenu.ShopTab.CHIPS) return;
                 MenuManager.Instance.Show<ShopMenu>(ShopMenu.ShopTab.CHIPS, string.Empty, false);
-                SoundManager.Instance.PlaySound(SoundConstants.ButtonClick);
+                SoundManager.Instance.PlaySound(SoundNames.BUTTON_CLICK);
             }
             else
             {
                 MenuManager.Instance.Show<ShopMenu>(ShopMenu.ShopTab.CHIPS, "hudChip");
-                SoundManager.Instance.PlaySound(SoundConstants.ButtonClick);
+                SoundManager.Instance.PlaySound(SoundNames.BUTTON_CLICK);
             }
         }
 
@@ -122,9 +122,9 @@ namespace IxdeTo.PokerWorld.Buttons
                 m_Tweening = false;
             });
             m_ChipsShowingAmount = PlayerManager.Instance.UserChips;
-            SoundManager.Instance.PlaySound(SoundConstants.AddChipsSound, 0f, 0.6f, 2f, false);
+            SoundManager.Instance.PlaySound(SoundNames.ADD_CHIP, 0f, 0.6f, 2f, false);
             // The add-chips sound is cut after one second, so it does not outlast the count.
-            SoundManager.Instance.StopAudioAfter(SoundConstants.AddChipsSound, 1f);
+            SoundManager.Instance.StopAudioAfter(SoundNames.ADD_CHIP, 1f);
         }
 
         public override void OnShopAlertActiveStateChanged(ShopProductCurrencyType type, bool state)
@@ -158,9 +158,9 @@ namespace IxdeTo.PokerWorld.Buttons
 
             switch (currentScene.name)
             {
-                case SceneConstants.Slots:
-                case SceneConstants.Blackjack:
-                case SceneConstants.World:
+                case SceneNames.SLOTS_SCENE:
+                case SceneNames.BLACKJACK_SCENE:
+                case SceneNames.WORLD_SCENE:
                     Show();
                     break;
 
@@ -202,7 +202,7 @@ namespace IxdeTo.PokerWorld.Buttons
 
             // With no bottom menu open, the label is hidden in the Poker scene and shown
             // elsewhere.
-            var isPokerScene = SceneManager.GetActiveScene().name == SceneConstants.Poker;
+            var isPokerScene = SceneManager.GetActiveScene().name == SceneNames.POKER_SCENE;
             m_Label.gameObject.SetActive(active
                 ? menu.showChipsLabel
                 : !isPokerScene

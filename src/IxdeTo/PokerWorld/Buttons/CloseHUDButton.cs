@@ -33,7 +33,7 @@ namespace IxdeTo.PokerWorld.Buttons
                 m_MenuUsingCloseButton.Hide();
                 m_MenuUsingCloseButton = null;
             }
-            if (SoundManager.Instance) SoundManager.Instance.PlaySound(SoundConstants.ButtonClick);
+            if (SoundManager.Instance) SoundManager.Instance.PlaySound(SoundNames.BUTTON_CLICK);
         }
 
         public override void OnSceneLoaded(Scene scene, LoadSceneMode mode)

@@ -72,7 +72,7 @@ namespace IxdeTo.PokerWorld.Buttons
         /// </summary>
         public override void OnMenuActiveStateChanged(BaseMenu menu, bool active)
         {
-            if (menu.MenuType == MenuType.Page)
+            if (menu.MenuType == MenuType.BOTTOM)
             {
                 if (active == true)
                     Hide();

@@ -51,7 +51,7 @@ namespace IxdeTo.PokerWorld.Buttons
 
         public override void OnMenuActiveStateChanged(BaseMenu menu, bool active)
         {
-            if (menu.MenuType == MenuType.MENU)
+            if (menu.MenuType == MenuType.BOTTOM)
             {
                 if (active)
                 {

@@ -60,7 +60,7 @@ namespace IxdeTo.PokerWorld.Buttons
 
         public override void OnMenuActiveStateChanged(BaseMenu menu, bool active)
         {
-            if (menu.MenuType == MenuType.Page)
+            if (menu.MenuType == MenuType.BOTTOM)
             {
                 if (active == true)
                     Hide();

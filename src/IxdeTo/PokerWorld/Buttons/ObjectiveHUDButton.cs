@@ -56,7 +56,7 @@ namespace IxdeTo.PokerWorld.Buttons
         public override void Show()
         {
             if (Singleton<ObjectivesManager>.Instance.ObjectivesIntroduced &&
-                SceneManager.GetActiveScene().name != SceneConstants.Slots)
+                SceneManager.GetActiveScene().name != SceneNames.SLOTS_SCENE)
             {
                 SetState(true);
             } else

@@ -117,7 +117,7 @@ namespace IxdeTo.PokerWorld.Buttons
         public override void OnParticleReachedReputation(object sender, ParticleEventArgs e)
         {
             SoundManager.Instance.PlaySound("AddChips", volume: 2, pitch: 0.6f);
-            SoundManager.Instance.StopAudioAfter("AddChips");
+            SoundManager.Instance.StopAudioAfter("AddChips", 1f);
         }
 
         public override void OnCanPlayQueuedReputationAnimations()
@@ -142,7 +142,7 @@ namespace IxdeTo.PokerWorld.Buttons
 
         public override void OnMenuActiveStateChanged(BaseMenu menu, bool active)
         {
-            if (menu.MenuType == MenuType.Regular)
+            if (menu.MenuType == MenuType.BOTTOM)
             {
                 if (active)
                 {

@@ -328,7 +328,7 @@ namespace IxdeTo.PokerWorld.Buttons
         /// </summary>
         public override void OnMenuActiveStateChanged(BaseMenu menu, bool active)
         {
-            if (menu.MenuType == MenuType.MENU)
+            if (menu.MenuType == MenuType.BOTTOM)
             {
                 if (active)
                 {

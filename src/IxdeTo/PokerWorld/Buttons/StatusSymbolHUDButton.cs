@@ -65,7 +65,7 @@ namespace IxdeTo.PokerWorld.Buttons
         public override void Hide()
         {
             // Closed without a tween so the tip disappears together with the button.
-            m_Tip.Hide(tween: false);
+            m_Tip.Hide(false, false);
 
             base.Hide();
         }
@@ -73,7 +73,7 @@ namespace IxdeTo.PokerWorld.Buttons
 
         public override void OnMenuActiveStateChanged(BaseMenu menu, bool active)
         {
-            if (menu.MenuType == MenuType.MENU)
+            if (menu.MenuType == MenuType.BOTTOM)
             {
                 if (active)
                 {

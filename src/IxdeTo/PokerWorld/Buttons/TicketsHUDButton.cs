@@ -60,12 +60,12 @@ namespace IxdeTo.PokerWorld.Buttons
             {
                 if (m_ShopTab == ShopMenu.ShopTab.TICKETS) return;
                 MenuManager.Instance.Show<ShopMenu>(ShopMenu.ShopTab.TICKETS, string.Empty, false);
-                SoundManager.Instance.PlaySound(SoundConstants.ButtonClick);
+                SoundManager.Instance.PlaySound(SoundNames.BUTTON_CLICK);
             }
             else
             {
                 MenuManager.Instance.Show<ShopMenu>(ShopMenu.ShopTab.TICKETS, "hudTicket");
-                SoundManager.Instance.PlaySound(SoundConstants.ButtonClick);
+                SoundManager.Instance.PlaySound(SoundNames.BUTTON_CLICK);
             }
         }
 
@@ -94,8 +94,8 @@ namespace IxdeTo.PokerWorld.Buttons
             }
             );
             m_TicketsShowingAmount = PlayerManager.Instance.UserTickets;
-            SoundManager.Instance.PlaySound(SoundConstants.AddChipsSound, 0f, 0.6f, 2f, false);
-            SoundManager.Instance.StopAudioAfter(SoundConstants.AddChipsSound, 1f);
+            SoundManager.Instance.PlaySound(SoundNames.ADD_CHIP, 0f, 0.6f, 2f, false);
+            SoundManager.Instance.StopAudioAfter(SoundNames.ADD_CHIP, 1f);
         }
 
         public override void OnShopAlertActiveStateChanged(ShopProductCurrencyType type, bool state)
@@ -168,7 +168,7 @@ namespace IxdeTo.PokerWorld.Buttons
 
             switch(currentScene.name)
             {
-                case SceneConstants.World:
+                case SceneNames.WORLD_SCENE:
                     Show();
                     break;
 

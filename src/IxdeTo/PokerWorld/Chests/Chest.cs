@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using IxdeTo.PokerWorld.Items;
-using IxdeTo.PokerWorld.Chests.ScriptableObjects;
 using UnityEngine.Serialization;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using IxdeTo.PokerWorld.GameManagement;
 using UnityEngine;
 
 namespace IxdeTo.PokerWorld.Items

@@ -20,7 +20,7 @@ namespace IxdeTo.PokerWorld.Slots
         [SerializeField, Header("Buttons")] private Button m_betButtonDecrease = null;
         [SerializeField] private Button m_betButtonIncrease = null;
         [SerializeField] private Button m_betButtonMax = null;
-        [SerializeField] private SpinButton m_spinButton = null;
+        [SerializeField] private Buttons.SpinButton m_spinButton = null;
         [SerializeField] private IxdeTo.PokerWorld.Slots.AutoSpin.AutoSpinDropdown m_AutoSpinDropdown = null;
 
         public Vector2 defaultPosition { get; private set; }

@@ -9,7 +9,6 @@ namespace IxdeTo.PokerWorld.Slots
     using UnityEngine;
     using UnityEngine.UI;
     using System.Linq;
-    using UIExtensions;
     using DG.Tweening;
     using TMPro;
 
@@ -539,7 +538,7 @@ namespace IxdeTo.PokerWorld.Slots
         {
             for (int i = 0; i < m_HighlightReels.Count; i++)
             {
-                m_HighlightReels[i].AnimateOutHighlightedSymbols(time);
+                m_HighlightReels[i].AnimateOutHighlightedSymbols(time, false);
             }
 
             // Symbols are reset only after the fade-out time has passed, so the animation is not

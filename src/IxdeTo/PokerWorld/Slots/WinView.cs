@@ -1,5 +1,4 @@
 using DG.Tweening;
-using IxdeTo.PokerWorld.Chips;
 using System;
 using System.Collections;
 using UnityEngine;

@@ -6,6 +6,8 @@ using IxdeTo.PokerWorld.Slots.Symbols;
 
 namespace IxdeTo.PokerWorld.Slots.Reels
 {
+    using State = IxdeTo.PokerWorld.Slots.Symbols.State;
+
     /// <summary>
     /// Scrolls a column of symbols by tweening the ScrollRect between its centre and one end, then
     /// snapping back to centre and shifting the shown symbols by one stop each time.

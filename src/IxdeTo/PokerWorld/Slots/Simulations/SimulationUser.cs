@@ -1,4 +1,5 @@
 using IxdeTo.PokerWorld.Slots.Calculations;
+using IxdeTo.PokerWorld.Slots.Responses;
 using UnityEngine;
 
 namespace IxdeTo.PokerWorld.Slots.Simulations
@@ -69,8 +70,7 @@ namespace IxdeTo.PokerWorld.Slots.Simulations
                 totalBetted += betValue;
             }
 
-            // Free-spin reel indexes are not computed in simulation.
-            SpinResponseModel response = m_Calculator.DoSpinForUser(isFreeSpin, betValue, calculateFreeSpinIndexes: false);
+            SpinResponseModel response = m_Calculator.DoSpinForUser(isFreeSpin, betValue);
             wheelIndexes = response.newSlotIndexes;
             chips += response.totalWinAmount;
             totalWon += response.totalWinAmount;

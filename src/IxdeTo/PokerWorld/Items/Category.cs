@@ -1,0 +1,9 @@
+namespace IxdeTo.PokerWorld.Items
+{
+    public enum Category
+    {
+        CURRENCY,
+        AVATARS,
+        SPINTOKEN
+    }
+}

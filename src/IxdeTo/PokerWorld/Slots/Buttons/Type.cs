@@ -1,0 +1,8 @@
+namespace IxdeTo.PokerWorld.Slots.Buttons
+{
+    public enum Type
+    {
+        Default,
+        FreeSpin
+    }
+}

@@ -1,0 +1,98 @@
+// Stand-in for the Unity engine's UnityEngine.SceneManagement: scenes built from src/Assets/Scenes/<name>.json, loads and their events.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using UnityEngine.Events;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single = 0, Additive = 1 }
+
+    public struct Scene
+    {
+        internal int m_Handle;
+        internal string m_Name;
+        public string name { get { return m_Name; } }
+        public int handle { get { return m_Handle; } }
+        public int buildIndex { get { return SceneManager.BuildIndex(m_Name); } }
+        public bool isLoaded { get { return m_Handle != 0; } }
+        public string path { get { return "Assets/Scenes/" + m_Name + ".unity"; } }
+        public bool IsValid() { return m_Handle != 0; }
+        public GameObject[] GetRootGameObjects() { int h = m_Handle; return Host.LiveObjects().Where(g => g.m_Scene == h && g.transform.parent == null).ToArray(); }
+        public static bool operator ==(Scene a, Scene b) { return a.m_Handle == b.m_Handle; }
+        public static bool operator !=(Scene a, Scene b) { return a.m_Handle != b.m_Handle; }
+        public override bool Equals(object o) { return o is Scene s && s == this; }
+        public override int GetHashCode() { return m_Handle; }
+    }
+
+    public static class SceneManager
+    {
+        internal const int DontDestroyScene = -1;
+        static int s_NextHandle = 1;
+        static Scene s_Active = new Scene { m_Handle = 0, m_Name = "" };
+        static readonly List<KeyValuePair<string, AsyncOperation>> s_Pending = new List<KeyValuePair<string, AsyncOperation>>();
+
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+        public static event UnityAction<Scene> sceneUnloaded;
+        public static event UnityAction<Scene, Scene> activeSceneChanged;
+
+        internal static int ActiveHandle { get { return s_Active.m_Handle; } }
+        internal static Scene SceneFromHandle(int h) { return h == DontDestroyScene ? new Scene { m_Handle = h, m_Name = "DontDestroyOnLoad" } : h == s_Active.m_Handle ? s_Active : new Scene(); }
+        static string ScenesDir { get { return Path.Combine(AssetLoader.AssetsRoot, "Scenes"); } }
+        static string[] BuildScenes { get { return Directory.Exists(ScenesDir) ? Directory.GetFiles(ScenesDir, "*.json").Select(Path.GetFileNameWithoutExtension).OrderBy(n => n).ToArray() : new string[0]; } }
+        internal static int BuildIndex(string name) { return System.Array.IndexOf(BuildScenes, name); }
+
+        public static int sceneCount { get { return 1; } }
+        public static Scene GetActiveScene() { return s_Active; }
+        public static Scene GetSceneAt(int index) { return s_Active; }
+        public static Scene GetSceneByName(string name) { return s_Active.m_Name == name ? s_Active : new Scene(); }
+
+        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(sceneName); }
+        public static void LoadScene(int sceneBuildIndex) { Queue(BuildScenes[sceneBuildIndex]); }
+        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(sceneName); }
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Queue(BuildScenes[sceneBuildIndex]); }
+
+        static AsyncOperation Queue(string name)
+        {
+            if (!File.Exists(Path.Combine(ScenesDir, name + ".json")))
+            {
+                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+                return null;
+            }
+            var op = new AsyncOperation();
+            s_Pending.Add(new KeyValuePair<string, AsyncOperation>(name, op));
+            return op;
+        }
+
+        /// <summary>Loads that were asked for during the last frame happen at the start of the next one (an async load waits for allowSceneActivation).</summary>
+        internal static void RunPending()
+        {
+            foreach (var p in s_Pending.ToArray())
+            {
+                if (!p.Value.allowSceneActivation) continue;
+                s_Pending.Remove(p);
+                LoadNow(p.Key);
+                p.Value.Complete();
+            }
+        }
+
+        internal static void LoadNow(string name)
+        {
+            Scene old = s_Active;
+            foreach (GameObject go in Host.LiveObjects().Where(g => g.m_Scene != DontDestroyScene && g.transform.parent == null).ToArray())
+                Host.DestroyNow(go);
+            if (old.m_Handle != 0) sceneUnloaded?.Invoke(old);
+            s_Active = new Scene { m_Handle = s_NextHandle++, m_Name = name };
+            List<GameObject> roots;
+            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(ScenesDir, name + ".json")), Serializer.JsonOptions))
+                roots = AssetLoader.Load(doc.RootElement, name + ".json", false);
+            Time.LevelLoaded();
+            activeSceneChanged?.Invoke(old, s_Active);
+            foreach (GameObject r in roots) Host.ActivateTree(r);
+            sceneLoaded?.Invoke(s_Active, LoadSceneMode.Single);
+        }
+    }
+}
