@@ -103,7 +103,8 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Builds objects from the plain JSON form: {"name", "active", "tag", "components": {"Type": {fields}}, "children": [...]}.
+    /// <summary>Builds objects from the plain JSON form: {"name", "active", "tag", "components": {"Type": {fields}}, "children": [...]},
+    /// or {"prefab": "Resources path"} for an instance of a prefab in a scene.
     /// A reference field takes a path from the file's roots ("Root/Child"), or "res:Path" for a Resources asset; art fields
     /// take any name and get a blank placeholder. A reference the file leaves out gets a blank placeholder of its type.</summary>
     internal static class AssetLoader
@@ -150,6 +151,9 @@ namespace UnityEngine
 
         static GameObject Build(JsonElement e, Transform parent, Context ctx)
         {
+            if (e.TryGetProperty("prefab", out JsonElement prefab))
+                using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(AssetsRoot, "Resources", prefab.GetString() + ".json")), Serializer.JsonOptions))
+                    return Build(doc.RootElement.Clone(), parent, ctx);
             string name = e.TryGetProperty("name", out JsonElement n) ? n.GetString() : "GameObject";
             var go = new GameObject(name, typeof(RectTransform));
             ctx.All.Add(go);

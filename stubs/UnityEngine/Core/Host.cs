@@ -112,7 +112,7 @@ namespace UnityEngine
         // ---- lifecycle ----
         internal static void ComponentAdded(Component c)
         {
-            if (c is Behaviour b && c.m_GameObject.activeInHierarchy) Activate(b);
+            if (!s_Loading && c is Behaviour b && c.m_GameObject.activeInHierarchy) Activate(b);
         }
 
         static void Activate(Behaviour b)

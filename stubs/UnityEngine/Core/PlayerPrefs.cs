@@ -23,6 +23,7 @@ namespace UnityEngine
                 }
                 return s_Path;
             }
+            set { s_Path = value; s_Values = null; }
         }
 
         static Dictionary<string, JsonElement> Values
