@@ -53,7 +53,8 @@ public static class Commands
     }
 
     /// <summary>"Type.Method [args]" calls a public handler on the active object that has that component;
-    /// otherwise the argument names an active object whose Button is clicked or whose Toggle is switched.</summary>
+    /// otherwise the argument names an active object whose Button is clicked or whose Toggle is switched,
+    /// or, without either, a world object that gets OnMouseDown (a map spot or boat).</summary>
     public static string Tap(string target)
     {
         string[] words = target.Split(' ');
@@ -70,14 +71,31 @@ public static class Commands
             m.Invoke(c, values);
             return "tapped " + type.Name + "." + method;
         }
+        int last = target.LastIndexOf(' ');
+        if (last > 0 && int.TryParse(target.Substring(last + 1), out int option))
+        {
+            Dropdown dropdown = Object.FindObjectsOfType<Dropdown>().FirstOrDefault(d => d.name == target.Substring(0, last) && d.interactable);
+            if (dropdown != null) { dropdown.value = option; return "chose option " + option + " of " + dropdown.name; }
+        }
         GameObject go = Object.FindObjectsOfType<Selectable>().Select(s => s.gameObject).FirstOrDefault(g => g.name == target && g.activeInHierarchy);
-        if (go == null) return "no active button " + target;
+        if (go == null) return ClickObject(target) ? "clicked " + target : "no active button " + target;
         Toggle toggle = go.GetComponent<Toggle>();
         if (toggle != null) { if (toggle.interactable) toggle.isOn = !toggle.isOn; return "toggled " + target; }
         Button button = go.GetComponent<Button>();
         if (button == null || !button.interactable) return target + " is not interactable";
         button.onClick.Invoke();
         return "tapped " + target;
+    }
+
+    /// <summary>A click on a world object (no Button): the engine sends OnMouseDown to the components of the named active object.</summary>
+    static bool ClickObject(string name)
+    {
+        GameObject go = Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name);
+        MonoBehaviour[] clickable = go == null ? new MonoBehaviour[0] : go.GetComponents<MonoBehaviour>()
+            .Where(b => b.isActiveAndEnabled && b.GetType().GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null).ToArray();
+        foreach (MonoBehaviour b in clickable)
+            b.GetType().GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(b, null);
+        return clickable.Length > 0;
     }
 
     static object Convert(string s, Type t)

@@ -302,7 +302,7 @@ public class ObjectiveProgressChecker
     /// <summary>
     /// Progress is credited when the trophy is clicked, not when the tournament ends. WIN_CHIPS is
     /// credited with the prize for the spot's recorded finishing position. Notorious spots advance
-    /// only DEFEAT_WORLDTOP_PLAYERS. All other spots advance pool objectives and trophy streaks.
+    /// only DEFEAT_WORLDTOP_PLAYERS. All other spots advance trophy, pool and streak objectives.
     /// </summary>
     private void OnClickedTrophy(Spot spot)
     {
@@ -342,6 +342,7 @@ public class ObjectiveProgressChecker
             {
                 switch (_objectiveInProgress.objectiveType)
                 {
+                    case ObjectiveType.WIN_TROPHIES:
                     case ObjectiveType.SWIM_CHIP_POOL:
                     case ObjectiveType.SWIM_COIN_POOL:
                         if (OnUpdateProgress != null)
@@ -349,9 +350,10 @@ public class ObjectiveProgressChecker
                             OnUpdateProgress(1);
                         }
                         break;
+                    case ObjectiveType.WIN_GOLDEN_TROPHIES:
                     case ObjectiveType.WIN_TROPHIES_IN_ROW:
                     case ObjectiveType.WIN_GOLDEN_TROPHIES_IN_ROW:
-                        // Only a first-place finish advances a trophy streak.
+                        // Only a first-place finish advances golden trophies and a trophy streak.
                         if (spot.data.finishedAtPosition == 1)
                         {
                             if (OnUpdateProgress != null)

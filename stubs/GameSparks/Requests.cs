@@ -118,6 +118,9 @@ namespace GameSparks.Api.Requests
         public ListChallengeRequest SetShortCode(string shortCode) { return Set("shortCode", shortCode); }
         public ListChallengeRequest SetState(string state) { return Set("state", state); }
 
+        /// <summary>Received and issued requests are separate lists on the server, so each state has its own key.</summary>
+        protected override string StoreKey { get { return "ListChallengeRequest." + (string)m_Request["state"]; } }
+
         protected override JsonObject DefaultResponse() { return new JsonObject { ["challengeInstances"] = new JsonArray() }; }
     }
 

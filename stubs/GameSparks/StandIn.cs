@@ -1,7 +1,8 @@
-// Stand-in for the GameSparks server: answers requests from a store (event key or request type name -> response JSON) that a test fills, or a run names in GAMESPARKS_STORE; no server logic.
+// Stand-in for the GameSparks server: answers requests from a store (event key, request type name, or "ListChallengeRequest.<state>" -> response JSON, or an array of successive responses) that a test fills, or a run names in GAMESPARKS_STORE; no server logic.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 
@@ -39,9 +40,13 @@ namespace GameSparks
         public static void SetResponse(string key, string responseJson) { Store[key] = responseJson; }
         public static void ClearResponses() { Store.Clear(); }
 
+        /// <summary>A stored JSON array holds successive answers: each request takes the next, the last one stays.</summary>
         internal static string Lookup(string key)
         {
-            return key != null && Store.TryGetValue(key, out string json) ? json : null;
+            if (key == null || !Store.TryGetValue(key, out string json)) return null;
+            if (!json.TrimStart().StartsWith("[") || !(JsonNode.Parse(json) is JsonArray a) || a.Count == 0) return json;
+            if (a.Count > 1) Store[key] = new JsonArray(a.Skip(1).Select(n => n?.DeepClone()).ToArray()).ToJsonString();
+            return a[0]?.ToJsonString();
         }
     }
 }

@@ -9,7 +9,7 @@ namespace UnityEngine.Purchasing
     /// <summary>Test-only switches and records of the IAP stand-in.</summary>
     public static class PurchasingStandIn
     {
-        /// <summary>Off by default: every purchase fails as cancelled. Only a test's own call turns it on.</summary>
+        /// <summary>Off by default: every purchase fails, purchasing being unavailable (no store here). Only a test's own call turns it on.</summary>
         public static bool PurchasesSucceed;
         /// <summary>Product ids of every purchase started, oldest first.</summary>
         public static readonly List<string> StartedPurchases = new List<string>();
@@ -71,7 +71,8 @@ namespace UnityEngine.Purchasing
 
     public class Product
     {
-        internal Product(ProductDefinition definition) { this.definition = definition; metadata = new ProductMetadata(); }
+        // No store here: the metadata Unity IAP's own fake store reports off-device.
+        internal Product(ProductDefinition definition) { this.definition = definition; metadata = new ProductMetadata { localizedPrice = 0.01m, localizedPriceString = "$0.01", isoCurrencyCode = "USD" }; }
 
         public ProductDefinition definition { get; private set; }
         public ProductMetadata metadata { get; private set; }
@@ -118,7 +119,7 @@ namespace UnityEngine.Purchasing
                 if (product == null) { Later.Run(() => m_Listener.OnPurchaseFailed(null, PurchaseFailureReason.ProductUnavailable)); return; }
                 Later.Run(() =>
                 {
-                    if (!pays) { m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.UserCancelled); return; }
+                    if (!pays) { m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.PurchasingUnavailable); return; }
                     product.transactionID = Guid.NewGuid().ToString("N");
                     PurchaseProcessingResult r = m_Listener.ProcessPurchase(new PurchaseEventArgs(product));
                     Debug.Log("UnityPurchasing stand-in: " + productId + " processed: " + r);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's uGUI layout (UnityEngine.UI layout groups, LayoutElement, ContentSizeFitter, LayoutRebuilder, CanvasScaler): settings only, no layout is computed.
+// Stand-in for the Unity engine's uGUI layout (UnityEngine.UI layout groups, LayoutElement, ContentSizeFitter, LayoutRebuilder, CanvasScaler): settings, and a horizontal group's placement of its children along x.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -14,7 +14,23 @@ namespace UnityEngine.UI
         public float spacing { get; set; }
     }
 
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+        // Unity's layout pass along x, which code reads back (e.g. a carousel's nearest child): active children side by side
+        // from the left padding, each as wide as its LayoutElement.minWidth (else its own width), spacing between.
+        void LateUpdate()
+        {
+            float x = ((RectTransform)transform).rect.xMin + padding.left;
+            foreach (Transform t in transform)
+            {
+                if (!t.gameObject.activeSelf || !(t is RectTransform r)) continue;
+                LayoutElement e = r.GetComponent<LayoutElement>();
+                float w = e != null && e.minWidth >= 0f ? e.minWidth : r.sizeDelta.x;
+                r.anchoredPosition = new Vector2(x + w * r.pivot.x, r.anchoredPosition.y);
+                x += w + spacing;
+            }
+        }
+    }
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
     [RequireComponent(typeof(RectTransform))]

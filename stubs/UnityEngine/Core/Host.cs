@@ -55,7 +55,13 @@ namespace UnityEngine
             for (int i = 0; i < frames && !QuitRequested; i++) Frame();
         }
 
-        public static void SendPause(bool paused) { foreach (Behaviour b in LiveBehaviours()) if (b.isActiveAndEnabled) Send(b, "OnApplicationPause", paused); }
+        // Going to the background also loses focus, as on a device: focus(false) then pause(true); back: pause(false) then focus(true).
+        public static void SendPause(bool paused)
+        {
+            if (paused) SendFocus(false);
+            foreach (Behaviour b in LiveBehaviours()) if (b.isActiveAndEnabled) Send(b, "OnApplicationPause", paused);
+            if (!paused) SendFocus(true);
+        }
         public static void SendFocus(bool focus) { foreach (Behaviour b in LiveBehaviours()) if (b.isActiveAndEnabled) Send(b, "OnApplicationFocus", focus); }
 
         /// <summary>Ends the run as the application's quit does: OnApplicationQuit, then every object is destroyed.</summary>
@@ -139,7 +145,7 @@ namespace UnityEngine
         internal static void HierarchyActiveChanged(GameObject go, bool active)
         {
             if (go.m_IsAsset || s_Loading) return;
-            if (active) ActivateTree(go); else DeactivateTree(go);
+            if (active) ActivateTree(go); else DeactivateTree(go, true);
         }
 
         internal static void ActivateTree(GameObject go)
@@ -149,9 +155,9 @@ namespace UnityEngine
             foreach (Transform ch in go.transform.m_Children.ToArray()) ActivateTree(ch.m_GameObject);
         }
 
-        static void DeactivateTree(GameObject go)
+        static void DeactivateTree(GameObject go, bool root = false)
         {
-            if (!go.m_ActiveSelf) return;
+            if (!root && !go.m_ActiveSelf) return; // the root's own SetActive(false) has already cleared its flag
             StopCoroutines(go);
             foreach (Component c in go.m_Components.ToArray()) if (c is Behaviour b) Deactivate(b);
             foreach (Transform ch in go.transform.m_Children.ToArray()) DeactivateTree(ch.m_GameObject);

@@ -92,7 +92,9 @@ namespace UnityEngine.SceneManagement
             Time.LevelLoaded();
             activeSceneChanged?.Invoke(old, s_Active);
             foreach (GameObject r in roots) Host.ActivateTree(r);
-            sceneLoaded?.Invoke(s_Active, LoadSceneMode.Single);
+            // As in Unity, a throwing handler is logged (the handlers after it don't run); the load itself stands.
+            try { sceneLoaded?.Invoke(s_Active, LoadSceneMode.Single); }
+            catch (System.Exception ex) { Debug.LogException(ex); }
         }
     }
 }

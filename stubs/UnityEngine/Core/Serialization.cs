@@ -89,7 +89,8 @@ namespace UnityEngine
             if (v == null) return null;
             if (v is Object uo) return map != null && map.TryGetValue(uo, out Object m) ? m : uo;
             Type t = v.GetType();
-            if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType || v is Delegate) return v;
+            // A game's serializable struct is copied field by field, so references inside it are remapped too.
+            if (t.IsPrimitive || t.IsEnum || v is string || v is Delegate || t.IsValueType && (t.Assembly == StubsAssembly || !IsSerializableType(t))) return v;
             if (depth > 10) return null;
             if (t.IsArray)
             {
