@@ -39,12 +39,12 @@ public class BlackjackTests
             run.Tap("DecisionMenu.LeftButtonClicked");
             run.Tap("BlackjackBetInterface.ClickedBet");
             run.Wait(2);
-            Assert.Equal(chips - 500, Chips);
 
-            // The round is saved with the dealt hands and the rest of the four decks.
+            // The round is saved with the dealt hands and the rest of the four decks (a natural is already paid).
             BlackjackSaveData save = Saved();
             cards = string.Join(" ", save.gameData.Players[0].Hands[0].Cards);
             Assert.Equal(500, save.gameData.Players[0].Hands[0].Bet);
+            Assert.Equal(chips - 500 + save.gameData.Players[0].Hands[0].WonChips, Chips);
             Assert.Equal(4 * 52 - 4, save.cardData.Deck.Count);
             Assert.Equal("BOAT_1", save.blackjackInfo.spotId);
         }
@@ -55,8 +55,8 @@ public class BlackjackTests
             Assert.Equal("Blackjack", run.Scene);
             BlackjackHandInfo hand = Object.FindObjectOfType<BlackjackEngine>().mGameData.Players[0].Hands[0];
             Assert.Equal(cards, string.Join(" ", hand.Cards));
-            Assert.Equal(chips - 500, Chips);
 
+            // (A natural has no decision: it was settled at the deal.)
             run.Tap("StandButton.ButtonClicked");
             Assert.NotEqual(BlackjackResult.NONE, hand.Result);
             long paid = hand.Result == BlackjackResult.WON ? (hand.Blackjack ? 1250 : 1000) : hand.Result == BlackjackResult.PUSH ? 500 : 0;

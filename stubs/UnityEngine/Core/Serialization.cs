@@ -319,6 +319,8 @@ namespace UnityEngine
                 throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
             object o = Serializer.New(type);
             FromJsonOverwrite(json, o);
+            // As Unity's serializer does, fields the JSON leaves out hold no null: nested serializable classes constructed, lists empty.
+            Serializer.ApplyDefaults(o);
             return o;
         }
 
