@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using IxdeTo.PokerWorld.Slots;
+using IxdeTo.PokerWorld.Slots.AutoSpin;
 using IxdeTo.PokerWorld.Slots.Calculations;
 using IxdeTo.PokerWorld.Slots.Responses;
 using UnityEngine;
@@ -13,6 +16,70 @@ using Random = UnityEngine.Random;
 [Collection("game")]
 public class SlotsTests
 {
+    [Fact]
+    public void FromTheSlotsBoatAFreeSpinAPaidSpinAnAutoSpinOfFiveThenLeave()
+    {
+        // A level-2 player (the slots boat's level lock) on the world map.
+        string prefs = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid() + ".json");
+        PlayerPrefs.StoragePath = prefs;
+        PlayerPrefs.SetInt("IntroAnimationDone", 1);
+        PlayerPrefs.SetString("UserReputation", "200");
+        PlayerPrefs.SetString("UserChips", "20000");
+        PlayerPrefs.SetString("UserTickets", "0");
+        using var run = new GameRun(prefs);
+        var spins = new List<SpinResponseModel>();
+        Action<SpinResponseModel> onSpin = spins.Add;
+        Events.OnSpin += onSpin;
+        try
+        {
+            run.Tap("BoatHUDButton.OnClick");
+            run.Tap("GoToSlotBoatSpotButton.OnClick");
+            run.Wait(2);
+            run.Tap("BoatPlayPopup.OnClick");
+            run.Wait(4);
+            Assert.Equal("Slots", run.Scene);
+
+            // The free spin of the day costs nothing, pays on the region's free spin value and is next due in 23 h.
+            long chips = PlayerManager.Instance.UserChips;
+            run.Tap("BottomBarView.SpinPressed");
+            run.Wait(6);
+            Assert.True(spins[0].freeSpin);
+            Assert.Equal(500, spins[0].betAmount);
+            Assert.Equal(chips + spins[0].totalWinAmount, PlayerManager.Instance.UserChips);
+            Assert.InRange(Singleton<SaveAndLoadProxy>.Instance.LoadInt("freeSpinTimeSaveKey") - Singleton<TimeManager>.Instance.RealTime, 82790, 82800);
+
+            // A paid spin at the second bet: the bet is taken and the spin's win paid.
+            run.Tap("BottomBarView.IncreaseBetPressed");
+            chips = PlayerManager.Instance.UserChips;
+            run.Tap("BottomBarView.SpinPressed");
+            run.Wait(6);
+            Assert.False(spins[1].freeSpin);
+            Assert.Equal(1000, spins[1].betAmount);
+            Assert.Equal(spins[1].winAmounts.Sum(), spins[1].totalWinAmount);
+            Assert.Equal(chips - 1000 + spins[1].totalWinAmount, PlayerManager.Instance.UserChips);
+            SlotsSaveData save = JsonUtility.FromJson<SlotsSaveData>(Singleton<SaveAndLoadProxy>.Instance.Load("slotsSaveKey"));
+            Assert.Equal(1000, save.gameData.m_BetAmount);
+
+            // The dropdown's "5": five spins on their own, then it stops.
+            chips = PlayerManager.Instance.UserChips;
+            Object.FindObjectsOfType<AutoSpinDropdownItem>().First(i => i.value == 5).OnClick();
+            run.Wait(60);
+            Assert.Equal(7, spins.Count);
+            Assert.All(spins.Skip(2), s => Assert.True(s.autoSpin && s.betAmount == 1000));
+            Assert.Equal(chips + spins.Skip(2).Sum(s => s.totalWinAmount - 1000), PlayerManager.Instance.UserChips);
+
+            run.Tap("LeaveHUDButton.OnClick");
+            run.Tap("LeaveSlotsMenu.LeaveClicked");
+            run.Wait(5);
+            Assert.Equal("WorldSceneNewV3", run.Scene);
+            Assert.False(Singleton<SaveAndLoadProxy>.Instance.HasKey("slotsSaveKey"));
+        }
+        finally
+        {
+            Events.OnSpin -= onSpin;
+        }
+    }
+
     // A spin in a running game on the shipped slots config with other reel strips: its 5 paylines and its pay table,
     // read by the game's Config.
     static SpinResponseModel Spin(long bet, int[][] reels, int[] stops = null)
