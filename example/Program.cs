@@ -42,7 +42,7 @@ public static class Commands
         switch (parts[0])
         {
             case "tap": Console.WriteLine(Tap(arg)); Host.Frame(); return true;
-            case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Host.Frame(); return true;
+            case "key": foreach (string k in arg.Split('+')) Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), k, true)); Host.Frame(); return true;
             case "wait": Host.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); return true;
             case "show": Console.Write(Show()); return true;
             case "pause": Host.SendPause(true); Host.Frame(); return true;

@@ -1,6 +1,8 @@
-// Stand-in for the Unity engine (UnityEngine.Events): UnityEvent and UnityAction, runtime listeners called in order.
+// Stand-in for the Unity engine (UnityEngine.Events): UnityEvent and UnityAction; persistent (asset-wired) calls, then runtime listeners, in order.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -8,10 +10,32 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
+    /// <summary>A listener wired in a scene or prefab: a public method ("Type.Method") of a component on the target object.</summary>
+    [Serializable]
+    public class PersistentCall
+    {
+        public GameObject target;
+        public string method;
+    }
+
     [Serializable]
     public abstract class UnityEventBase
     {
         [NonSerialized] List<Delegate> m_Calls;
+        List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+        // As in Unity, the persistent (asset-wired) calls run before the runtime listeners.
+        protected void InvokePersistent(params object[] args)
+        {
+            foreach (PersistentCall p in m_PersistentCalls)
+            {
+                int dot = p.method.LastIndexOf('.');
+                Component c = p.target == null ? null : p.target.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == p.method.Substring(0, dot) || x.GetType().FullName == p.method.Substring(0, dot));
+                MethodInfo m = c?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(x => x.Name == p.method.Substring(dot + 1) && x.GetParameters().Length == args.Length);
+                if (m == null) Debug.LogWarning("UnityEvent: no " + p.method + " on " + (p.target == null ? "null" : p.target.name));
+                else m.Invoke(c, args);
+            }
+        }
 
         protected void AddCall(Delegate call) { (m_Calls ?? (m_Calls = new List<Delegate>())).Add(call); }
         protected void RemoveCall(Delegate call) { m_Calls?.RemoveAll(c => c.Equals(call)); }
@@ -32,7 +56,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) { AddCall(call); }
         public void RemoveListener(UnityAction call) { RemoveCall(call); }
-        public void Invoke() { foreach (UnityAction a in Calls<UnityAction>()) a(); }
+        public void Invoke() { InvokePersistent(); foreach (UnityAction a in Calls<UnityAction>()) a(); }
     }
 
     [Serializable]
@@ -40,6 +64,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
         public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Calls<UnityAction<T0>>()) a(arg0); }
+        public void Invoke(T0 arg0) { InvokePersistent(arg0); foreach (UnityAction<T0> a in Calls<UnityAction<T0>>()) a(arg0); }
     }
 }

@@ -16,9 +16,11 @@ namespace UnityEngine.UI
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
     {
+        void LateUpdate() { SetLayoutHorizontal(); }
+
         // Unity's layout pass along x, which code reads back (e.g. a carousel's nearest child): active children side by side
         // from the left padding, each as wide as its LayoutElement.minWidth (else its own width), spacing between.
-        void LateUpdate()
+        public void SetLayoutHorizontal()
         {
             float x = ((RectTransform)transform).rect.xMin + padding.left;
             foreach (Transform t in transform)

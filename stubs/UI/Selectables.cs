@@ -162,6 +162,9 @@ namespace UnityEngine.UI
         public Vector2 velocity { get; set; }
 
         public void StopMovement() { velocity = Vector2.zero; }
+
+        // As Unity's ScrollRect does before it reads its content (EnsureLayoutHasRebuilt), the layout under it is brought up to date.
+        protected virtual void LateUpdate() { foreach (HorizontalLayoutGroup g in GetComponentsInChildren<HorizontalLayoutGroup>()) g.SetLayoutHorizontal(); }
         public float horizontalNormalizedPosition { get { return GetNormalizedPosition(0); } set { SetNormalizedPosition(value, 0); } }
         public float verticalNormalizedPosition { get { return GetNormalizedPosition(1); } set { SetNormalizedPosition(value, 1); } }
 

@@ -3,6 +3,7 @@ using System.Linq;
 using IxdeTo.PokerWorld.Chests;
 using IxdeTo.PokerWorld.Chests.Spines;
 using IxdeTo.PokerWorld.Items;
+using Prime31;
 using Xunit;
 
 [Collection("game")]
@@ -11,6 +12,68 @@ public class CalendarTests
     static Reward R(float percentage, int level, params (string id, long amount)[] items)
     {
         return new Reward(percentage, level, items.Select(i => new Item("", "", i.id) { amount = i.amount }).ToList());
+    }
+
+    // Needs the loopback web responder (http_proxy): the calendar checks the connection.
+    [Fact]
+    public void ADayDoneAtTheTableIsClaimedOnceItsChestLandsInTheInventoryAndRemindMeSchedules()
+    {
+        using var run = new GameRun();
+        run.Wait(30);
+        Assert.True(CalendarManager.Instance.Online, "the calendar's connection check failed: run with http_proxy and the web responder");
+        CalendarDay today = CalendarManager.Instance.GetCurrentDay();
+        Assert.Equal(CalendarObjectiveType.PLAY_HANDS, today.objective.type);
+
+        // Today's objective: one hand at MIAMI played without folding; then leave the table.
+        run.Tap("MIAMI");
+        run.Wait(1);
+        run.Tap("SpotInfoPopup.StartClicked");
+        run.Wait(10);
+        for (int i = 0; i < 30 && today.state != CalendarDayState.COMPLETED; i++)
+        {
+            run.Tap("CheckButton.ButtonClicked");
+            run.Wait(5);
+        }
+        Assert.Equal(CalendarDayState.COMPLETED, today.state);
+        run.Tap("HamburgerMenuLeaveRoomButton.OnClick");
+        run.Wait(1);
+        run.Tap("LeavePokerMenu.LeaveClicked");
+        run.Wait(8);
+        run.Tap("EndPokerLostPopup.OkClicked");
+        run.Wait(10);
+        Assert.Equal("WorldSceneNewV3", run.Scene);
+
+        // The claim opens today's chest: 1,000 chips (x1 in region 1), a super spin token and an avatar.
+        long chips = PlayerManager.Instance.UserChips;
+        run.Tap("CalendarHUDButton.OnClick");
+        run.Wait(3);
+        Assert.Equal("tapped ClaimButton", run.Tap("ClaimButton"));
+        Assert.True(MenuManager.Instance.MenuOpen("ChestPopupMenu"));
+        Assert.Equal(chips + 1000, PlayerManager.Instance.UserChips);
+        Assert.Equal(1, Inventory.Instance.GetItem("superSpinToken").amount);
+        Assert.True(Inventory.Instance.ContainsItem("custom_avatar_1"));
+        Assert.Contains("\"claimed\":true", Singleton<SaveAndLoadProxy>.Instance.Load("CalendarSaveData"));
+        run.Wait(30);
+        run.Tap("Summary");
+        run.Wait(3);
+
+        // A second claim of the day: no claim button, and the claim itself is refused.
+        run.Tap("CalendarHUDButton.OnClick");
+        run.Wait(3);
+        Assert.Equal("no active button ClaimButton", run.Tap("ClaimButton"));
+        run.Tap("CalendarDayItem.OnClickClaim");
+        run.Wait(1);
+        Assert.False(MenuManager.Instance.MenuOpen("ChestPopupMenu"));
+        Assert.Equal(chips + 1000, PlayerManager.Instance.UserChips);
+        Assert.Equal(1, Inventory.Instance.GetItem("superSpinToken").amount);
+
+        // Remind me: off, then on again schedules the next-day reminder.
+        run.Tap("RemindMe");
+        Assert.False(LocalNotificationManager.Instance.IsNotificationActive(LocalNotificationType.CALENDAR_PLAY_NEXT_DAY));
+        int scheduled = EtceteraAndroid.ScheduledNotifications.Count;
+        run.Tap("RemindMe");
+        Assert.True(LocalNotificationManager.Instance.IsNotificationActive(LocalNotificationType.CALENDAR_PLAY_NEXT_DAY));
+        Assert.Equal(LanguageManager.GetText("CALENDAR_PLAY_NEXT_DAY_NOTIFICATION"), EtceteraAndroid.ScheduledNotifications.Skip(scheduled).Single().subtitle);
     }
 
     [Fact]

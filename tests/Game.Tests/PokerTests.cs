@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using IxdeTo.PokerEngine.Core;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 /// <summary>Poker rules: hand ranking, bot decisions, the prize split and the blinds.</summary>
@@ -101,5 +102,103 @@ public class PokerRulesTests
         // Four digits and more round down to tidy steps: 100000 / 40 = 2500 gives 2400.
         Assert.Equal(2400L, Blinds(100000, PokerType.TEXAS_HOLDEM).smallBlindAmount);
         Assert.Equal(10L, Blinds(100, PokerType.TEXAS_HOLDEM).smallBlindAmount);
+    }
+}
+
+/// <summary>J2: a match at a map spot, played through the game from the world map to its end and back.</summary>
+[Collection("game")]
+public class PokerTests
+{
+    public static bool EndPopupShown()
+    {
+        return Object.FindObjectsOfType<BaseMenu>().Any(m => m.gameObject.activeInHierarchy && m.GetType().Name.StartsWith("End"));
+    }
+
+    // Plays the user's turns as they come: the given first turns, then all-in until an end popup shows.
+    public static int PlayToTheEnd(GameRun run, params string[] firstTurns)
+    {
+        int turn = 0;
+        for (int i = 0; i < 4000 && !EndPopupShown(); i++)
+        {
+            run.Wait(0.5f);
+            FoldButton fold = Object.FindObjectOfType<FoldButton>();
+            if (fold == null || !fold.isActiveAndEnabled) continue;
+            if (turn < firstTurns.Length) run.Tap(firstTurns[turn]);
+            else if (run.Tap("DecisionInterface.AllInPresetClicked") != null && run.Tap("BetButton.ButtonClicked").StartsWith("no active"))
+                run.Tap("CheckButton.ButtonClicked");
+            turn++;
+        }
+        run.Wait(3); // the popup counts its rewards in before it can be closed
+        return turn;
+    }
+
+    // A PlayerPrefs file for a second start: the map intro seen and the given saves.
+    public static string Prefs(int tickets, string saves)
+    {
+        string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", System.Guid.NewGuid() + ".json");
+        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+        System.IO.File.WriteAllText(file, "{\"IntroAnimationDone\": {\"int\": 1}, \"UserChips\": {\"string\": \"20000\"}, \"UserReputation\": {\"string\": \"0\"}, \"UserTickets\": {\"string\": \"" + tickets + "\"}, " + saves + "}");
+        return file;
+    }
+
+    [Fact]
+    public void PrizesAreSplitByPlaceAndOnlyWinningPlacesPay()
+    {
+        using var run = new GameRun();
+        MatchManager mm = MatchManager.Instance;
+        Spot Make(SpotType type, int finishedAt)
+        {
+            return new Spot { spotType = type, spotId = "X", data = new SpotData { finishedAtPosition = finishedAt },
+                matchInfo = new MatchInfo { spotId = "X", players = 5, buyinChips = 1000, ticketReward = 2, reputationReward = 1000 } };
+        }
+        // Five players in region 1: 1st gets 60 % of the 5000 pool; 2nd and 3rd get 42 % and 18 %, at a main spot only.
+        Spot normal = Make(SpotType.Normal, 0), main = Make(SpotType.MainSpot, 0);
+        Assert.Equal(new long[] { 3000, 0, 0, 0 }, new[] { 1, 2, 3, 4 }.Select(p => mm.GetChipsPrize(normal, p)));
+        Assert.Equal(new long[] { 3000, 2100, 900, 0 }, new[] { 1, 2, 3, 4 }.Select(p => mm.GetChipsPrize(main, p)));
+        Assert.Equal(0, mm.GetChipsPrize(main, -1));
+        Assert.Equal(new[] { 2, 0, 0, 0 }, new[] { 1, 2, 3, 4 }.Select(p => mm.GetTicketPrize(main, p)));
+        // Reputation pays the shares of every place better than the earlier best: 50 + 35 + 15, or 50 + 35 after an earlier 3rd.
+        Assert.Equal(1000f, mm.GetReputationPrize(main, 1));
+        Assert.Equal(850f, mm.GetReputationPrize(Make(SpotType.MainSpot, 3), 1));
+        Assert.Equal(0f, mm.GetReputationPrize(Make(SpotType.MainSpot, 1), 1));
+        Assert.Equal(0f, mm.GetReputationPrize(normal, 2));
+        // The first-place share depends on the region and the number of players; heads-up takes all.
+        Assert.Equal(40f, MatchWinPercentages.GetPercentage(2, 5, 1));
+        Assert.Equal(21f, MatchWinPercentages.GetPercentage(1, 8, 2), 3);
+        Assert.Equal(100f, MatchWinPercentages.GetPercentage(3, 2, 1));
+    }
+
+    [Fact]
+    public void ASpotMatchChargesTheBuyInPlaysHandsAndPaysTheFinalStackOfACashGame()
+    {
+        using var run = new GameRun();
+        run.Wait(30);
+        Assert.Equal("tapped RightButton", run.Tap("RightButton"));
+        run.Wait(2);
+        long before = PlayerManager.Instance.UserChips;
+        Assert.Equal("clicked MIAMI", run.Tap("MIAMI"));
+        run.Wait(1);
+        Assert.Equal("tapped SpotInfoPopup.StartClicked", run.Tap("SpotInfoPopup.StartClicked"));
+        run.Wait(2);
+        Assert.Equal("Poker", run.Scene);
+        Assert.Equal(before - 500, PlayerManager.Instance.UserChips);
+        Assert.True(Singleton<SaveAndLoadProxy>.Instance.HasKey("PokerGameSaveData"));
+        run.Tap("PokerSpeedButton.UpdateSpeed");
+        run.Tap("PokerSpeedButton.UpdateSpeed");
+        Assert.Equal(3f, PokerController.Instance.GetSpeed());
+
+        Assert.True(PlayToTheEnd(run, "FoldButton.ButtonClicked", "BetButton.ButtonClicked") >= 3);
+        Assert.True(EndPopupShown());
+        PokerPlayerInfo user = PokerController.Instance.GetPlayers().First(p => p.PlayerId == PlayerManager.Instance.UserInfo.PlayerId);
+        // A cash game pays the final stack, whatever the place.
+        Assert.Equal(before - 500 + user.Stack, PlayerManager.Instance.UserChips);
+        Assert.False(Singleton<SaveAndLoadProxy>.Instance.HasKey("PokerGameSaveData"));
+        Assert.Equal(1, MatchManager.Instance.AmountMatchesFinished);
+        Assert.Equal(user.Rank, MatchManager.Instance.LastResult.placeNumber);
+
+        run.Tap("EndPokerPopup.OkClicked");
+        run.Tap("EndPokerLostPopup.OkClicked");
+        run.Wait(8);
+        Assert.Equal("WorldSceneNewV3", run.Scene);
     }
 }

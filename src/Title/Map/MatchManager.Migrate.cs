@@ -208,13 +208,14 @@ using UnityEngine;
         }
 
         /// <summary>
-        /// A placement of -1 means the player left or no place was found, and it is never a win.
+        /// A placement below 1 (-1 when the player left or no place was found, 0 for a cash game
+        /// left before it ended, which gets no rank) is never a win.
         /// Main spots, and spots that qualify in CanCompleteMainSpotWithoutGold, accept the top
         /// three. Every other spot needs 1st place.
         /// </summary>
         public bool CheckMatchWon(Spot spot, int userPlacement)
         {
-            if (userPlacement == -1)
+            if (userPlacement < 1)
             {
                 return false;
             }

@@ -1,0 +1,59 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>J3: a notorious challenge from the map, played to its end; a win climbs the ladder.</summary>
+[Collection("game")]
+public class NotoriousTests
+{
+    static bool Shown<T>() where T : Component
+    {
+        return Object.FindObjectsOfType<T>().Any(m => m.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void AChallengeCostsATicketAndAWinPaysAndClimbsTheLadder()
+    {
+        // MIAMI won fulfils HAWAII's requirement (a trophy in region 1); rank 10 makes HAWAII's player the next one.
+        using var run = new GameRun(PokerTests.Prefs(3, "\"MIAMI\": {\"string\": \"{\\\"finishedAtPosition\\\":1}\"}"));
+        run.Tap("NotoriousHUDButton.OnClick");
+        run.Wait(1);
+        Assert.True(Shown<NotoriousMenu>());
+        run.Tap("NotoriousMenu.Hide");
+        run.Wait(1);
+        Assert.Equal("clicked HAWAII", run.Tap("HAWAII"));
+        run.Wait(1);
+        Assert.Equal("tapped NotoriousChallengePopup.AcceptPressed", run.Tap("NotoriousChallengePopup.AcceptPressed"));
+        run.Wait(3);
+        Assert.Equal("Poker", run.Scene);
+        Assert.Equal(SpotType.NotoriousSpot, MatchManager.Instance.CurrentSpot.spotType);
+        // The buy-in is a ticket; no chips are charged.
+        Assert.Equal((2, 20000L), (PlayerManager.Instance.UserTickets, PlayerManager.Instance.UserChips));
+        run.Tap("StartNotoriousPokerPopup.HidePanel");
+
+        PokerTests.PlayToTheEnd(run);
+        bool won = Shown<EndNotoriousPokerPopup>();
+        Assert.True(won || Shown<EndNotoriousPokerLostPopup>());
+        // Heads-up, 1st place takes the whole pool of 2 x 2000 chips and the 2 tickets.
+        Assert.Equal(won ? (4, 24000L) : (2, 20000L), (PlayerManager.Instance.UserTickets, PlayerManager.Instance.UserChips));
+        if (won)
+        {
+            run.Tap("EndNotoriousPokerPopup.OkClicked");
+            bool ladder = false;
+            for (int i = 0; i < 60 && run.Scene == "Poker"; i++) { run.Wait(0.5f); ladder |= Shown<NotoriousMenu>(); }
+            Assert.True(ladder);
+        }
+        else run.Tap("EndNotoriousPokerLostPopup.OkClicked");
+        run.Wait(8);
+        Assert.Equal("WorldSceneNewV3", run.Scene);
+        Assert.Equal(won ? 9 : 10, NotoriousList.Instance.UserNotoriousPosition);
+
+        // After a win (its trophy overlay closed) the next player (BERMUDA) asks for a golden trophy at ATLANTICCITY first.
+        run.Tap("TrophyAnimationOverlay.Clicked");
+        run.Wait(4);
+        run.Tap(won ? "BERMUDA" : "HAWAII");
+        run.Wait(1);
+        Assert.True(won ? Shown<NotoriousRequirementPopup>() : Shown<NotoriousChallengePopup>());
+    }
+}
