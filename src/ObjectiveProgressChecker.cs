@@ -302,7 +302,7 @@ public class ObjectiveProgressChecker
     /// <summary>
     /// Progress is credited when the trophy is clicked, not when the tournament ends. WIN_CHIPS is
     /// credited with the prize for the spot's recorded finishing position. Notorious spots advance
-    /// only DEFEAT_WORLDTOP_PLAYERS. All other spots advance trophy, pool and streak objectives.
+    /// only DEFEAT_WORLDTOP_PLAYERS. All other spots advance trophy and streak objectives.
     /// </summary>
     private void OnClickedTrophy(Spot spot)
     {
@@ -343,8 +343,6 @@ public class ObjectiveProgressChecker
                 switch (_objectiveInProgress.objectiveType)
                 {
                     case ObjectiveType.WIN_TROPHIES:
-                    case ObjectiveType.SWIM_CHIP_POOL:
-                    case ObjectiveType.SWIM_COIN_POOL:
                         if (OnUpdateProgress != null)
                         {
                             OnUpdateProgress(1);
