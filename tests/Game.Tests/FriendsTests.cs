@@ -7,7 +7,7 @@ using Xunit;
 [Collection("game")]
 public class FriendsTests
 {
-    static string Player(string id, string name, int level) { return "{\"id\":\"" + id + "\",\"displayName\":\"" + name + "\",\"externalIds\":{\"FB\":\"1\"},\"scriptData\":{\"playerData\":{\"Level\":" + level + ",\"LastPlayedMatch\":\"MIAMI\",\"Avatar\":\"facebookAvatar\"}}}"; }
+    static string Player(string id, string name, int level) { return "{\"id\":\"" + id + "\",\"displayName\":\"" + name + "\",\"externalIds\":{\"FB\":\"1\"},\"scriptData\":{\"playerData\":{\"Level\":" + level + ",\"LastPlayedMatch\":\"MIAMI\",\"Avatar\":\"facebookAvatar\",\"NotoriousRanking\":10}}}"; }
     static string Friends(params string[] players) { return "{\"friends\":[" + string.Join(",", players) + "]}"; }
     static string Challenge(string id, string fromId, string fromName, string toId, string toName)
     {
