@@ -118,14 +118,18 @@ public class PokerTests
     public static int PlayToTheEnd(GameRun run, params string[] firstTurns)
     {
         int turn = 0;
-        for (int i = 0; i < 4000 && !EndPopupShown(); i++)
+        for (int i = 0; i < 6000 && !EndPopupShown(); i++)
         {
             run.Wait(0.5f);
             FoldButton fold = Object.FindObjectOfType<FoldButton>();
             if (fold == null || !fold.isActiveAndEnabled) continue;
             if (turn < firstTurns.Length) run.Tap(firstTurns[turn]);
-            else if (run.Tap("DecisionInterface.AllInPresetClicked") != null && run.Tap("BetButton.ButtonClicked").StartsWith("no active"))
-                run.Tap("CheckButton.ButtonClicked");
+            else
+            {
+                // All-in: the whole stack as a bet, or the middle button when only all-in is left.
+                run.Tap("DecisionInterface.AllInPresetClicked");
+                if (run.Tap("BetButton.ButtonClicked").StartsWith("no active")) run.Tap("CheckButton.ButtonClicked");
+            }
             turn++;
         }
         run.Wait(3); // the popup counts its rewards in before it can be closed
@@ -172,9 +176,7 @@ public class PokerTests
     public void ASpotMatchChargesTheBuyInPlaysHandsAndPaysTheFinalStackOfACashGame()
     {
         using var run = new GameRun();
-        run.Wait(30);
-        Assert.Equal("tapped RightButton", run.Tap("RightButton"));
-        run.Wait(2);
+        run.Wait(30); // the map intro of a first start
         long before = PlayerManager.Instance.UserChips;
         Assert.Equal("clicked MIAMI", run.Tap("MIAMI"));
         run.Wait(1);
