@@ -119,7 +119,7 @@ namespace DG.Tweening
             {
                 if (!t.active || !t.playing || t.parent != null) continue;
                 if (t.target is UnityEngine.Object o && o == null) { t.Despawn(); continue; }
-                try { t.Advance(t.independentUpdate ? Time.unscaledDeltaTime : Time.deltaTime); }
+                try { t.Advance(Time.deltaTime); }
                 catch (Exception e)
                 {
                     Debug.LogWarning("DOTween: a tween's target or field is missing (" + e.Message + "); the tween has been killed");

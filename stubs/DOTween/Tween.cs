@@ -15,8 +15,8 @@ namespace DG.Tweening
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
         internal AnimationCurve curve;
-        internal bool independentUpdate, autoKill = true;
-        internal TweenCallback onStart, onUpdate, onStepComplete, onComplete, onKill;
+        internal bool autoKill = true;
+        internal TweenCallback onStart, onUpdate, onStepComplete, onComplete;
         internal bool active = true, playing = true, started, complete;
         internal float delayElapsed, position;
         internal int completedLoops;
@@ -99,19 +99,9 @@ namespace DG.Tweening
             if (complete) Complete();
             if (!active) return;
             Despawn();
-            Fire(onKill);
         }
 
         internal virtual void Despawn() { active = false; playing = false; }
-
-        internal void Restart()
-        {
-            if (!active || parent != null) return;
-            if (started) GoTo(0f);
-            delayElapsed = 0f;
-            complete = false;
-            playing = true;
-        }
     }
 
     public abstract class Tweener : Tween
@@ -128,34 +118,24 @@ namespace DG.Tweening
 
     public sealed class Sequence : Tween
     {
-        sealed class Item { public float at; public Tween tween; public TweenCallback callback; public bool fired; }
+        sealed class Item { public float at; public Tween tween; }
 
         readonly List<Item> items = new List<Item>();
-        float lastTweenAt, seqTime;
+        float seqTime;
         int seqLoop;
 
         internal Sequence() { ease = Ease.Linear; }
 
-        internal Sequence Add(float at, Tween t, TweenCallback cb)
+        // Tweens are only appended (at the sequence's end), so the items stay in time order.
+        internal Sequence Add(float at, Tween t)
         {
-            if (t != null)
-            {
-                if (t.parent != null || !t.active || t == this) return this;
-                t.parent = this;
-                if (t.loops < 0) t.loops = 1;
-                duration = Math.Max(duration, at + t.delay + t.duration * t.loops);
-                lastTweenAt = at;
-            }
-            else duration = Math.Max(duration, at);
-            int i = items.Count;
-            while (i > 0 && items[i - 1].at > at) i--;
-            items.Insert(i, new Item { at = at, tween = t, callback = cb });
+            if (t.parent != null || !t.active || t == this) return this;
+            t.parent = this;
+            if (t.loops < 0) t.loops = 1;
+            duration = Math.Max(duration, at + t.delay + t.duration * t.loops);
+            items.Add(new Item { at = at, tween = t });
             return this;
         }
-
-        internal float LastTweenAt { get { return lastTweenAt; } }
-
-        internal void Grow(float interval) { duration += interval; }
 
         internal override void ApplyAt(int loop, float frac)
         {
@@ -171,7 +151,7 @@ namespace DG.Tweening
             if (active) Run(Math.Max(0f, Math.Min(1f, e)) * duration);
         }
 
-        // Drives the nested tweens and callbacks from the current sequence time to the given one.
+        // Drives the nested tweens from the current sequence time to the given one.
         void Run(float to)
         {
             float from = seqTime;
@@ -181,19 +161,11 @@ namespace DG.Tweening
                 foreach (Item it in items.ToArray())
                 {
                     if (!active) return;
-                    if (it.tween != null) RunChild(it, to);
-                    else if (!it.fired && it.at <= to) { it.fired = true; Fire(it.callback); }
+                    RunChild(it, to);
                 }
             }
             else
-            {
-                for (int i = items.Count - 1; i >= 0 && active; i--)
-                {
-                    Item it = items[i];
-                    if (it.tween != null) RunChild(it, to);
-                    else if (it.at > to || to <= 0f) it.fired = false;
-                }
-            }
+                for (int i = items.Count - 1; i >= 0 && active; i--) RunChild(items[i], to);
         }
 
         static void RunChild(Item it, float to)
@@ -215,8 +187,7 @@ namespace DG.Tweening
             for (int i = items.Count - 1; i >= 0; i--)
             {
                 Item it = items[i];
-                it.fired = false;
-                if (it.tween == null || !it.tween.started) continue;
+                if (!it.tween.started) continue;
                 it.tween.GoTo(0f);
                 it.tween.complete = false;
                 it.tween.completedLoops = 0;
@@ -226,7 +197,7 @@ namespace DG.Tweening
         internal override void Despawn()
         {
             base.Despawn();
-            foreach (Item it in items) if (it.tween != null) it.tween.Despawn();
+            foreach (Item it in items) it.tween.Despawn();
         }
     }
 }

@@ -28,8 +28,6 @@ namespace DG.Tweening
 
         public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
 
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.independentUpdate = isIndependentUpdate; return t; }
-
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
 
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
@@ -38,35 +36,15 @@ namespace DG.Tweening
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
 
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
-
         // Marks a tween that adds to others on the same value; the caller's setter already applies only its own change.
         public static TweenerCore<Color, Color, ColorOptions> Blendable(this TweenerCore<Color, Color, ColorOptions> t) { return t; }
 
-        public static Sequence Append(this Sequence s, Tween t) { return s.Add(s.duration, t, null); }
-
-        public static Sequence Join(this Sequence s, Tween t) { return s.Add(s.LastTweenAt, t, null); }
-
-        public static Sequence Insert(this Sequence s, float atPosition, Tween t) { return s.Add(atPosition, t, null); }
-
-        public static Sequence AppendInterval(this Sequence s, float interval) { s.Grow(interval); return s; }
-
-        public static Sequence AppendCallback(this Sequence s, TweenCallback callback) { return s.Add(s.duration, null, callback); }
-
-        public static Sequence InsertCallback(this Sequence s, float atPosition, TweenCallback callback) { return s.Add(atPosition, null, callback); }
+        public static Sequence Append(this Sequence s, Tween t) { return s.Add(s.duration, t); }
     }
 
     public static class TweenExtensions
     {
         public static T Play<T>(this T t) where T : Tween { if (t.active && t.parent == null) t.playing = true; return t; }
-
-        public static T Pause<T>(this T t) where T : Tween { if (t.active && t.parent == null) t.playing = false; return t; }
-
-        public static void Restart(this Tween t) { t.Restart(); }
-
-        public static void Complete(this Tween t) { t.Complete(); }
-
-        public static void Kill(this Tween t, bool complete = false) { t.Kill(complete); }
 
         public static float Duration(this Tween t, bool includeLoops = true)
         {

@@ -26,7 +26,7 @@ namespace Facebook.Unity
         string RawResult { get; }
         bool Cancelled { get; }
     }
-    public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
+    public interface ILoginResult : IResult { }
     public interface IAccessTokenRefreshResult : IResult { AccessToken AccessToken { get; } }
     public interface IGraphResult : IResult { }
     public interface IPayResult : IResult { }

@@ -49,7 +49,6 @@ namespace Firebase.Messaging
 
     public sealed class TokenReceivedEventArgs : EventArgs
     {
-        public TokenReceivedEventArgs(string token) { Token = token; }
         public string Token { get; private set; }
     }
 

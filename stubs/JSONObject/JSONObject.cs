@@ -40,8 +40,6 @@ public class JSONObject
 
     public JSONObject this[string key] { get { return GetField(key); } }
 
-    public JSONObject this[int index] { get { return list[index]; } }
-
     public bool HasField(string name) { return type == Type.OBJECT && keys.Contains(name); }
 
     public JSONObject GetField(string name)

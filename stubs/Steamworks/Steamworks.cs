@@ -15,10 +15,7 @@ namespace Steamworks
         public override string ToString() { return m_SteamID.ToString(); }
     }
 
-    public struct CGameID
-    {
-        public ulong m_GameID;
-    }
+    public struct CGameID { }
 
     public static class SteamUser
     {

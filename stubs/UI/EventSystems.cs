@@ -34,10 +34,7 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
     }
 
-    public struct RaycastResult
-    {
-        public GameObject gameObject;
-    }
+    public struct RaycastResult { }
 
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }

@@ -27,7 +27,6 @@ namespace UnityEngine.UI
             get { return m_material != null ? m_material : s_DefaultMaterial ?? (s_DefaultMaterial = new Material(Shader.Find("UI/Default")) { name = "Default UI Material" }); }
             set { m_material = value; }
         }
-        public virtual void SetNativeSize() { }
         public virtual void SetMaterialDirty() { }
     }
 
@@ -47,7 +46,7 @@ namespace UnityEngine.UI
         public Sprite sprite { get; set; }
         public float fillAmount { get { return m_fillAmount; } set { m_fillAmount = Mathf.Clamp01(value); } }
 
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
             if (sprite == null) return;
             rectTransform.anchorMax = rectTransform.anchorMin;

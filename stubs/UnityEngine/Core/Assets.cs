@@ -275,7 +275,6 @@ namespace UnityEngine
 
         static Object ResolveAsset(string s, Type t) { return s.StartsWith("res:") ? Load(s.Substring(4), t) : AssetLoader.Blank(t, s); }
 
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
         public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
@@ -290,8 +289,6 @@ namespace UnityEngine
                 }
             return found.Where(o => o != null).ToArray();
         }
-
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
     }
 
     public class TextAsset : Object
@@ -300,7 +297,6 @@ namespace UnityEngine
         public TextAsset() : this("") { }
         public TextAsset(string text) { m_Text = text ?? ""; }
         public string text { get { return m_Text; } }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(m_Text); } }
         public override string ToString() { return m_Text; }
     }
 
@@ -312,7 +308,5 @@ namespace UnityEngine
             Serializer.ApplyDefaults(so);
             return so;
         }
-        public static ScriptableObject CreateInstance(string className) { return CreateInstance(TypeResolver.Find(className)); }
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's yield instructions: WaitForSeconds(Realtime), WaitForEndOfFrame, WaitUntil/WaitWhile, Coroutine, AsyncOperation.
+// Stand-in for the Unity engine's yield instructions: WaitForSeconds, WaitForEndOfFrame, WaitUntil/WaitWhile, Coroutine, AsyncOperation.
 using System;
 using System.Collections;
 
@@ -28,13 +28,6 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float m_Until;
-        public WaitForSecondsRealtime(float time) { m_Until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup + 1e-4f < m_Until; } }
-    }
-
     public sealed class WaitUntil : CustomYieldInstruction
     {
         readonly Func<bool> m_Predicate;
@@ -53,9 +46,7 @@ namespace UnityEngine
     {
         internal bool m_Done;
         public bool isDone { get { return m_Done; } }
-        public float progress { get { return m_Done ? 1f : (allowSceneActivation ? 0f : 0.9f); } }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Complete() { m_Done = true; completed?.Invoke(this); }
     }

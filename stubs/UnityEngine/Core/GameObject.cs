@@ -27,19 +27,10 @@ namespace UnityEngine
             foreach (Type t in components) if (t != typeof(RectTransform) && t != typeof(Transform)) AddComponent(t);
         }
 
-        internal static GameObject CreateAsset(string name, bool rect)
-        {
-            bool was = Host.s_Loading; Host.s_Loading = true;
-            try { var go = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name); go.m_IsAsset = true; return go; }
-            finally { Host.s_Loading = was; }
-        }
-
         public GameObject gameObject { get { return this; } }
         public Transform transform { get { return m_Transform; } }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public Scene scene { get { return SceneManager.SceneFromHandle(m_Scene); } }
-        public bool isStatic { get; set; }
 
         public bool activeSelf { get { return m_ActiveSelf; } }
         public bool activeInHierarchy
@@ -61,8 +52,6 @@ namespace UnityEngine
             bool now = activeInHierarchy;
             if (was != now) Host.HierarchyActiveChanged(this, now);
         }
-
-        [Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
         public bool CompareTag(string t) { return tag == t; }
 
@@ -104,31 +93,13 @@ namespace UnityEngine
             foreach (Component c in m_Components) if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
             return null;
         }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() { return m_Components.Where(c => !c.m_Destroyed).OfType<T>().ToArray(); }
         public Component[] GetComponents(Type type) { return m_Components.Where(c => !c.m_Destroyed && type.IsInstanceOfType(c)).ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)m_Transform.FindInChildren(typeof(T), includeInactive); }
-        public Component GetComponentInChildren(Type type) { return m_Transform.FindInChildren(type, false); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_Transform.AllInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
         public T GetComponentInParent<T>() { return (T)(object)m_Transform.FindInParents(typeof(T)); }
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            var list = new List<T>();
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-                if (includeInactive || t.m_GameObject.activeInHierarchy) list.AddRange(t.m_GameObject.GetComponents<T>());
-            return list.ToArray();
-        }
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null); }
-        public void SendMessage(string methodName, object value)
-        {
-            foreach (Component c in m_Components.ToArray())
-                if (c is MonoBehaviour mb) Host.Call(mb, methodName, value);
-        }
-        public void BroadcastMessage(string methodName) { foreach (Transform t in m_Transform.AllInChildren(typeof(Transform), false)) t.m_GameObject.SendMessage(methodName); }
 
         internal void SetSceneRecursive(int scene)
         {
@@ -152,6 +123,5 @@ namespace UnityEngine
         }
         public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
         public static GameObject FindWithTag(string tag) { return Host.LiveObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return Host.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
     }
 }

@@ -106,7 +106,7 @@ namespace UnityEngine
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
         }
 
-        /// <summary>Calls a method by name, as Invoke, SendMessage and StartCoroutine(string) do.</summary>
+        /// <summary>Calls a method by name, as Invoke and StartCoroutine(string) do.</summary>
         internal static object Call(MonoBehaviour mb, string name, object arg, bool returnResult = false)
         {
             MethodInfo m = FindMethod(mb.GetType(), name, arg == null ? 0 : 1) ?? FindMethod(mb.GetType(), name, 0);
@@ -331,10 +331,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour mb, string method)
         {
             s_Invokes.RemoveAll(i => i.Owner == (object)mb && (method == null || i.Method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return s_Invokes.Any(i => i.Owner == (object)mb && (method == null || i.Method == method));
         }
         static void RunInvokes()
         {

@@ -13,7 +13,6 @@ namespace UnityEngine
         string m_Name = "";
 
         public virtual string name { get { return m_Name; } set { m_Name = value ?? ""; } }
-        public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return m_InstanceID; }
         public override int GetHashCode() { return m_InstanceID; }
@@ -48,7 +47,6 @@ namespace UnityEngine
             Host.ScheduleDestroy(obj, t);
         }
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Host.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -74,9 +72,6 @@ namespace UnityEngine
             return found.ToArray();
         }
     }
-
-    [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 
     public class MissingReferenceException : Exception
     {

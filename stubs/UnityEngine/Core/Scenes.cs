@@ -15,11 +15,6 @@ namespace UnityEngine.SceneManagement
         internal string m_Name;
         public string name { get { return m_Name; } }
         public int handle { get { return m_Handle; } }
-        public int buildIndex { get { return SceneManager.BuildIndex(m_Name); } }
-        public bool isLoaded { get { return m_Handle != 0; } }
-        public string path { get { return "Assets/Scenes/" + m_Name + ".unity"; } }
-        public bool IsValid() { return m_Handle != 0; }
-        public GameObject[] GetRootGameObjects() { int h = m_Handle; return Host.LiveObjects().Where(g => g.m_Scene == h && g.transform.parent == null).ToArray(); }
         public static bool operator ==(Scene a, Scene b) { return a.m_Handle == b.m_Handle; }
         public static bool operator !=(Scene a, Scene b) { return a.m_Handle != b.m_Handle; }
         public override bool Equals(object o) { return o is Scene s && s == this; }
@@ -38,22 +33,12 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         internal static int ActiveHandle { get { return s_Active.m_Handle; } }
-        internal static Scene SceneFromHandle(int h) { return h == DontDestroyScene ? new Scene { m_Handle = h, m_Name = "DontDestroyOnLoad" } : h == s_Active.m_Handle ? s_Active : new Scene(); }
         static string ScenesDir { get { return Path.Combine(AssetLoader.AssetsRoot, "Scenes"); } }
-        static string[] BuildScenes { get { return Directory.Exists(ScenesDir) ? Directory.GetFiles(ScenesDir, "*.json").Select(Path.GetFileNameWithoutExtension).OrderBy(n => n).ToArray() : new string[0]; } }
-        internal static int BuildIndex(string name) { return System.Array.IndexOf(BuildScenes, name); }
 
-        public static int sceneCount { get { return 1; } }
         public static Scene GetActiveScene() { return s_Active; }
-        public static Scene GetSceneAt(int index) { return s_Active; }
-        public static Scene GetSceneByName(string name) { return s_Active.m_Name == name ? s_Active : new Scene(); }
 
-        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(sceneName); }
-        public static void LoadScene(int sceneBuildIndex) { Queue(BuildScenes[sceneBuildIndex]); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(sceneName); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Queue(BuildScenes[sceneBuildIndex]); }
 
         static AsyncOperation Queue(string name)
         {
@@ -89,7 +74,6 @@ namespace UnityEngine.SceneManagement
             List<GameObject> roots;
             using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(ScenesDir, name + ".json")), Serializer.JsonOptions))
                 roots = AssetLoader.Load(doc.RootElement, name + ".json", false);
-            Time.LevelLoaded();
             activeSceneChanged?.Invoke(old, s_Active);
             foreach (GameObject r in roots) Host.ActivateTree(r);
             // As in Unity, a throwing handler is logged (the handlers after it don't run); the load itself stands.
