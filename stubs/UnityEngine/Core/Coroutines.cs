@@ -45,6 +45,7 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_Done;
+        internal int m_DueFrame;
         public bool isDone { get { return m_Done; } }
         public bool allowSceneActivation { get; set; } = true;
         public event Action<AsyncOperation> completed;

@@ -47,17 +47,21 @@ namespace UnityEngine.SceneManagement
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
                 return null;
             }
-            var op = new AsyncOperation();
+            var op = new AsyncOperation { m_DueFrame = Time.frameCount + LoadFrames };
             s_Pending.Add(new KeyValuePair<string, AsyncOperation>(name, op));
             return op;
         }
 
-        /// <summary>Loads that were asked for during the last frame happen at the start of the next one (an async load waits for allowSceneActivation).</summary>
+        /// <summary>A load takes time on a device, and the game's waits beside one rely on it (EndPokerPopup hides, releasing its
+        /// notification lock, 0.6 s after asking for the map, before the load's sceneLoaded disables it): here 6 frames (0.2 s).</summary>
+        const int LoadFrames = 6;
+
+        /// <summary>A load happens at the start of a frame once its loading time has passed (and allowSceneActivation is set).</summary>
         internal static void RunPending()
         {
             foreach (var p in s_Pending.ToArray())
             {
-                if (!p.Value.allowSceneActivation) continue;
+                if (!p.Value.allowSceneActivation || Time.frameCount < p.Value.m_DueFrame) continue;
                 s_Pending.Remove(p);
                 LoadNow(p.Key);
                 p.Value.Complete();
