@@ -109,7 +109,7 @@ public class ObjectivesTests
             run.Tap("TrophyAnimationOverlay.Clicked");
             run.Tap("OfferMenu.Hide");
         }
-        run.Wait(2);
+        run.Wait(6);
     }
 
     [Fact]

@@ -53,8 +53,8 @@ namespace UnityEngine.SceneManagement
         }
 
         /// <summary>A load takes time on a device, and the game's waits beside one rely on it (EndPokerPopup hides, releasing its
-        /// notification lock, 0.6 s after asking for the map, before the load's sceneLoaded disables it): here 6 frames (0.2 s).</summary>
-        const int LoadFrames = 6;
+        /// notification lock, 0.6 s after asking for the map, before the load's sceneLoaded disables it): here 30 frames (1 s).</summary>
+        const int LoadFrames = 30;
 
         /// <summary>A load happens at the start of a frame once its loading time has passed (and allowSceneActivation is set).</summary>
         internal static void RunPending()

@@ -277,7 +277,7 @@ namespace UnityEngine
 
         static void Newline(StringBuilder sb, bool pretty, int indent) { if (pretty) sb.Append('\n').Append(' ', indent * 4); }
 
-        static void WriteString(StringBuilder sb, string s)
+        internal static void WriteString(StringBuilder sb, string s)
         {
             sb.Append('"');
             foreach (char c in s)
