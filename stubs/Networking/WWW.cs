@@ -12,6 +12,7 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        static readonly HashSet<WWW> s_InFlight = new HashSet<WWW>();
 
         readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
         volatile bool m_Done;
@@ -27,7 +28,15 @@ namespace UnityEngine
                 Finish(null, "<url> malformed");
                 return;
             }
+            lock (s_InFlight) s_InFlight.Add(this);
             Task.Run(() => Fetch(uri));
+        }
+
+        /// <summary>A request takes real time, as on a device: while one is in flight, a frame lasts up to its step in
+        /// real time (less when the answer comes sooner), so simulated time doesn't outrun the network.</summary>
+        internal static void PaceFrame(float step)
+        {
+            lock (s_InFlight) if (s_InFlight.Count > 0) Monitor.Wait(s_InFlight, TimeSpan.FromSeconds(step));
         }
 
         async Task Fetch(Uri uri)
@@ -63,6 +72,7 @@ namespace UnityEngine
         {
             m_Bytes = bytes;
             m_Error = error;
+            lock (s_InFlight) if (s_InFlight.Remove(this)) Monitor.PulseAll(s_InFlight);
             m_Done = true;
         }
 

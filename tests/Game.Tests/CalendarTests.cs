@@ -14,13 +14,12 @@ public class CalendarTests
         return new Reward(percentage, level, items.Select(i => new Item("", "", i.id) { amount = i.amount }).ToList());
     }
 
-    // Needs the loopback web responder (http_proxy): the calendar checks the connection.
     [Fact]
     public void ADayDoneAtTheTableIsClaimedOnceItsChestLandsInTheInventoryAndRemindMeSchedules()
     {
         using var run = new GameRun();
         run.Wait(30);
-        Assert.True(CalendarManager.Instance.Online, "the calendar's connection check failed: run with http_proxy and the web responder");
+        Assert.True(CalendarManager.Instance.Online, "the calendar's connection check failed");
         CalendarDay today = CalendarManager.Instance.GetCurrentDay();
         Assert.Equal(CalendarObjectiveType.PLAY_HANDS, today.objective.type);
 

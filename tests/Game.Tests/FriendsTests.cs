@@ -3,7 +3,6 @@ using GameSparks;
 using UnityEngine;
 using Xunit;
 
-// The connection check needs the game's fixed URLs answered: run with http_proxy pointing at ../shared/web-responder.
 [Collection("game")]
 public class FriendsTests
 {

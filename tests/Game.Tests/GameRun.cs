@@ -13,14 +13,16 @@ public class GameCollection { }
 
 /// <summary>Boots the game as the example does (StartScreen, then the player loop) on a PlayerPrefs file of its own,
 /// and acts through the example's commands. Each run starts from fresh static state, as Unity's domain reload gives
-/// every start of the game.</summary>
+/// every start of the game. The game's fixed URLs reach a loopback responder through the proxy setting.</summary>
 public sealed class GameRun : IDisposable
 {
+    static readonly WebResponder s_Web = new WebResponder(0);
     public readonly string PrefsFile;
 
     public GameRun(string prefsFile = null)
     {
         Statics.SnapshotOnce();
+        System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy(s_Web.Url);
         PrefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid() + ".json");
         PlayerPrefs.StoragePath = PrefsFile;
         Host.Boot("StartScreen");

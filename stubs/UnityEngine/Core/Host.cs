@@ -35,6 +35,7 @@ namespace UnityEngine
         /// <summary>Runs one frame of the player loop.</summary>
         public static void Frame()
         {
+            WWW.PaceFrame(FrameStep);
             Time.Advance(FrameStep);
             SceneManager.RunPending();
             RunStarts();
