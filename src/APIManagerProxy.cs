@@ -51,6 +51,7 @@ public class APIManagerProxy : Singleton<APIManagerProxy> {
 		
 		Singleton<APIManager>.Instance.AddAPIProxy("FirebaseMessagingAPIProxy" ,new List<BuildPlatform>(){BuildPlatform.GooglePlay});
 		Singleton<APIManager>.Instance.AddAPIProxy(typeof(DMPApiProxy).ToString()			   	  ,new List<BuildPlatform>(){BuildPlatform.GooglePlay});
+		Singleton<APIManager>.Instance.AddAPIProxy(typeof(ReferralAPIProxy).ToString()		   	  ,new List<BuildPlatform>(){BuildPlatform.GooglePlay, BuildPlatform.iOS});
 		
 		// Init must come last; proxies added after this call are not part of the startup pass.
 		Singleton<APIManager>.Instance.Init();
