@@ -103,6 +103,7 @@ public class ReferralManager : Singleton<ReferralManager>
         SaveAndLoadProxy.Instance.Save(PROCESSED_INVITEES_SAVEKEY, json);
         Singleton<APIManager>.Instance.ReportAPIAction(APIActionList.REFER_FRIEND_SAVE_PROCESSED_INVITEES_TO_DB, json);
 
-        MenuManager.Instance.Show<ReferFriendMenu>(LanguageManager.GetText("REFER_FRIEND").ToUpper(), "", LanguageManager.GetText("REFER_FRIEND_REWARD"), null, GetRewardAmount() * newInvitees);
+        int reward = GetRewardAmount() * newInvitees;
+        MenuManager.Instance.Show<ReferFriendMenu>(LanguageManager.GetText("REFER_FRIEND").ToUpper(), UITools.ShortFormatNumber(reward, true, 10000, 3), LanguageManager.GetText("REFER_FRIEND_REWARD"), null, reward);
     }
 }
