@@ -21,7 +21,7 @@ public class FreeChipsTests
         using var run = new GameRun();
         run.Wait(30);
         FreeChipsMenu menu = OpenFreeChips(run);
-        // A store build: no daily bonus; refer-a-friend needs a referral backend that nothing serves.
+        // A store build: no daily bonus; refer-a-friend needs three won matches.
         Assert.False(menu.sectionDailyBonus.gameObject.activeSelf);
         Assert.False(menu.sectionReferFriend.gameObject.activeSelf);
 
