@@ -122,7 +122,8 @@ namespace UnityEngine.UI
         }
 
         public void AddOptions(List<OptionData> options) { this.options.AddRange(options); RefreshShownValue(); }
-        public void ClearOptions() { options.Clear(); m_value = 0; RefreshShownValue(); }
+        // As Unity 2017's uGUI Dropdown does: clearing the options keeps the value (the caption shows it clamped to the options).
+        public void ClearOptions() { options.Clear(); RefreshShownValue(); }
         public void RefreshShownValue()
         {
             if (captionText != null) captionText.text = options.Count > 0 ? options[Mathf.Clamp(m_value, 0, options.Count - 1)].text : "";

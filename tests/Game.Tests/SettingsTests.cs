@@ -6,7 +6,7 @@ using Xunit;
 public class SettingsTests
 {
     [Fact]
-    public void MusicOffAndGermanSurviveARestartHelpOpensItsAddressesQuitNoKeepsTheGameAndAResetClearsTheSave()
+    public void MusicOffAndGermanSurviveARestartEnglishCanBeChosenAgainHelpOpensItsAddressesQuitNoKeepsTheGameAndAResetClearsTheSave()
     {
         var urls = new List<string>();
         Application.LogCallback log = (m, s, t) => { if (m.StartsWith("Application.OpenURL: ")) urls.Add(m.Substring(21)); };
@@ -45,6 +45,12 @@ public class SettingsTests
             Assert.False(GameManager.Instance.LoadSettings().musicOn);
             Assert.Equal(SystemLanguage.German, LanguageManager.SelectedLanguage);
             run.Tap("HamburgerMenuSettingsButton.OnClick"); run.Wait(1);
+            // Back to English through the same dropdown, its caption naming the language shown; the choice is saved.
+            Assert.Contains("LanguageDropdown/Label: Deutsch", run.Show());
+            run.Tap("LanguageDropdown 0");
+            Assert.Contains("Music/Label: MUSIC", run.Show());
+            Assert.Contains("LanguageDropdown/Label: English", run.Show());
+            Assert.Equal("English", Singleton<SaveAndLoadProxy>.Instance.Load("systemLanguage"));
             run.Tap("SettingsMenu.ResetGameClicked"); run.Wait(1);
             run.Tap("DecisionMenu.RightButtonClicked");
             Assert.False(Singleton<SaveAndLoadProxy>.Instance.HasKey("SettingsData"));
