@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
@@ -56,6 +57,26 @@ public class SettingsTests
             Assert.False(Singleton<SaveAndLoadProxy>.Instance.HasKey("SettingsData"));
             Assert.False(Singleton<SaveAndLoadProxy>.Instance.HasKey("systemLanguage"));
             Assert.True(Host.QuitRequested);
+        }
+    }
+
+    [Fact]
+    public void AfterASignInTheNextStartSignsInToGooglePlayGamesByItselfAndReportsTheAchievementsEarned()
+    {
+        // A player who has won Miami: its achievements are earned at the map's first load.
+        string prefs = PokerTests.Prefs(0, "\"MIAMI\": {\"string\": \"{\\\"finishedAtPosition\\\":1}\"}");
+        using (var run = new GameRun(prefs))
+        {
+            Assert.True(MenuManager.Instance.MenuOpen("GooglePlayStoreSignInMenu"));
+            run.Tap("GooglePlayStoreSignInMenu.OnClickSignIn"); run.Wait(1);
+            Assert.True(GameServicesManager.instance.signedIn);
+        }
+        using (var run = new GameRun(prefs))
+        {
+            run.Wait(1);
+            Assert.True(GameServicesManager.instance.signedIn);
+            Assert.Contains("GPGSSignIn/Text: Sign out", run.Show());
+            Assert.True(PlayGamesPlatform.Instance.GetAchievement(GPGSIds.achievement_rookie).IsUnlocked);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Screen, Resolution, SystemInfo, QualitySettings, ScreenCapture, SystemLanguage and the Android bridge (no Java here: calls do nothing).
+// Stand-in for the Unity engine: Screen, Resolution, SystemInfo, QualitySettings, ScreenCapture, SystemLanguage and the Android bridge (no Java here: calls do nothing; a call asking for a Java object gets one, as a phone with Play services answers).
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -84,10 +84,14 @@ namespace UnityEngine
     {
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) { return default(T); }
+        public T Call<T>(string methodName, params object[] args) { return Answer<T>(); }
         public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-        public T GetStatic<T>(string fieldName) { return default(T); }
+        public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(); }
+        public T GetStatic<T>(string fieldName) { return Answer<T>(); }
+
+        // The Java objects asked for (an instance, the current activity) exist; other answers are the type's default, so
+        // GoogleApiAvailability.isGooglePlayServicesAvailable answers 0, ConnectionResult.SUCCESS, as on a phone with Play services.
+        static T Answer<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default(T); }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
