@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
@@ -6,7 +7,7 @@ using Xunit;
 public class SettingsTests
 {
     [Fact]
-    public void MusicOffAndGermanSurviveARestartHelpOpensItsAddressesQuitNoKeepsTheGameAndAResetClearsTheSave()
+    public void MusicOffAndGermanSurviveARestartEnglishCanBeChosenAgainHelpOpensItsAddressesQuitNoKeepsTheGameAndAResetClearsTheSave()
     {
         var urls = new List<string>();
         Application.LogCallback log = (m, s, t) => { if (m.StartsWith("Application.OpenURL: ")) urls.Add(m.Substring(21)); };
@@ -45,11 +46,37 @@ public class SettingsTests
             Assert.False(GameManager.Instance.LoadSettings().musicOn);
             Assert.Equal(SystemLanguage.German, LanguageManager.SelectedLanguage);
             run.Tap("HamburgerMenuSettingsButton.OnClick"); run.Wait(1);
+            // Back to English through the same dropdown, its caption naming the language shown; the choice is saved.
+            Assert.Contains("LanguageDropdown/Label: Deutsch", run.Show());
+            run.Tap("LanguageDropdown 0");
+            Assert.Contains("Music/Label: MUSIC", run.Show());
+            Assert.Contains("LanguageDropdown/Label: English", run.Show());
+            Assert.Equal("English", Singleton<SaveAndLoadProxy>.Instance.Load("systemLanguage"));
             run.Tap("SettingsMenu.ResetGameClicked"); run.Wait(1);
             run.Tap("DecisionMenu.RightButtonClicked");
             Assert.False(Singleton<SaveAndLoadProxy>.Instance.HasKey("SettingsData"));
             Assert.False(Singleton<SaveAndLoadProxy>.Instance.HasKey("systemLanguage"));
             Assert.True(Host.QuitRequested);
+        }
+    }
+
+    [Fact]
+    public void AfterASignInTheNextStartSignsInToGooglePlayGamesByItselfAndReportsTheAchievementsEarned()
+    {
+        // A player who has won Miami: its achievements are earned at the map's first load.
+        string prefs = PokerTests.Prefs(0, "\"MIAMI\": {\"string\": \"{\\\"finishedAtPosition\\\":1}\"}");
+        using (var run = new GameRun(prefs))
+        {
+            Assert.True(MenuManager.Instance.MenuOpen("GooglePlayStoreSignInMenu"));
+            run.Tap("GooglePlayStoreSignInMenu.OnClickSignIn"); run.Wait(1);
+            Assert.True(GameServicesManager.instance.signedIn);
+        }
+        using (var run = new GameRun(prefs))
+        {
+            run.Wait(1);
+            Assert.True(GameServicesManager.instance.signedIn);
+            Assert.Contains("GPGSSignIn/Text: Sign out", run.Show());
+            Assert.True(PlayGamesPlatform.Instance.GetAchievement(GPGSIds.achievement_rookie).IsUnlocked);
         }
     }
 }
