@@ -82,7 +82,7 @@ public static class Commands
         Toggle toggle = go.GetComponent<Toggle>();
         if (toggle != null) { if (toggle.interactable) toggle.isOn = !toggle.isOn; return "toggled " + target; }
         Button button = go.GetComponent<Button>();
-        if (button == null || !button.interactable) return target + " is not interactable";
+        if (button == null || !button.interactable || !button.enabled) return target + " is not interactable";
         button.onClick.Invoke();
         return "tapped " + target;
     }
