@@ -17,14 +17,22 @@ public class NotoriousTests
     {
         // MIAMI won fulfils HAWAII's requirement (a trophy in region 1); rank 10 makes HAWAII's player the next one.
         using var run = new GameRun(PokerTests.Prefs(3, "\"MIAMI\": {\"string\": \"{\\\"finishedAtPosition\\\":1}\"}"));
-        run.Tap("NotoriousHUDButton.OnClick");
+        run.Tap("NotoriousButton");
+        run.Wait(1);
+        Assert.True(Shown<NotoriousMenu>());
+        run.Tap("NotoriousMenu.Hide");
+        run.Wait(1);
+        // A player higher up the list is not ready for the challenge yet; its popup opens the ladder.
+        run.Tap("BERMUDA");
+        run.Wait(1);
+        Assert.Equal("tapped ListButton", run.Tap("ListButton"));
         run.Wait(1);
         Assert.True(Shown<NotoriousMenu>());
         run.Tap("NotoriousMenu.Hide");
         run.Wait(1);
         Assert.Equal("clicked HAWAII", run.Tap("HAWAII"));
         run.Wait(1);
-        Assert.Equal("tapped NotoriousChallengePopup.AcceptPressed", run.Tap("NotoriousChallengePopup.AcceptPressed"));
+        Assert.Equal("tapped AcceptButton", run.Tap("AcceptButton"));
         run.Wait(3);
         Assert.Equal("Poker", run.Scene);
         Assert.Equal(SpotType.NotoriousSpot, MatchManager.Instance.CurrentSpot.spotType);
@@ -50,7 +58,7 @@ public class NotoriousTests
         Assert.Equal(won ? 9 : 10, NotoriousList.Instance.UserNotoriousPosition);
 
         // After a win (its trophy overlay closed) the next player (BERMUDA) asks for a golden trophy at ATLANTICCITY first.
-        run.Tap("TrophyAnimationOverlay.Clicked");
+        if (won) run.Tap("TrophyButton");
         run.Wait(4);
         run.Tap(won ? "BERMUDA" : "HAWAII");
         run.Wait(1);

@@ -9,6 +9,7 @@ using IxdeTo.PokerWorld.Slots.AutoSpin;
 using IxdeTo.PokerWorld.Slots.Calculations;
 using IxdeTo.PokerWorld.Slots.Responses;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
@@ -32,16 +33,16 @@ public class SlotsTests
         Events.OnSpin += onSpin;
         try
         {
-            run.Tap("BoatHUDButton.OnClick");
-            run.Tap("GoToSlotBoatSpotButton.OnClick");
+            run.Tap("BoatButton");
+            run.Tap("GoToSlots");
             run.Wait(2);
-            run.Tap("BoatPlayPopup.OnClick");
+            run.Tap("PlayButton");
             run.Wait(4);
             Assert.Equal("Slots", run.Scene);
 
             // The free spin of the day costs nothing, pays on the region's free spin value and is next due in 23 h.
             long chips = PlayerManager.Instance.UserChips;
-            run.Tap("BottomBarView.SpinPressed");
+            Assert.Equal("tapped FreeSpin", run.Tap("FreeSpin"));
             run.Wait(6);
             Assert.True(spins[0].freeSpin);
             Assert.Equal(500, spins[0].betAmount);
@@ -49,9 +50,9 @@ public class SlotsTests
             Assert.InRange(Singleton<SaveAndLoadProxy>.Instance.LoadInt("freeSpinTimeSaveKey") - Singleton<TimeManager>.Instance.RealTime, 82790, 82800);
 
             // A paid spin at the second bet: the bet is taken and the spin's win paid.
-            run.Tap("BottomBarView.IncreaseBetPressed");
+            run.Tap("IncreaseBet");
             chips = PlayerManager.Instance.UserChips;
-            run.Tap("BottomBarView.SpinPressed");
+            Assert.Equal("tapped Spin", run.Tap("Spin"));
             run.Wait(6);
             Assert.False(spins[1].freeSpin);
             Assert.Equal(1000, spins[1].betAmount);
@@ -62,13 +63,13 @@ public class SlotsTests
 
             // The dropdown's "5": five spins on their own, then it stops.
             chips = PlayerManager.Instance.UserChips;
-            Object.FindObjectsOfType<AutoSpinDropdownItem>().First(i => i.value == 5).OnClick();
+            Object.FindObjectsOfType<AutoSpinDropdownItem>().First(i => i.value == 5).GetComponent<Button>().onClick.Invoke();
             run.Wait(60);
             Assert.Equal(7, spins.Count);
             Assert.All(spins.Skip(2), s => Assert.True(s.autoSpin && s.betAmount == 1000));
             Assert.Equal(chips + spins.Skip(2).Sum(s => s.totalWinAmount - 1000), PlayerManager.Instance.UserChips);
 
-            run.Tap("LeaveHUDButton.OnClick");
+            run.Tap("LeaveButton");
             run.Tap("LeaveSlotsMenu.LeaveClicked");
             run.Wait(5);
             Assert.Equal("WorldSceneNewV3", run.Scene);

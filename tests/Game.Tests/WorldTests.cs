@@ -33,6 +33,10 @@ public class WorldTests
                 Assert.Equal("SpotInfoPopup", OpenPopup());
                 run.Tap("NASHVILLE"); run.Wait(1);
                 Assert.Equal("SpotLockedByLevelInfoPopup", OpenPopup());
+                // Its info button queues the buddy's word on levels, shown once the open message is closed.
+                run.Tap("InfoButton");
+                run.Tap("PersonalMessageMenu.CloseButtonClicked"); run.Wait(2);
+                Assert.Contains("Your level is too low", run.Show());
                 run.Tap("JACKSONVILLE"); run.Wait(1);
                 Assert.Equal("SpotLockedByLinkedInfoPopup", OpenPopup());
                 run.Tap("BOAT_1"); run.Wait(1);
