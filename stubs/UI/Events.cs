@@ -10,12 +10,14 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    /// <summary>A listener wired in a scene or prefab: a public method ("Type.Method") of a component on the target object.</summary>
+    /// <summary>A listener wired in a scene or prefab: a public method ("Type.Method") of a component on the target object,
+    /// given the event's own arguments, or the static argument the inspector can set (argument, e.g. a tab's index).</summary>
     [Serializable]
     public class PersistentCall
     {
         public GameObject target;
         public string method;
+        public string argument;
     }
 
     [Serializable]
@@ -31,9 +33,10 @@ namespace UnityEngine.Events
             {
                 int dot = p.method.LastIndexOf('.');
                 Component c = p.target == null ? null : p.target.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == p.method.Substring(0, dot) || x.GetType().FullName == p.method.Substring(0, dot));
-                MethodInfo m = c?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(x => x.Name == p.method.Substring(dot + 1) && x.GetParameters().Length == args.Length);
+                bool given = !string.IsNullOrEmpty(p.argument);
+                MethodInfo m = c?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(x => x.Name == p.method.Substring(dot + 1) && x.GetParameters().Length == (given ? 1 : args.Length));
                 if (m == null) Debug.LogWarning("UnityEvent: no " + p.method + " on " + (p.target == null ? "null" : p.target.name));
-                else m.Invoke(c, args);
+                else m.Invoke(c, given ? new[] { Convert.ChangeType(p.argument, m.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) } : args);
             }
         }
 
