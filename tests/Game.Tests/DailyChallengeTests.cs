@@ -13,7 +13,7 @@ public class DailyChallengeTests
         using var run = new GameRun(PokerTests.Prefs(0, "\"DailyChallengeData\": {\"string\": \"{\\\"challengeIndex\\\":0,\\\"challengesTotal\\\":7,\\\"cooldownEndTime\\\":0,\\\"dailyChallengeEndTime\\\":2000000000}\"}"));
         run.Tap("FreeChipsHUDButton.OnClick");
         run.Wait(1);
-        Assert.Equal("tapped DailyChallenge.OnClick", run.Tap("DailyChallenge.OnClick"));
+        Assert.Equal("tapped Card1", run.Tap("Card1"));
         run.Wait(3);
         Assert.Equal("Poker", run.Scene);
         Assert.Equal(SpotType.DailyChallengeSpot, MatchManager.Instance.CurrentSpot.spotType);

@@ -26,7 +26,7 @@ public class FreeChipsTests
         Assert.False(menu.sectionReferFriend.gameObject.activeSelf);
 
         long chips = PlayerManager.Instance.UserChips;
-        run.Tap("FreeChipsWatchVideo.OnClick");
+        run.Tap("WatchButton");
         run.Wait(1);
         Assert.Equal(chips + 1000000, PlayerManager.Instance.UserChips);
         Assert.Equal(1, Save.LoadInt("VideosWatchCount"));
@@ -42,7 +42,7 @@ public class FreeChipsTests
         long chips = PlayerManager.Instance.UserChips;
         for (int i = 0; i < 6; i++)
         {
-            run.Tap("FreeChipsWatchVideo.OnClick");
+            run.Tap("WatchButton");
             run.Wait(1);
         }
         Assert.Equal(chips + 5 * 1000000, PlayerManager.Instance.UserChips);
@@ -57,7 +57,7 @@ public class FreeChipsTests
         OpenFreeChips(run);
         Assert.Equal(0, Save.LoadInt("VideosWatchCount"));
         Assert.True(menu.sectionWatchVideo.button.interactable);
-        run.Tap("FreeChipsWatchVideo.OnClick");
+        run.Tap("WatchButton");
         run.Wait(1);
         Assert.Equal(chips + 6 * 1000000, PlayerManager.Instance.UserChips);
         Assert.Equal(1, Save.LoadInt("VideosWatchCount"));
@@ -107,7 +107,7 @@ public class FreeChipsTests
 
         // Logging in again through the upsell popup pays nothing more.
         MenuManager.Instance.Show<FacebookUpsellPopupMenu>();
-        run.Tap("FacebookUpsellPopupMenu.OnClickYesPlease");
+        run.Tap("YesButton");
         run.Wait(5);
         Assert.Equal(chips + 1000, PlayerManager.Instance.UserChips);
     }

@@ -29,7 +29,7 @@ public class FriendsTests
         run.Tap("FriendsHUDButton.OnClick");
         run.Wait(1);
         Assert.True(MenuManager.Instance.MenuOpen("FacebookUpsellPopupMenu"));
-        run.Tap("FacebookUpsellPopupMenu.OnClickYesPlease");
+        run.Tap("YesButton");
         run.Wait(3);
         Assert.True(Singleton<SocialManager>.Instance.HasAuthentication());
         return run;
@@ -58,10 +58,10 @@ public class FriendsTests
             run.Wait(1);
             Assert.Contains(GameSparksStandIn.SentRequests, r => r.Contains("ADD_FRIEND_BY_CODE") && r.Contains("DAVE4321ZXCV"));
             Assert.Equal("Dave", requests.SentRequestsList.Single().displayName);
-            run.Tap("MessageMenu.Hide");
+            run.Tap("OkButton");
 
             // Accept Carla's request: the server then lists her as a friend and Eve's request alone.
-            run.Tap("SocialMenu.ClickedTab 2");
+            run.Tap("RequestsTab");
             run.Wait(1);
             GameSparksStandIn.SetResponse("ListChallengeRequest.RECEIVED", Challenges(FromEve));
             GameSparksStandIn.SetResponse("ListGameFriendsRequest", Friends(Anna, Carla));

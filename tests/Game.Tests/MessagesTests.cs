@@ -17,7 +17,7 @@ public class MessagesTests
         Assert.True(MenuManager.Instance.MenuOpen("PersonalMessageMenu"));
         Assert.Contains("I'll help you", run.Show());
 
-        run.Tap("PersonalMessageMenu.RightButtonClicked");
+        run.Tap("RightButton");
         run.Wait(1);
         Assert.False(MenuManager.Instance.MenuOpen("PersonalMessageMenu"));
         Assert.Contains("SpotInfoPopup/Popup/topText: MIAMI", run.Show());

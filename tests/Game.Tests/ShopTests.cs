@@ -23,22 +23,23 @@ public class ShopTests
         Assert.True(MenuManager.Instance.MenuOpen("ShopMenu"));
         Assert.Equal(6, ShownPrices().Length);
         Assert.All(ShownPrices(), p => Assert.NotEmpty(p));
-        run.Tap("ShopMenu.OnTabTicketsClicked");
+        run.Tap("TicketsTab");
         Assert.Equal(5, ShownPrices().Length);
 
-        run.Tap("ShopProductUI.OnClick");
+        run.Tap("Product1");
         run.Wait(1);
         Assert.True(MenuManager.Instance.MenuOpen("MessageMenu"));
         Assert.Contains(LanguageManager.GetText("PURCHASE_FAILED_MESSAGE"), run.Show());
-        run.Tap("MessageMenu.Hide");
+        run.Tap("OkButton");
         run.Wait(1);
+        Assert.False(MenuManager.Instance.MenuOpen("MessageMenu"));
 
         // An offer (the debug key activates the out-of-chips and out-of-tickets offers) opens and its purchase ends unpaid too.
         run.Key(KeyCode.F8);
         run.Wait(2);
         Assert.True(MenuManager.Instance.MenuOpen("OfferMenu"));
         Assert.Equal(2, OfferManager.Instance.Data.activeOffers.Count);
-        run.Tap("OfferMenu.BuyButtonClicked");
+        run.Tap("BuyButton");
         run.Wait(1);
         Assert.True(MenuManager.Instance.MenuOpen("MessageMenu"));
         Assert.Equal(2, OfferManager.Instance.Data.activeOffers.Count);
@@ -59,15 +60,15 @@ public class ShopTests
             run.Tap("ChipsHUDButton.OnClick");
             run.Wait(1);
             ShopProduct pack = Object.FindObjectsOfType<ShopProductUI>().First(p => p.isActiveAndEnabled).shopProduct;
-            run.Tap("ShopProductUI.OnClick");
+            run.Tap("Product1");
             run.Wait(1);
             Assert.Equal(chips + pack.chips, PlayerManager.Instance.UserChips);
             float price = ShopManager.Instance.GetProductConfigList(ShopProductCurrencyType.CHIPS)[pack.index].price;
             Assert.Equal(price, ShopManager.Instance.TotalMoneySpend);
 
-            run.Tap("ShopMenu.OnTabTicketsClicked");
+            run.Tap("TicketsTab");
             ShopProduct tickets = Object.FindObjectsOfType<ShopProductUI>().First(p => p.isActiveAndEnabled).shopProduct;
-            run.Tap("ShopProductUI.OnClick");
+            run.Tap("Product1");
             run.Wait(1);
             Assert.Equal(tickets.tickets, PlayerManager.Instance.UserTickets);
             Assert.Equal(price + ShopManager.Instance.GetProductConfigList(ShopProductCurrencyType.TICKET)[tickets.index].price,
@@ -96,16 +97,16 @@ public class ShopTests
 
         // Too short: refused at once, before any request.
         run.Tap("InputField.set_text SHORT1");
-        run.Tap("CouponMenu.RedeemClicked");
+        run.Tap("RedeemButton");
         Assert.True(MenuManager.Instance.MenuOpen("MessageMenu"));
         Assert.Contains(refused, run.Show());
-        run.Tap("MessageMenu.Hide");
+        run.Tap("OkButton");
         run.Wait(1);
         Assert.False(MenuManager.Instance.MenuOpen("MessageMenu"));
 
         // Well formed: asked of the coupon server (here the loopback responder), whose answer carries no valid signature.
         run.Tap("InputField.set_text ABCDEFGHIJ");
-        run.Tap("CouponMenu.RedeemClicked");
+        run.Tap("RedeemButton");
         Assert.False(MenuManager.Instance.MenuOpen("MessageMenu"));
         run.Wait(3);
         Assert.True(MenuManager.Instance.MenuOpen("MessageMenu"));
