@@ -72,7 +72,7 @@ public class ObjectivesTests
         Assert.Equal(ObjectivesManagerState.COMPLETED, objectives.GetObjectivesState());
         objectives.ObjectiveRewardClaimed();
 
-        // Three offers a day: once they are used the menu offers a reminder for the 08:00 refill.
+        // Three offers a day: once they are used the menu shows the reminder for the 08:00 refill, on by default; its toggle turns it off.
         for (int i = 0; i < 3; i++)
         {
             Assert.True(objectives.AreThereNewObjectives());
@@ -80,14 +80,23 @@ public class ObjectivesTests
             objectives.ObjectiveFailed();
         }
         Assert.Equal(ObjectivesManagerState.IDLE_WITHOUT_OBJECTIVES, objectives.GetObjectivesState());
+        int scheduled = EtceteraAndroid.ScheduledNotifications.Count;
         MenuManager.Instance.Show<ObjectiveMenu>();
         run.Wait(1);
-        int scheduled = EtceteraAndroid.ScheduledNotifications.Count;
-        run.Tap("IdleWithoutObjectivesPanel.OnRemindMeClicked true");
         AndroidNotificationConfiguration reminder = EtceteraAndroid.ScheduledNotifications[scheduled];
         Assert.Equal("New objectives are waiting for you!", reminder.subtitle);
-        Assert.InRange(reminder.secondsFromNow, objectives.GetRefillDuration() - 2, objectives.GetRefillDuration());
-        Assert.True(LocalNotificationManager.Instance.IsNotificationActive(LocalNotificationType.OBJECTIVES_AVAILABLE));
+        Assert.InRange(reminder.secondsFromNow, objectives.GetRefillDuration() - 2, objectives.GetRefillDuration() + 2);
+        run.Tap("RemindMe");
+        Assert.False(LocalNotificationManager.Instance.IsNotificationActive(LocalNotificationType.OBJECTIVES_AVAILABLE));
+
+        // With no offers left a failed objective shows only OK, which clears it; Statistics has counted both failures past a deadline.
+        run.Tap("OkButton");
+        run.Wait(1);
+        objectives.ActivateObjective(new ObjectiveData { id = "late", objectiveType = ObjectiveType.POKERACTION_ALLIN, targetAmount = 1, duration = -1 });
+        MenuManager.Instance.Show<ObjectiveMenu>();
+        run.Tap("OkButton");
+        Assert.Equal(ObjectivesManagerState.IDLE_WITHOUT_OBJECTIVES, objectives.GetObjectivesState());
+        Assert.Equal(2, Singleton<Statistics>.Instance.data.objectivesFailed);
     }
 
     // A finish at the spot (first place by default): its popup's match cheats end the match through the game's own end-of-match path;
@@ -107,7 +116,7 @@ public class ObjectivesTests
         {
             run.Wait(1);
             run.Tap("TrophyAnimationOverlay.Clicked");
-            run.Tap("OfferMenu.Hide");
+            run.Tap("CloseButton");
         }
         run.Wait(6);
     }
@@ -124,20 +133,20 @@ public class ObjectivesTests
         Assert.True(ObjectivesManager.Instance.ObjectivesIntroduced);
         Assert.Contains("Complete objectives to win extra chips!", run.Show());
 
-        // The three offers are drawn at random; a fixed seed deals the same cards on every run.
-        typeof(ObjectivesManager).GetField("_random", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new System.Random(5));
-        run.Tap("PersonalMessageMenu.RightButtonClicked");
+        // The three offers are drawn at random; a fixed seed deals the same cards on every run, the trophies first.
+        typeof(ObjectivesManager).GetField("_random", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new System.Random(18));
+        run.Tap("RightButton");
         run.Wait(4);
         Assert.True(MenuManager.Instance.MenuOpen("ObjectiveMenu"));
         Assert.Equal(3, Object.FindObjectsOfType<ObjectiveItemOffered>().Length);
-        int card = ObjectivesManager.Instance.GetNewObjectives().FindIndex(o => o.objectiveType == ObjectiveType.WIN_TROPHIES);
-        run.Tap("IdleWithObjectivesPanel.ObjectiveClicked " + card);
+        Assert.Equal(ObjectiveType.WIN_TROPHIES, ObjectivesManager.Instance.GetNewObjectives()[0].objectiveType);
+        run.Tap("Item");
         run.Wait(1);
-        run.Tap("IdleWithObjectivesPanel.OnStartClicked");
+        run.Tap("StartButton");
         ObjectiveData objective = ObjectivesManager.Instance.GetActiveObjective();
         Assert.Equal(3, objective.targetAmount);
         Assert.Equal(ObjectivesManagerState.IN_PROGRESS, ObjectivesManager.Instance.GetObjectivesState());
-        run.Tap("ObjectiveInProgressPanel.OnOkClicked");
+        run.Tap("OkButton");
         run.Wait(1);
 
         // Three trophies at the next main spot: bronze, then silver, then gold.
@@ -149,8 +158,9 @@ public class ObjectivesTests
         run.Tap("ObjectiveHUDButton.OnClick");
         run.Wait(2);
         long chips = PlayerManager.Instance.UserChips;
-        run.Tap("ObjectiveCompletedPanel.OnClaimClicked");
+        run.Tap("ClaimButton");
         Assert.Equal(chips + objective.rewardAmount, PlayerManager.Instance.UserChips);
+        Assert.Equal(1, Singleton<Statistics>.Instance.data.objectivesCompleted);
         run.Wait(2);
         Assert.Equal(ObjectivesManagerState.IDLE_WITH_OBJECTIVES, ObjectivesManager.Instance.GetObjectivesState());
         Assert.Contains("\"amountCompleted\":1", Singleton<SaveAndLoadProxy>.Instance.Load("ObjectivesSaveData"));
