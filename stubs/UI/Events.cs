@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Events): UnityEvent and UnityAction; persistent (asset-wired) calls, then runtime listeners, in order.
+// Stand-in for the Unity engine (UnityEngine.Events): UnityEvent and UnityAction; persistent (asset-wired) calls, with a static int argument where the asset gives one, then runtime listeners, in order.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +16,8 @@ namespace UnityEngine.Events
     {
         public GameObject target;
         public string method;
+        // A static argument given with the call in the asset (Unity's m_Arguments.m_IntArgument), for a method that takes one int.
+        public int intArgument;
     }
 
     [Serializable]
@@ -31,9 +33,11 @@ namespace UnityEngine.Events
             {
                 int dot = p.method.LastIndexOf('.');
                 Component c = p.target == null ? null : p.target.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == p.method.Substring(0, dot) || x.GetType().FullName == p.method.Substring(0, dot));
-                MethodInfo m = c?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(x => x.Name == p.method.Substring(dot + 1) && x.GetParameters().Length == args.Length);
+                MethodInfo[] named = c == null ? new MethodInfo[0] : c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(x => x.Name == p.method.Substring(dot + 1)).ToArray();
+                MethodInfo m = named.FirstOrDefault(x => x.GetParameters().Length == args.Length)
+                    ?? named.FirstOrDefault(x => args.Length == 0 && x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType == typeof(int));
                 if (m == null) Debug.LogWarning("UnityEvent: no " + p.method + " on " + (p.target == null ? "null" : p.target.name));
-                else m.Invoke(c, args);
+                else m.Invoke(c, m.GetParameters().Length == args.Length ? args : new object[] { p.intArgument });
             }
         }
 
