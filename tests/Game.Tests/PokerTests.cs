@@ -114,7 +114,8 @@ public class PokerTests
         return Object.FindObjectsOfType<BaseMenu>().Any(m => m.gameObject.activeInHierarchy && m.GetType().Name.StartsWith("End"));
     }
 
-    // Plays the user's turns as they come: the given first turns, then all-in until an end popup shows.
+    // Plays the user's turns as they come, pressing the decision buttons by name: the given first turns,
+    // then all-in until an end popup shows.
     public static int PlayToTheEnd(GameRun run, params string[] firstTurns)
     {
         int turn = 0;
@@ -123,12 +124,12 @@ public class PokerTests
             run.Wait(0.5f);
             FoldButton fold = Object.FindObjectOfType<FoldButton>();
             if (fold == null || !fold.isActiveAndEnabled) continue;
-            if (turn < firstTurns.Length) run.Tap(firstTurns[turn]);
+            if (turn < firstTurns.Length) Assert.Equal("tapped " + firstTurns[turn], run.Tap(firstTurns[turn]));
             else
             {
                 // All-in: the whole stack as a bet, or the middle button when only all-in is left.
-                run.Tap("DecisionInterface.AllInPresetClicked");
-                if (run.Tap("BetButton.ButtonClicked").StartsWith("no active")) run.Tap("CheckButton.ButtonClicked");
+                run.Tap("AllInPreset");
+                if (run.Tap("BetButton").StartsWith("no active")) run.Tap("CheckButton");
             }
             turn++;
         }
@@ -180,16 +181,22 @@ public class PokerTests
         long before = PlayerManager.Instance.UserChips;
         Assert.Equal("clicked MIAMI", run.Tap("MIAMI"));
         run.Wait(1);
-        Assert.Equal("tapped SpotInfoPopup.StartClicked", run.Tap("SpotInfoPopup.StartClicked"));
+        Assert.Equal("tapped BuyIn", run.Tap("BuyIn"));
         run.Wait(2);
         Assert.Equal("Poker", run.Scene);
         Assert.Equal(before - 500, PlayerManager.Instance.UserChips);
         Assert.True(Singleton<SaveAndLoadProxy>.Instance.HasKey("PokerGameSaveData"));
-        run.Tap("PokerSpeedButton.UpdateSpeed");
-        run.Tap("PokerSpeedButton.UpdateSpeed");
+        run.Tap("SpeedToggle");
+        run.Tap("SpeedToggle");
         Assert.Equal(3f, PokerController.Instance.GetSpeed());
 
-        Assert.True(PlayToTheEnd(run, "FoldButton.ButtonClicked", "BetButton.ButtonClicked") >= 3);
+        // The top bar's exit asks first; staying keeps the match going.
+        run.Tap("ExitButton");
+        Assert.True(MenuManager.Instance.MenuOpen("LeavePokerMenu"));
+        run.Tap("StayButton");
+        Assert.False(MenuManager.Instance.MenuOpen("LeavePokerMenu"));
+
+        Assert.True(PlayToTheEnd(run, "FoldButton", "BetButton") >= 3);
         Assert.True(EndPopupShown());
         PokerPlayerInfo user = PokerController.Instance.GetPlayers().First(p => p.PlayerId == PlayerManager.Instance.UserInfo.PlayerId);
         // A cash game pays the final stack, whatever the place.
@@ -198,8 +205,7 @@ public class PokerTests
         Assert.Equal(1, MatchManager.Instance.AmountMatchesFinished);
         Assert.Equal(user.Rank, MatchManager.Instance.LastResult.placeNumber);
 
-        run.Tap("EndPokerPopup.OkClicked");
-        run.Tap("EndPokerLostPopup.OkClicked");
+        Assert.Equal("tapped ContinueButton", run.Tap("ContinueButton"));
         run.Wait(8);
         Assert.Equal("WorldSceneNewV3", run.Scene);
     }
