@@ -34,10 +34,14 @@ public class BlackjackTests
             chips = Chips;
 
             // The table's maximum (50,000 in region 1) is more than the chips held: refused.
-            run.Tap("BlackjackBetInterface.ClickedMax");
+            run.Tap("MaxButton");
             Assert.Contains("[menu] DecisionMenu", run.Show());
-            run.Tap("DecisionMenu.LeftButtonClicked");
-            run.Tap("BlackjackBetInterface.ClickedBet");
+            run.Tap("LeftButton");
+            // A chip adds its value to the bet (the 500 chip here, after the one the table put in); the remove button takes it off.
+            run.Tap("Chip1");
+            Assert.Contains("TotalBet/Amount: $1K", run.Show());
+            run.Tap("RemoveChipButton");
+            run.Tap("DealButton");
             run.Wait(2);
 
             // The round is saved with the dealt hands and the rest of the four decks (a natural is already paid).
@@ -57,7 +61,7 @@ public class BlackjackTests
             Assert.Equal(cards, string.Join(" ", hand.Cards));
 
             // (A natural has no decision: it was settled at the deal.)
-            run.Tap("StandButton.ButtonClicked");
+            run.Tap("StandButton");
             Assert.NotEqual(BlackjackResult.NONE, hand.Result);
             long paid = hand.Result == BlackjackResult.WON ? (hand.Blackjack ? 1250 : 1000) : hand.Result == BlackjackResult.PUSH ? 500 : 0;
             Assert.Equal(paid, hand.WonChips);
@@ -66,7 +70,7 @@ public class BlackjackTests
 
             run.Wait(12);
             run.Tap("LeaveHUDButton.OnClick");
-            run.Tap("LeaveBlackjackMenu.LeaveClicked");
+            run.Tap("LeaveButton");
             run.Wait(4);
             Assert.Equal("WorldSceneNewV3", run.Scene);
             Assert.False(SaveAndLoadProxy.Instance.HasKey("blackjackSaveKey"));
