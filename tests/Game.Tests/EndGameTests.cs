@@ -24,7 +24,7 @@ public class EndGameTests
         run.Tap("TrophyAnimationOverlay.Clicked");
         Assert.True(MenuManager.Instance.MenuOpen("EndAnimationPopup"));
         // Closed at once, the congratulations are sent while the final region's completion still holds the notification lock.
-        run.Tap("EndAnimationPopup.Hide");
+        Assert.Equal("tapped EndAnimationPopup", run.Tap("EndAnimationPopup"));
         run.Wait(0.8f); // unlocked, the first banner would show 0.53 s after the close
         Assert.Equal(1, NotificationManager.Instance.GetNotificationAmount());
         Assert.False(MenuManager.Instance.MenuOpen("MessageNotification"));
