@@ -26,19 +26,20 @@ public class CalendarTests
         // Today's objective: one hand at MIAMI played without folding; then leave the table.
         run.Tap("MIAMI");
         run.Wait(1);
-        run.Tap("SpotInfoPopup.StartClicked");
+        run.Tap("BuyIn");
         run.Wait(10);
         for (int i = 0; i < 30 && today.state != CalendarDayState.COMPLETED; i++)
         {
-            run.Tap("CheckButton.ButtonClicked");
+            run.Tap("CheckButton");
             run.Wait(5);
         }
         Assert.Equal(CalendarDayState.COMPLETED, today.state);
-        run.Tap("HamburgerMenuLeaveRoomButton.OnClick");
+        run.Tap("HamburgerButton");
+        run.Tap("LeaveRoom");
         run.Wait(1);
-        run.Tap("LeavePokerMenu.LeaveClicked");
+        run.Tap("LeaveButton");
         run.Wait(8);
-        run.Tap("EndPokerLostPopup.OkClicked");
+        run.Tap("ContinueButton");
         run.Wait(10);
         Assert.Equal("WorldSceneNewV3", run.Scene);
 
