@@ -35,6 +35,9 @@ namespace UnityEngine
         /// <summary>Runs one frame of the player loop.</summary>
         public static void Frame()
         {
+            // The host's commands run between frames, as a tap's handler runs inside a frame on a device: what they destroyed
+            // goes at the end of that frame, so before the next frame's Starts (Unity starts nothing destroyed in its frame).
+            RunDestroys();
             Time.Advance(FrameStep);
             SceneManager.RunPending();
             RunStarts();
