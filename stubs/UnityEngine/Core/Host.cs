@@ -36,6 +36,9 @@ namespace UnityEngine
         public static void Frame()
         {
             WWW.PaceFrame(FrameStep);
+            // The host's commands run between frames, as a tap's handler runs inside a frame on a device: what they destroyed
+            // goes at the end of that frame, so before the next frame's Starts (Unity starts nothing destroyed in its frame).
+            RunDestroys();
             Time.Advance(FrameStep);
             SceneManager.RunPending();
             RunStarts();
