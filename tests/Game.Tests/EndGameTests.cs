@@ -32,7 +32,7 @@ public class EndGameTests
         Assert.True(MenuManager.Instance.MenuOpen("MessageNotification"));
         Assert.Contains("Big Sam Walker </b></color> - Congratulations on your progress, rookie.", run.Show());
 
-        run.Tap("MessageNotification.Click");
+        run.Tap("MessageNotification");
         run.Wait(1);
         Assert.True(MenuManager.Instance.MenuOpen("MessageCenterMenu"));
     }

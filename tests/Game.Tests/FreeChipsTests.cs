@@ -70,11 +70,11 @@ public class FreeChipsTests
         run.Wait(30);
         OpenFreeChips(run);
         long chips = PlayerManager.Instance.UserChips;
-        run.Tap("FreeChipsRateUs.OnClick");
-        run.Tap("FreeChipsRateUs.OnClick");
+        run.Tap("RateUs");
+        run.Tap("RateUs");
         Assert.Equal(chips + 1000, PlayerManager.Instance.UserChips);
-        run.Tap("FreeChipsLikeUs.OnClick");
-        run.Tap("FreeChipsLikeUs.OnClick");
+        run.Tap("LikeUs");
+        run.Tap("LikeUs");
         Assert.Equal(chips + 2000, PlayerManager.Instance.UserChips);
 
         // Back from the store page: the claims are marked rewarded, and the sections stay hidden next time.
@@ -99,7 +99,7 @@ public class FreeChipsTests
         run.Wait(30);
         OpenFreeChips(run);
         long chips = PlayerManager.Instance.UserChips;
-        run.Tap("FreeChipsFBLogin.OnClick");
+        run.Tap("FBLogin");
         run.Wait(5);
         Assert.True(Singleton<SocialManager>.Instance.HasAuthentication());
         Assert.Equal("rewarded", Save.Load(FreeChipsMenu.SAVE_KEY_FB_LOGIN));

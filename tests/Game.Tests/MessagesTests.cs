@@ -52,7 +52,7 @@ public class MessagesTests
         Assert.Equal(2, notifications.GetNotificationAmount());
 
         // A click on the banner opens the message center with both messages, and the second banner follows.
-        run.Tap("MessageNotification.Click");
+        run.Tap("MessageNotification");
         run.Wait(1);
         Assert.True(MenuManager.Instance.MenuOpen("MessageCenterMenu"));
         Assert.Equal(2, Object.FindObjectsOfType<MessageObjectUI>().Length);

@@ -38,7 +38,7 @@ public class NotoriousTests
         Assert.Equal(SpotType.NotoriousSpot, MatchManager.Instance.CurrentSpot.spotType);
         // The buy-in is a ticket; no chips are charged.
         Assert.Equal((2, 20000L), (PlayerManager.Instance.UserTickets, PlayerManager.Instance.UserChips));
-        run.Tap("StartNotoriousPokerPopup.HidePanel");
+        run.Tap("StartNotoriousPokerPopup");
 
         PokerTests.PlayToTheEnd(run);
         bool won = Shown<EndNotoriousPokerPopup>();

@@ -42,7 +42,7 @@ public class ScreensTests
         run.Wait(30);
         run.Key(KeyCode.F8);
         run.Wait(1);
-        run.Tap("OfferMenu.Hide");
+        run.Tap("CloseButton");
         run.Wait(2);
         ShopButtonMessage hint = UnityEngine.Object.FindObjectOfType<ShopButtonMessage>();
         Assert.True(hint.transform.Find("Content").gameObject.activeSelf);
@@ -58,15 +58,15 @@ public class ScreensTests
         run.Wait(30);
         run.Tap("MIAMI");
         run.Wait(1);
-        run.Tap("SpotInfoPopup.StartClicked");
+        run.Tap("BuyIn");
         run.Wait(3);
         LastHandResultDataList last = MatchManager.Instance.GetLastHandResultData();
         for (int i = 0; i < 400 && last.lastHandResultDataList.Count == 0; i++)
         {
-            run.Tap("CheckButton.ButtonClicked");
+            run.Tap("CheckButton");
             run.Wait(0.5f);
         }
-        Assert.Empty(Errors(() => { run.Tap("LastHandMenuButton.OnClick"); run.Wait(1); }));
+        Assert.Empty(Errors(() => { run.Tap("LastHandButton"); run.Wait(1); }));
         Assert.True(MenuManager.Instance.MenuOpen("LastHandMenu"));
         Assert.Equal(last.cardsOnTable.Select(c => (c.Suit, c.Value)),
             UnityEngine.Object.FindObjectsOfType<LastHandCardImage>().Where(c => c.transform.parent.name == "Table").Select(c => (c.CardInfo.Suit, c.CardInfo.Value)));
@@ -74,11 +74,12 @@ public class ScreensTests
         run.Tap("LastHandMenu.Hide");
 
         // Today's objective (a hand played) is done: its chest's avatar is added while the profile is closed.
-        run.Tap("HamburgerMenuLeaveRoomButton.OnClick");
+        run.Tap("HamburgerButton");
+        run.Tap("LeaveRoom");
         run.Wait(1);
-        run.Tap("LeavePokerMenu.LeaveClicked");
+        run.Tap("LeaveButton");
         run.Wait(8);
-        run.Tap("EndPokerLostPopup.OkClicked");
+        run.Tap("ContinueButton");
         run.Wait(10);
         run.Tap("CalendarHUDButton.OnClick");
         run.Wait(3);
