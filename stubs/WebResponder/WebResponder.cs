@@ -1,4 +1,4 @@
-// Stand-in for the game's web servers: a loopback responder that answers every request (any host, GET, POST or HEAD,
+// Stand-in for the game's web servers: a loopback responder that answers every request (any host, GET or POST,
 // reached through the standard proxy setting) 200 with the body "ok"; it serves no game data, signs nothing and
 // listens on 127.0.0.1 only. A tunnel request (CONNECT, for https) is refused with 501, so https requests end with an error.
 // Run: dotnet run --project stubs/WebResponder -- 8765   (then http_proxy=http://127.0.0.1:8765 for the game)
@@ -63,7 +63,7 @@ public sealed class WebResponder : IDisposable
                 for (int read; length > 0 && (read = stream.Read(body, 0, Math.Min(body.Length, length))) > 0;) length -= read;
                 bool tunnel = head.StartsWith("CONNECT ");
                 string reply = tunnel ? "HTTP/1.1 501 Not Implemented\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"
-                                      : "HTTP/1.1 200 OK\r\nContent-Type: text/plain\r\nContent-Length: 2\r\nConnection: close\r\n\r\n" + (head.StartsWith("HEAD ") ? "" : "ok");
+                                      : "HTTP/1.1 200 OK\r\nContent-Type: text/plain\r\nContent-Length: 2\r\nConnection: close\r\n\r\nok";
                 byte[] bytes = Encoding.ASCII.GetBytes(reply);
                 stream.Write(bytes, 0, bytes.Length);
             }

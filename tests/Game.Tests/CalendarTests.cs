@@ -47,6 +47,7 @@ public class CalendarTests
         long chips = PlayerManager.Instance.UserChips;
         run.Tap("CalendarHUDButton.OnClick");
         run.Wait(3);
+        run.Errors.Clear();
         Assert.Equal("tapped ClaimButton", run.Tap("ClaimButton"));
         Assert.True(MenuManager.Instance.MenuOpen("ChestPopupMenu"));
         Assert.Equal(chips + 1000, PlayerManager.Instance.UserChips);
@@ -56,6 +57,8 @@ public class CalendarTests
         run.Wait(30);
         run.Tap("Summary");
         run.Wait(3);
+        // The chest's avatar was added to the closed profile without an error.
+        Assert.Empty(run.Errors);
 
         // A second claim of the day: no claim button, and the claim itself is refused.
         run.Tap("CalendarHUDButton.OnClick");
@@ -74,6 +77,13 @@ public class CalendarTests
         run.Tap("RemindMe");
         Assert.True(LocalNotificationManager.Instance.IsNotificationActive(LocalNotificationType.CALENDAR_PLAY_NEXT_DAY));
         Assert.Equal(LanguageManager.GetText("CALENDAR_PLAY_NEXT_DAY_NOTIFICATION"), EtceteraAndroid.ScheduledNotifications.Skip(scheduled).Single().subtitle);
+
+        // The chest's avatar is in the profile.
+        run.Tap("CloseButton");
+        run.Wait(1);
+        run.Tap("ProfileButton");
+        run.Wait(1);
+        Assert.Equal("tapped custom_avatar_1", run.Tap("custom_avatar_1"));
     }
 
     [Fact]

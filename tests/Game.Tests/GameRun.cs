@@ -18,6 +18,9 @@ public sealed class GameRun : IDisposable
 {
     static readonly WebResponder s_Web = new WebResponder(0);
     public readonly string PrefsFile;
+    /// <summary>The error and exception lines the game has logged (a test clears it before the steps it checks).</summary>
+    public readonly List<string> Errors = new List<string>();
+    readonly Application.LogCallback m_Log;
 
     public GameRun(string prefsFile = null)
     {
@@ -25,6 +28,8 @@ public sealed class GameRun : IDisposable
         System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy(s_Web.Url);
         PrefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid() + ".json");
         PlayerPrefs.StoragePath = PrefsFile;
+        m_Log = (message, stack, type) => { if (type == LogType.Error || type == LogType.Exception) Errors.Add(message); };
+        Application.logMessageReceived += m_Log;
         Host.Boot("StartScreen");
         for (int i = 0; i < 3600 && Scene == "StartScreen"; i++) Host.Frame();
         Host.Run(2f);
@@ -38,6 +43,7 @@ public sealed class GameRun : IDisposable
 
     public void Dispose()
     {
+        Application.logMessageReceived -= m_Log;
         Host.Shutdown();
         Statics.Restore();
     }
