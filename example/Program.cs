@@ -53,7 +53,8 @@ public static class Commands
     }
 
     /// <summary>"Type.Method [args]" calls a public handler on the active object that has that component;
-    /// otherwise the argument names an active object whose Button is clicked or whose Toggle is switched,
+    /// otherwise the argument names an active object whose Button is clicked or whose Toggle is switched
+    /// (a menu's before the HUD's; "name#n": the n-th active one of that name),
     /// or, without either, a world object that gets OnMouseDown (a map spot or boat).</summary>
     public static string Tap(string target)
     {
@@ -77,7 +78,10 @@ public static class Commands
             Dropdown dropdown = Object.FindObjectsOfType<Dropdown>().FirstOrDefault(d => d.name == target.Substring(0, last) && d.interactable);
             if (dropdown != null) { dropdown.value = option; return "chose option " + option + " of " + dropdown.name; }
         }
-        GameObject go = Object.FindObjectsOfType<Selectable>().Select(s => s.gameObject).FirstOrDefault(g => g.name == target && g.activeInHierarchy);
+        string[] nth = target.Split('#');
+        int skip = nth.Length == 2 && int.TryParse(nth[1], out int n) ? n - 1 : 0;
+        GameObject go = Object.FindObjectsOfType<Selectable>().Select(s => s.gameObject).Where(g => g.name == nth[0] && g.activeInHierarchy)
+            .OrderBy(g => g.GetComponentInParent<MenuManager>() == null).Skip(skip).FirstOrDefault();
         if (go == null) return ClickObject(target) ? "clicked " + target : "no active button " + target;
         Toggle toggle = go.GetComponent<Toggle>();
         if (toggle != null) { if (toggle.interactable) toggle.isOn = !toggle.isOn; return "toggled " + target; }

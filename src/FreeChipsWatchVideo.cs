@@ -94,7 +94,7 @@ public class FreeChipsWatchVideo : MonoBehaviour
 
         if (rewardParticles != null)
         {
-            rewardParticles.MoveParticles(ParticleTarget.Chips, rewardAmount);
+            rewardParticles.MoveParticles(ParticleTarget.Chips, rewardAmount, 0.5f);
 
         }
         else

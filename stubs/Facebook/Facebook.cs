@@ -1,6 +1,9 @@
-// Stand-in for the Facebook SDK for Unity (Facebook.Unity): signs in a local user, Graph requests answer with an error, payments end unpaid unless a test turns FacebookStandIn.PaymentsSucceed on; logs what the game reports.
+// Stand-in for the Facebook SDK for Unity (Facebook.Unity): signs in a local user and, as the SDK does on a device, keeps
+// the login between starts until LogOut (a file beside the PlayerPrefs file, read at Init); Graph requests answer with an
+// error, payments end unpaid unless a test turns FacebookStandIn.PaymentsSucceed on; logs what the game reports.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -71,8 +74,16 @@ namespace Facebook.Unity
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
         {
             Log("Init");
-            Later.Run(() => { IsInitialized = true; onInitComplete?.Invoke(); });
+            Later.Run(() =>
+            {
+                string[] saved = File.Exists(TokenFile) ? File.ReadAllLines(TokenFile) : null;
+                AccessToken.CurrentAccessToken = saved == null ? null : new AccessToken("local-facebook-token", saved[0], DateTime.Parse(saved[1], null, System.Globalization.DateTimeStyles.RoundtripKind), saved.Skip(2));
+                IsInitialized = true;
+                onInitComplete?.Invoke();
+            });
         }
+
+        static string TokenFile { get { return PlayerPrefs.StoragePath + ".facebook-token"; } }
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null) { LogIn(permissions, callback); }
         public static void LogInWithPublishPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null) { LogIn(permissions, callback); }
@@ -86,6 +97,7 @@ namespace Facebook.Unity
             Later.Run(() =>
             {
                 AccessToken.CurrentAccessToken = token;
+                File.WriteAllLines(TokenFile, new[] { token.UserId, token.ExpirationTime.ToString("o") }.Concat(token.Permissions));
                 callback?.Invoke(new Result
                 {
                     AccessToken = token,
@@ -98,6 +110,7 @@ namespace Facebook.Unity
         {
             Log("log out");
             AccessToken.CurrentAccessToken = null;
+            File.Delete(TokenFile);
         }
 
         public static void LogPurchase(float logPurchase, string currency = null, Dictionary<string, object> parameters = null)

@@ -31,9 +31,13 @@ public class FreeChipsTests
         Assert.Equal(chips + 1000000, PlayerManager.Instance.UserChips);
         Assert.Equal(1, Save.LoadInt("VideosWatchCount"));
         Assert.InRange(Save.LoadInt("WatchVideoIntervalTime") - TimeManager.Instance.RealTime, 82790, 82800);
-        // The reward's particles reach the HUD, whose chips label counts up to the new balance.
-        run.Wait(4);
-        Assert.Equal(UITools.StringFormatCurrency(PlayerManager.Instance.UserChips), GameObject.Find("HUD/ChipsButton/Label").GetComponent<UnityEngine.UI.Text>().text);
+        // The reward's particles reach the HUD, whose chips label counts up to the new balance; a second video's too.
+        for (int video = 1; video <= 2; video++)
+        {
+            if (video == 2) run.Tap("WatchButton");
+            run.Wait(5);
+            Assert.Equal(UITools.StringFormatCurrency(chips + video * 1000000), GameObject.Find("HUD/ChipsButton/Label").GetComponent<UnityEngine.UI.Text>().text);
+        }
     }
 
     [Fact]

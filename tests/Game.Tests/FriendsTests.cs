@@ -87,6 +87,43 @@ public class FriendsTests
     }
 
     [Fact]
+    public void AReturningPlayerIsSignedInFromTheKeptFacebookLoginUntilLogOut()
+    {
+        string prefs;
+        long chips;
+        using (var run = SignedIn())
+        {
+            prefs = run.PrefsFile;
+            chips = PlayerManager.Instance.UserChips;
+        }
+        // The next start signs in to the backend without a login: the friends list opens, nothing is paid again.
+        using (var run = new GameRun(prefs))
+        {
+            run.Wait(20);
+            Assert.True(Singleton<SocialManager>.Instance.HasAuthentication());
+            run.Tap("FriendsButton");
+            run.Wait(1);
+            Assert.True(MenuManager.Instance.MenuOpen("SocialMenu"));
+            Assert.Equal(chips, PlayerManager.Instance.UserChips);
+            run.Tap("CloseButton");
+            run.Tap("HamburgerButton");
+            run.Tap("Settings");
+            run.Tap("SettingsMenu.LogoutClicked");
+            run.Tap("DecisionMenu.RightButtonClicked");
+            run.Wait(2);
+        }
+        // After the log out a start is a new player's again: the friends button offers the Facebook login.
+        using (var run = new GameRun(prefs))
+        {
+            run.Wait(20);
+            run.Tap("FriendsButton");
+            run.Wait(1);
+            Assert.True(MenuManager.Instance.MenuOpen("FacebookUpsellPopupMenu"));
+        }
+        GameSparksStandIn.ClearResponses();
+    }
+
+    [Fact]
     public void RequestManagerDropsARepeatedRequestUntilItsIntervalHasPassed()
     {
         using (SignedIn())

@@ -15,8 +15,14 @@ public class NotoriousTests
     [Fact]
     public void AChallengeCostsATicketAndAWinPaysAndClimbsTheLadder()
     {
+        // A returning player with no wins doesn't see the ladder's HUD button.
+        using (var fresh = new GameRun(PokerTests.Prefs(3, "\"StatisticsData\": {\"string\": \"{\\\"totalMatchesWon\\\":0}\"}")))
+        {
+            fresh.Wait(10);
+            Assert.Equal("no active button NotoriousButton", fresh.Tap("NotoriousButton"));
+        }
         // MIAMI won fulfils HAWAII's requirement (a trophy in region 1); rank 10 makes HAWAII's player the next one.
-        using var run = new GameRun(PokerTests.Prefs(3, "\"MIAMI\": {\"string\": \"{\\\"finishedAtPosition\\\":1}\"}"));
+        using var run = new GameRun(PokerTests.Prefs(3, "\"MIAMI\": {\"string\": \"{\\\"finishedAtPosition\\\":1}\"}, \"StatisticsData\": {\"string\": \"{\\\"totalMatchesWon\\\":1}\"}"));
         run.Tap("NotoriousButton");
         run.Wait(1);
         Assert.True(Shown<NotoriousMenu>());
@@ -28,10 +34,10 @@ public class NotoriousTests
         Assert.Equal("tapped ListButton", run.Tap("ListButton"));
         run.Wait(1);
         Assert.True(Shown<NotoriousMenu>());
-        run.Tap("NotoriousMenu.Hide");
+        // The rival directly above the player (HAWAII's) has the challenge button, which opens that spot's popup.
+        Assert.Equal("tapped ChallengeButton", run.Tap("ChallengeButton"));
         run.Wait(1);
-        Assert.Equal("clicked HAWAII", run.Tap("HAWAII"));
-        run.Wait(1);
+        Assert.False(Shown<NotoriousMenu>());
         Assert.Equal("tapped AcceptButton", run.Tap("AcceptButton"));
         run.Wait(3);
         Assert.Equal("Poker", run.Scene);

@@ -72,11 +72,19 @@ public class ObjectivesTests
         Assert.Equal(ObjectivesManagerState.COMPLETED, objectives.GetObjectivesState());
         objectives.ObjectiveRewardClaimed();
 
-        // Three offers a day: once they are used the menu shows the reminder for the 08:00 refill, on by default; its toggle turns it off.
+        // Three offers a day, each chosen in the menu (card 1, then 2, then 3): once they are used the menu shows the reminder
+        // for the 08:00 refill, on by default; its toggle turns it off.
         for (int i = 0; i < 3; i++)
         {
             Assert.True(objectives.AreThereNewObjectives());
-            objectives.ActivateObjective(objectives.GetNewObjectives()[0]);
+            MenuManager.Instance.Show<ObjectiveMenu>();
+            run.Wait(2);
+            string chosen = objectives.GetNewObjectives()[i].id;
+            Assert.Equal("tapped Item#" + (i + 1), run.Tap("Item#" + (i + 1)));
+            run.Tap("StartButton");
+            Assert.Equal(chosen, objectives.GetActiveObjective().id);
+            run.Tap("OkButton");
+            run.Wait(1);
             objectives.ObjectiveFailed();
         }
         Assert.Equal(ObjectivesManagerState.IDLE_WITHOUT_OBJECTIVES, objectives.GetObjectivesState());

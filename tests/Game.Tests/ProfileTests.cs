@@ -68,6 +68,16 @@ public class ProfileTests
             Assert.True(StatusSymbolManager.Instance.UserOwnsItem("1_0"));
             Assert.False(StatusSymbolManager.Instance.UserOwnsItem("1_1"));
             Assert.Equal(15000, PlayerManager.Instance.UserChips);
+
+            // At a level past the vehicles' (3) and the houses' (5), the first of each is bought from its own row.
+            PlayerManager.Instance.UserChips = 200000;
+            PlayerManager.Instance.UserReputation = 20000;
+            run.Tap("StatusSymbolHUDButton.OnClick");
+            run.Wait(1);
+            Assert.Equal("tapped Item2#2", run.Tap("Item2#2"));
+            Assert.Equal("tapped Item2#3", run.Tap("Item2#3"));
+            run.Wait(1);
+            Assert.Equal((75000L, 23300f), (PlayerManager.Instance.UserChips, PlayerManager.Instance.UserReputation));
         }
     }
 }

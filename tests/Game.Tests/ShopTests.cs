@@ -33,6 +33,10 @@ public class ShopTests
         run.Tap("OkButton");
         run.Wait(1);
         Assert.False(MenuManager.Instance.MenuOpen("MessageMenu"));
+        // The spin button beside the tabs opens the spin shop.
+        Assert.Equal("tapped SpinShopButton", run.Tap("SpinShopButton"));
+        run.Wait(1);
+        Assert.True(MenuManager.Instance.MenuOpen("SpinShopMenu"));
 
         // An offer (the debug key activates the out-of-chips and out-of-tickets offers) opens and its purchase ends unpaid too.
         run.Key(KeyCode.F8);
