@@ -77,12 +77,13 @@ namespace Facebook.Unity
             Later.Run(() =>
             {
                 string[] saved = File.Exists(TokenFile) ? File.ReadAllLines(TokenFile) : null;
-                AccessToken.CurrentAccessToken = saved == null ? null : new AccessToken("local-facebook-token", saved[0], DateTime.Parse(saved[1], null, System.Globalization.DateTimeStyles.RoundtripKind), saved.Skip(2));
+                AccessToken.CurrentAccessToken = saved == null ? null : new AccessToken(LocalTokenString, saved[0], DateTime.Parse(saved[1], null, System.Globalization.DateTimeStyles.RoundtripKind), saved.Skip(2));
                 IsInitialized = true;
                 onInitComplete?.Invoke();
             });
         }
 
+        const string LocalTokenString = "local-facebook-token";
         static string TokenFile { get { return PlayerPrefs.StoragePath + ".facebook-token"; } }
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null) { LogIn(permissions, callback); }
@@ -92,7 +93,7 @@ namespace Facebook.Unity
         static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
             IEnumerable<string> granted = (permissions ?? new string[0]).Union(AccessToken.CurrentAccessToken?.Permissions ?? new string[0]);
-            var token = new AccessToken("local-facebook-token", FacebookStandIn.LocalUserId, DateTime.UtcNow.AddDays(60), granted);
+            var token = new AccessToken(LocalTokenString, FacebookStandIn.LocalUserId, DateTime.UtcNow.AddDays(60), granted);
             Log("log in of local user " + token.UserId + " with permissions " + string.Join(",", token.Permissions));
             Later.Run(() =>
             {
