@@ -534,9 +534,9 @@ public class ObjectivesManager : Singleton<ObjectivesManager>
 
     private void Save()
     {
-        // Every save stamps the local time and then re-evaluates the state, so listeners see
-        // changes immediately.
-        _saveData.lastDayPlayed = Convert.ToString(DateTime.Now);
+        // Every save stamps the objective day's time (local time shifted back as in OnInterval) and
+        // then re-evaluates the state, so listeners see changes immediately.
+        _saveData.lastDayPlayed = Convert.ToString(DateTime.Now.AddHours(-HOUR_TO_REFILL_OBJECTIVES));
         Singleton<SaveAndLoadProxy>.Instance.Save(SAVE_KEY, JsonUtility.ToJson(_saveData));
         SetObjectiveState();
     }

@@ -108,7 +108,7 @@ public class FriendsTests
             run.Tap("CloseButton");
             run.Tap("HamburgerButton");
             run.Tap("Settings");
-            run.Tap("SettingsMenu.LogoutClicked");
+            Assert.Equal("tapped LogoutButton", run.Tap("LogoutButton"));
             run.Tap("DecisionMenu.RightButtonClicked");
             run.Wait(2);
         }

@@ -21,11 +21,13 @@ public class NotoriousTests
             fresh.Wait(10);
             Assert.Equal("no active button NotoriousButton", fresh.Tap("NotoriousButton"));
         }
-        // MIAMI won fulfils HAWAII's requirement (a trophy in region 1); rank 10 makes HAWAII's player the next one.
-        using var run = new GameRun(PokerTests.Prefs(3, "\"MIAMI\": {\"string\": \"{\\\"finishedAtPosition\\\":1}\"}, \"StatisticsData\": {\"string\": \"{\\\"totalMatchesWon\\\":1}\"}"));
+        // MIAMI won fulfils HAWAII's requirement (a trophy in region 1) and brought its challenge message; rank 10 makes HAWAII's player the next one.
+        using var run = new GameRun(PokerTests.Prefs(3, "\"MIAMI\": {\"string\": \"{\\\"finishedAtPosition\\\":1}\"}, \"StatisticsData\": {\"string\": \"{\\\"totalMatchesWon\\\":1}\"}, \"LastNotoriousChallenge\": {\"int\": 9}"));
         run.Tap("NotoriousButton");
         run.Wait(1);
         Assert.True(Shown<NotoriousMenu>());
+        Assert.Contains("Bar9/Name: <b>Big Sam Walker</b>", run.Show());
+        Assert.Contains("Bar9/MessageHolder/Message: " + LanguageManager.GetText("NOTORIOUS_CHALLENGE_9"), run.Show());
         run.Tap("NotoriousMenu.Hide");
         run.Wait(1);
         // A player higher up the list is not ready for the challenge yet; its popup opens the ladder.
@@ -69,5 +71,27 @@ public class NotoriousTests
         run.Tap(won ? "BERMUDA" : "HAWAII");
         run.Wait(1);
         Assert.True(won ? Shown<NotoriousRequirementPopup>() : Shown<NotoriousChallengePopup>());
+        if (!won)
+        {
+            // A second challenge, ended in first place through the engine's forced end, climbs the ladder too.
+            run.Tap("AcceptButton");
+            run.Wait(3);
+            run.Tap("StartNotoriousPokerPopup");
+            run.Wait(2);
+            Object.FindObjectOfType<PokerController>().ForceEndPokerGame(1);
+            run.Wait(5);
+            run.Tap("EndNotoriousPokerPopup.OkClicked");
+            for (int i = 0; i < 60 && run.Scene == "Poker"; i++) run.Wait(0.5f);
+            run.Wait(8);
+            run.Tap("TrophyButton");
+            run.Wait(4);
+        }
+        // On the ladder the player's row (No. 10 now) keeps no rival message; the rival above shows its requirement.
+        run.Tap("NotoriousButton");
+        run.Wait(1);
+        string rows = run.Show();
+        Assert.Contains("Bar9/Name: <b>YOU</b>", rows);
+        Assert.DoesNotContain("Bar9/MessageHolder", rows);
+        Assert.Contains("Bar8/MessageHolder/Message: " + LanguageManager.GetText("NOTORIOUS_REQUIREMENT_8"), rows);
     }
 }

@@ -88,6 +88,9 @@ public class ObjectivesTests
             objectives.ObjectiveFailed();
         }
         Assert.Equal(ObjectivesManagerState.IDLE_WITHOUT_OBJECTIVES, objectives.GetObjectivesState());
+        // The save stamps the objective day's time (the day starts at 08:00), which a later start compares for the refill.
+        System.DateTime stamp = System.Convert.ToDateTime(JsonUtility.FromJson<ObjectivesSaveData>(Singleton<SaveAndLoadProxy>.Instance.Load("ObjectivesSaveData")).lastDayPlayed);
+        Assert.InRange(System.DateTime.Now.AddHours(-8) - stamp, System.TimeSpan.Zero, System.TimeSpan.FromMinutes(1));
         int scheduled = EtceteraAndroid.ScheduledNotifications.Count;
         MenuManager.Instance.Show<ObjectiveMenu>();
         run.Wait(1);
