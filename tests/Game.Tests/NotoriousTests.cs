@@ -26,8 +26,9 @@ public class NotoriousTests
         run.Tap("NotoriousButton");
         run.Wait(1);
         Assert.True(Shown<NotoriousMenu>());
-        Assert.Contains("Bar9/Name: <b>Big Sam Walker</b>", run.Show());
-        Assert.Contains("Bar9/MessageHolder/Message: " + LanguageManager.GetText("NOTORIOUS_CHALLENGE_9"), run.Show());
+        string rows = run.Show();
+        Assert.Contains("Bar9/Name: <b>Big Sam Walker</b>", rows);
+        Assert.Contains("Bar9/MessageHolder/Message: " + LanguageManager.GetText("NOTORIOUS_CHALLENGE_9"), rows);
         run.Tap("NotoriousMenu.Hide");
         run.Wait(1);
         // A player higher up the list is not ready for the challenge yet; its popup opens the ladder.
@@ -89,7 +90,7 @@ public class NotoriousTests
         // On the ladder the player's row (No. 10 now) keeps no rival message; the rival above shows its requirement.
         run.Tap("NotoriousButton");
         run.Wait(1);
-        string rows = run.Show();
+        rows = run.Show();
         Assert.Contains("Bar9/Name: <b>YOU</b>", rows);
         Assert.DoesNotContain("Bar9/MessageHolder", rows);
         Assert.Contains("Bar8/MessageHolder/Message: " + LanguageManager.GetText("NOTORIOUS_REQUIREMENT_8"), rows);
