@@ -23,7 +23,7 @@ public class BlackjackChipBet : ChipBet {
     {
         // The first check handles counting down from a positive shown amount. The second handles
         // counting up toward a positive target.
-        if (chipsShown > 0 && !countUp)
+        if (chipsShown > 0 && !countUp && chipsShown != chipsTargetAmount)
         {
             CountChips();
         }
@@ -58,7 +58,10 @@ public class BlackjackChipBet : ChipBet {
             currentChipAmount = 0;
             // A zero target stops the count-up branch from running again until SetAllValues is
             // called.
-            chipsTargetAmount = 0;
+            if (countUp)
+            {
+                chipsTargetAmount = 0;
+            }
             chipsTimer = 0;
         }
     }
