@@ -169,7 +169,7 @@ public class BlackjackDebug : MonoBehaviour
 
             AddToDealerDebug("Dealer blackjack!\n");
         }
-        else if (dealerHand.Cards.Count > 2) //action is taken
+        else //dealer has no blackjack
         {
             UpdateDebugDealerText(gameData);
             if (dealerHand.LowValue > 21)
