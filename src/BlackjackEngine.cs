@@ -295,7 +295,7 @@ public class BlackjackEngine : MonoBehaviour
         bool allPlacedBet = true;
         for (int i = 0; i < mGameData.Players.Count; i++)
         {
-            if (mGameData.Players[playerId].Hands[0].Bet == 0)
+            if (mGameData.Players[i].Hands[0].Bet == 0)
             {
                 allPlacedBet = false;
                 break;
@@ -625,7 +625,7 @@ public class BlackjackEngine : MonoBehaviour
                 // this branch.
                 if (dealerHand.HighValue > 21)
                 {
-                    // All player win except the blackjacks! :D
+                    // All standing players win! :D
                     for (int p = 0; p < mGameData.Players.Count; p++)
                     {
                         for (int h = 0; h < mGameData.Players[p].Hands.Count; h++)
@@ -662,6 +662,18 @@ public class BlackjackEngine : MonoBehaviour
                                     mGameData.Players[p].Hands[h].Result = BlackjackResult.LOST;
                                 }
                             }
+                        }
+                    }
+                }
+
+                // Blackjack hands beat any dealer total that is not a natural.
+                for (int p = 0; p < mGameData.Players.Count; p++)
+                {
+                    for (int h = 0; h < mGameData.Players[p].Hands.Count; h++)
+                    {
+                        if (mGameData.Players[p].Hands[h].Blackjack)
+                        {
+                            mGameData.Players[p].Hands[h].Result = BlackjackResult.WON;
                         }
                     }
                 }
