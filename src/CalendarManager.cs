@@ -266,6 +266,12 @@ public class CalendarManager : Singleton<CalendarManager>{
     #region Load data
 
     public void LoadCalendar() {
+        for (int i = 0; i < _calendarDays.Count; i++) {
+            _calendarDays[i].EnableListeners(false);
+        }
+        if (_endDay != null) {
+            _endDay.EnableListeners(false);
+        }
         _calendarDays = new List<CalendarDay>();
 
         string settings_string = RemoteSettings.GetString(SETTINGS_KEY);
@@ -702,11 +708,12 @@ public class CalendarManager : Singleton<CalendarManager>{
         m_TopImageLoaded = true;
         specialImageFinalDaySprite = Resources.Load(str + "briefcase_ornament_gold", typeof(Sprite)) as Sprite;
         m_SpecialImageFinalDayLoaded = true;
-        // Every special day shares the first special sprite; this throws when specialImages is
-        // empty.
+        // Every special day shares the first special sprite; with no special images the array
+        // stays empty.
         specialImageSprites = new Sprite[_settings.specialImages.Count];
         // Local images always set their flags, even if Resources.Load returns null.
-        specialImageSprites[0] = Resources.Load(str + "cell_ornament_xmas01", typeof(Sprite)) as Sprite;
+        if (specialImageSprites.Length > 0)
+            specialImageSprites[0] = Resources.Load(str + "cell_ornament_xmas01", typeof(Sprite)) as Sprite;
         m_SpecialImageLoaded = true;
         for (int i = 0; i < _settings.specialImages.Count; i++) {
             specialImageSprites[i] = specialImageSprites[0];
