@@ -187,6 +187,12 @@ public class CameraControl : MonoBehaviour
 
 				velocityX = Mathf.Lerp(velocityX, 0f, Time.deltaTime * smoothTime);
 				velocityY = Mathf.Lerp(velocityY, 0f, Time.deltaTime * smoothTime);
+
+				if (Mathf.Abs(velocityX) < 0.001f && Mathf.Abs(velocityY) < 0.001f)
+				{
+					velocityX = 0;
+					velocityY = 0;
+				}
 			}
 		}
 		else
@@ -267,11 +273,18 @@ public class CameraControl : MonoBehaviour
 	public void RevertToDefault(float duration)
 	{
         // With a zero duration everything snaps back at once. The DORotate with zero duration
-        // still applies targetRotation.
+        // still applies targetRotation, with the close-up tilt undone.
         if(duration == 0f)
         {
             Camera.main.transform.localPosition = startPosition;
             Camera.main.transform.localRotation = startRotation;
+
+            if (lastCloseUp != null)
+            {
+                lastCloseUp = null;
+                UnlockUserInput();
+                targetRotation.x += 10f;
+            }
 
             Camera.main.fieldOfView = DEFAULT_FIELD_OF_VIEW;
             cameraContainer.DORotate(targetRotation, duration, RotateMode.Fast);
@@ -302,9 +315,12 @@ public class CameraControl : MonoBehaviour
 			}
 
 			world.DOLocalRotate(new Vector3(0f, 0f, 0f), duration, RotateMode.Fast);
-            // Undoes the 10 degree downward tilt that CloseUp subtracts. This keeps the container
-            // pitch the same across a close-up and revert pair.
-            targetRotation.x += 10f;
+            // Undoes the 10 degree downward tilt that CloseUp subtracts, once per close-up. This
+            // keeps the container pitch the same across a close-up and revert pair.
+            if (lastCloseUp != null)
+            {
+                targetRotation.x += 10f;
+            }
 
 			cameraContainer.DORotate(targetRotation, duration, RotateMode.Fast);
 			Zoom(DEFAULT_FIELD_OF_VIEW, duration);
