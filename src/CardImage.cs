@@ -25,6 +25,9 @@ public class CardImage : MonoBehaviour
 
     public CardInfo _cardInfo = new CardInfo();
 
+    private Color _frontColor;
+    private bool _frontDimmed;
+
     // Update is called once per frame
     void Update()
     {
@@ -235,6 +238,12 @@ public class CardImage : MonoBehaviour
         if (active)
         {
             GetComponent<CanvasGroup>().alpha = 1;
+            if (_frontDimmed)
+            {
+                frontImage.color = _frontColor;
+                Suit = Suit;
+                _frontDimmed = false;
+            }
         }
         else
         {
@@ -248,6 +257,11 @@ public class CardImage : MonoBehaviour
                     // images fade and the face goes to a translucent black.
                     Color color = suitImage.color;
                     color.a = 0.3f;
+                    if (!_frontDimmed)
+                    {
+                        _frontColor = frontImage.color;
+                        _frontDimmed = true;
+                    }
                     frontImage.color = new Color(0, 0, 0, 0.3f);
                     suitImage.color = color;
                     valueImage.color = color;
