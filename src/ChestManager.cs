@@ -33,9 +33,9 @@ public class ChestManager : Singleton<ChestManager>
         using (WWW www = new WWW(url))
         {
             yield return www;
-            // isDone is true after the yield even on failure, so the error branch below is not
-            // reached; a failed download can still mark the texture as loaded.
-            if (www.isDone)
+            // isDone is true after the yield even on failure, so success is judged by the absence
+            // of an error.
+            if (string.IsNullOrEmpty(www.error))
             {
                 www.LoadImageIntoTexture(tex);
                 UniqueChestTexture = tex;
