@@ -387,6 +387,8 @@ public class ClusterAnimationManager : MonoBehaviour
         MapCanvas.interactable = true;
         SaveAndLoadProxy.Instance.SaveInt("IntroAnimationDone", 1);
 
+        OnIntroAnimationDone?.Invoke();
+
         for (int i = 0; i < clusterSpines.Length; i++)
         {
             clusterSpines[i].ScaleSpines(1f);
