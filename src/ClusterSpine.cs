@@ -89,7 +89,7 @@ public class ClusterSpine : MonoBehaviour
 	{
 		foreach (SkeletonGraphic spine in spines)
 		{
-			spine.AnimationState.AddAnimation(0, "empty", false, 0.1f);
+			spine.AnimationState.AddAnimation(0, "empty", false, 0f);
 		}
 
 		active = false;
