@@ -209,6 +209,8 @@ public class DecisionGestures : MonoBehaviour
             case TouchPhase.Stationary:
                 break;
             case TouchPhase.Ended:
+                _cardTouched = false;
+
                 // Despite the name, true here means the touch moved far enough to count as a drag.
                 bool simulatedTap = true;
 
