@@ -55,7 +55,8 @@ public class DropdownSettings : MonoBehaviour
     public void AddItemsToDropdown(List<string> itemNames)
     {
         // Each name becomes one option text, appended in list order to the stored option data,
-        // which is then passed to the dropdown.
+        // and only the options added by this call are then passed to the dropdown.
+        List<Dropdown.OptionData> newItems = new List<Dropdown.OptionData>();
         for (int i = 0; i < itemNames.Count; i++)
         {
             Dropdown.OptionData item = new Dropdown.OptionData
@@ -63,7 +64,8 @@ public class DropdownSettings : MonoBehaviour
                 text = itemNames[i]
             };
             m_OptionData.Add(item);
+            newItems.Add(item);
         }
-        m_Dropdown.AddOptions(m_OptionData);
+        m_Dropdown.AddOptions(newItems);
     }
 }
