@@ -248,6 +248,7 @@ public class EndPokerPopup : BaseMenu
         }
         else if (spot.data.finishedAtPosition < placement && spot.data.finishedAtPosition != 0 && spot.spotType != SpotType.DailyChallengeSpot)
         {
+            noReputationWonText.transform.DOScale(1f, 0.25f).SetEase(Ease.OutBack).SetDelay(0.2f);
             noReputationWonText.ShowText("NO_REPUTATION_WON");
         }
         else if (spot.spotType == SpotType.DailyChallengeSpot)
