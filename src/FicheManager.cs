@@ -36,6 +36,10 @@ public class FicheManager : MonoBehaviour
             stackLogic.SetStackValue(FichesCalculator.GetFichesStackData(value, maxRowHeight, maxRows,
                 useAvailableFiches));
         }
+        else
+        {
+            stackLogic.SetStackValue(new List<List<Sprite>>());
+        }
 
         if (attachTo != null)
         {
