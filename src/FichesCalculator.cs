@@ -63,7 +63,7 @@ public class FichesCalculator
         int stackIndex = tempChipValues.Count - 1;
         // Only about 55% of the amount may go into the first chip value before the next smaller
         // value is tried. For example, 1000 gives 550.
-        long amountLeftInStack = Mathf.RoundToInt (amount * baseChipExpansionByPlayer);
+        long amountLeftInStack = (long)Mathf.Round (amount * baseChipExpansionByPlayer);
 
         // Start with the largest possible chip
         int largestPossibleChipIndex = stackIndex;
@@ -113,7 +113,7 @@ public class FichesCalculator
                     {
                         // amountLeftInStack is not updated once stackIndex reaches 0. From then on
                         // only the smallest chip is added until the amount is reached.
-                        amountLeftInStack = Mathf.RoundToInt ((amount - amountCalculatedInStack) * baseChipExpansionByPlayer);
+                        amountLeftInStack = (long)Mathf.Round ((amount - amountCalculatedInStack) * baseChipExpansionByPlayer);
                     }
 
                     amountCalculatedInStackRow = 0;
@@ -181,7 +181,7 @@ public class FichesCalculator
         // An empty availableChips list makes this -1, and indexing with it throws. At least one
         // chip value is needed.
         int stackIndex = availableChips.Count - 1;
-        long amountLeftInStack = Mathf.RoundToInt (amount * baseChipExpansionByPlayer);
+        long amountLeftInStack = (long)Mathf.Round (amount * baseChipExpansionByPlayer);
 
         // Start with the largest possible chip
         int largestPossibleChipIndex = stackIndex;
@@ -226,7 +226,7 @@ public class FichesCalculator
                     stackIndex--;
                     if (stackIndex > 0)
                     {
-                        amountLeftInStack = Mathf.RoundToInt ((amount - amountCalculatedInStack) * baseChipExpansionByPlayer);
+                        amountLeftInStack = (long)Mathf.Round ((amount - amountCalculatedInStack) * baseChipExpansionByPlayer);
                     }
 
                     amountCalculatedInStackRow = 0;
@@ -280,7 +280,7 @@ public class FichesCalculator
         long amountCalculatedInStack = 0;
         long amountCalculatedInStackRow = 0;
         int stackIndex = tempChipValues.Count - 1;
-        long amountLeftInStack = Mathf.RoundToInt (amount * baseChipExpansionByPlayer);
+        long amountLeftInStack = (long)Mathf.Round (amount * baseChipExpansionByPlayer);
 
         // Start with the largest possible chip
         int largestPossibleChipIndex = stackIndex;
@@ -326,7 +326,7 @@ public class FichesCalculator
                     stackIndex--;
                     if (stackIndex > 0)
                     {
-                        amountLeftInStack = Mathf.RoundToInt ((amount - amountCalculatedInStack) * baseChipExpansionByPlayer);
+                        amountLeftInStack = (long)Mathf.Round ((amount - amountCalculatedInStack) * baseChipExpansionByPlayer);
                     }
 
                     amountCalculatedInStackRow = 0;
@@ -415,9 +415,9 @@ public class FichesCalculator
         // becomes 12300000. float keeps about 7 digits, which is enough after the division.
         if (amount > 100000000)
         {
-            // The result of RoundToInt is an int, and this multiply overflows for amounts above
+            // The result of RoundToInt is an int, and it overflows for amounts above
             // about 2.1e15.
-            return Mathf.RoundToInt (amount / 1000000.0f) * 1000000;
+            return (long)Mathf.RoundToInt (amount / 1000000.0f) * 1000000;
         }
         if (amount > 10000000)
         {
