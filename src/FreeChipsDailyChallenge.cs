@@ -99,8 +99,8 @@ public class FreeChipsDailyChallenge : MonoBehaviour
         yield return new WaitForSeconds(0.1f);
         for (int i = 0; i < challenges.Length; i++)
         {
-            // The X scale ends at -1, so each card settles mirrored horizontally.
-            challenges[i].transform.DOScaleX(-1f, 0.5f).SetEase(Ease.OutBack);
+            // The X scale ends at 1, so each card settles at its normal orientation.
+            challenges[i].transform.DOScaleX(1f, 0.5f).SetEase(Ease.OutBack);
             challenges[i].transform.DOScaleY(1f, 0.5f).SetEase(Ease.OutBack);
             yield return new WaitForSeconds(0.05f);
         }
