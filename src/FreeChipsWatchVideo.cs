@@ -68,6 +68,10 @@ public class FreeChipsWatchVideo : MonoBehaviour
         {
             GiveReward();
         }
+        else
+        {
+            _showingAd = false;
+        }
     }
 
     private void OnIncentivizedAvailable()
@@ -219,7 +223,7 @@ public class FreeChipsWatchVideo : MonoBehaviour
 
     public void OnClick()
     {
-        // Guards against double taps while an ad is on screen; cleared only by a successful reward
+        // Guards against double taps while an ad is on screen; cleared when the ad finishes
         // or OnEnable.
         if (_showingAd) return;
 
