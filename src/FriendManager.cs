@@ -209,6 +209,8 @@ public class FriendManager : Singleton<FriendManager> {
 
                 tempList = tempList.OrderBy(a => a.displayName).ToList();
 
+                if (friend == null) return;
+
                 friend.friendList = new List<PlayerItem>(tempList);
 
 				if (OnFriendsFriendListLoaded != null) OnFriendsFriendListLoaded(friend);

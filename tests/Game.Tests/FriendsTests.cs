@@ -45,6 +45,12 @@ public class FriendsTests
             run.Wait(2);
             Assert.Equal(new[] { "Anna", "YOU" }, Object.FindObjectsOfType<FriendPlayerItem>().Where(i => i.isActiveAndEnabled)
                 .Select(i => i.transform.Find("Name").GetComponent<UnityEngine.UI.Text>().text));
+            // A friends list that answers for someone who is not (or no longer) a friend is dropped.
+            run.Errors.Clear();
+            GameSparksStandIn.SetResponse("GET_FRIENDS_LIST", "{\"scriptData\":" + Friends(Anna) + "}");
+            Singleton<FriendManager>.Instance.BackendGetSocialFriendlist("p-zoe");
+            run.Wait(1);
+            Assert.Empty(run.Errors);
 
             // A code is sent only once it has 12 characters.
             run.Tap("InviteWithCodeButton");
