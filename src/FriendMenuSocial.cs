@@ -112,10 +112,12 @@ public class FriendMenuSocial : SocialMenuContent
     {
         // A leaderboard refresh while the tab is closed does nothing; the next Show rebuilds it
         // anyway.
-        if (gameObject.activeInHierarchy == false)
+        if (gameObject.activeInHierarchy == false || m_IsFriend == true)
             return;
 
         ClearMenu();
+        m_ScrollRectExHeight = 650;
+        m_ScrollRectY = -61;
         CreateFriendLeaderboard();
     }
 
