@@ -100,6 +100,7 @@ public class InfoPopup : MonoBehaviour
         spot = null;
         boatSpot = null;
 
+        popup.DOKill();
         gameObject.SetActive(false);
         background.gameObject.SetActive(false);
         shown = false;
