@@ -213,6 +213,10 @@ namespace IxdeTo.PokerEngine.Core
                 flag = true;
                 chance_array = new List<InfoRO>();
             }
+            if (lastRoundAsked != pokerGameData.RoundNumber)
+            {
+                playerAction = new PlayerAction();
+            }
             lastStateAsked = text;
             lastRoundAsked = pokerGameData.RoundNumber;
             if (flag)
@@ -238,10 +242,12 @@ namespace IxdeTo.PokerEngine.Core
             }
             PokerAction action = PokerAction.CHECK;
             long raiseAmount = 0L;
+            bool flag2 = false;
             if (num != 0)
             {
                 if (decideToCall(generalInfoObj, text))
                 {
+                    flag2 = true;
                     action = PokerAction.CALL;
                     raiseAmount = val;
                     generalInfoObj.toSpend -= val;
@@ -305,9 +311,9 @@ namespace IxdeTo.PokerEngine.Core
                     else
                     {
                         raiseAmount = num;
-                        // When the top-up is refused, the action becomes CHECK if nothing is owed
-                        // and FOLD otherwise.
-                        action = ((num == 0) ? PokerAction.CHECK : PokerAction.FOLD);
+                        // When the top-up is refused, the action becomes CHECK if nothing is owed,
+                        // CALL if the bot had decided to call, and FOLD otherwise.
+                        action = ((num == 0) ? PokerAction.CHECK : (flag2 ? PokerAction.CALL : PokerAction.FOLD));
                     }
                 }
             }
@@ -1056,7 +1062,7 @@ namespace IxdeTo.PokerEngine.Core
             int num4 = __infoObj.raisedThisTurn;
             if (num4 > 1)
             {
-                double num5 = num * (double)((long)num4 / 10);
+                double num5 = num * ((double)num4 / 10.0);
                 num -= num5;
                 if (num < 0.0)
                 {
@@ -1110,7 +1116,7 @@ namespace IxdeTo.PokerEngine.Core
             long result = 0L;
             double num = 0.0;
             // A probe or steal already recorded, or a slow play, blocks further bluff raises.
-            // playerAction is created once in Init, and nothing in this class resets it.
+            // playerAction is created in Init and recreated in decide when the round number changes.
             if (playerAction.bluff == "probe" || playerAction.bluff == "steal")
             {
                 return 0L;
