@@ -129,6 +129,7 @@ namespace IxdeTo.PokerWorld.Buttons
 
         public override void OnShopAlertActiveStateChanged(ShopProductCurrencyType type, bool state)
         {
+            if (type == ShopProductCurrencyType.CHIPS) m_ShowAlert = state;
             SetAlertState();
         }
 
