@@ -133,7 +133,7 @@ namespace IxdeTo.PokerWorld.Buttons
                     break;
 
                 default:
-                    Show();
+                    ShowForScene();
                     break;
             }
         }

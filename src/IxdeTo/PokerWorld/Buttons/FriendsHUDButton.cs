@@ -88,7 +88,7 @@ namespace IxdeTo.PokerWorld.Buttons
                     break;
 
                 default:
-                    Show();
+                    ShowForScene();
                     break;
             }
         }
