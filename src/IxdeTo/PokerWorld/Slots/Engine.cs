@@ -330,7 +330,7 @@ namespace IxdeTo.PokerWorld.Slots
                 this.IsFreeSpinAvailable, m_GameData.m_BetAmount, this.IsAutoSpinning);
 
             // Check player after spin result.
-            m_SpinData.userWentBankrupt = this.IsPlayerBankrupt(this.GetPlayerChips());
+            m_SpinData.userWentBankrupt = this.IsPlayerBankrupt(this.GetPlayerChips() + m_SpinData.totalWinAmount);
 
             if (this.IsAutoSpinning)
             {
@@ -341,8 +341,8 @@ namespace IxdeTo.PokerWorld.Slots
             // Update win total amount value
             m_GameData.totalWinAmount = m_SpinData.totalWinAmount;
 
-            // Bankruptcy is read before winnings are credited, so a spin that wins back enough
-            // chips can still be flagged bankrupt.
+            // Winnings are credited later in ShowWinnings, so the bankruptcy check above adds
+            // them to the current chips.
             if (!this.IsFreeSpinAvailable)
             {
                 // Casting to int will overflow for bets or wins above int.MaxValue.
