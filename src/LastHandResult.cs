@@ -37,7 +37,7 @@ public class LastHandResult : MonoBehaviour
             _handCards[i].SetCardInfo(handResultData.handCards[i].Suit, handResultData.handCards[i].Value);
         }
 
-        for (int i = 0; i < _winningCards.Length; i++)
+        for (int i = 0; i < _winningCards.Length && i < handResultData.winningCards.Count; i++)
         {
             _winningCards[i].SetCardInfo(handResultData.winningCards[i].Suit, handResultData.winningCards[i].Value);
         }
