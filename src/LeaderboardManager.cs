@@ -93,11 +93,12 @@ public class LeaderboardManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Not saved here; the reset is written on the next Save.
+    /// Resets the streak and saves it.
     /// </summary>
     private void OnTournamentLost(MatchInfo matchInfo, int placeNumber)
     {
         data.tournamentsWonInARow = 0;
+        Save();
     }
 
     private void OnBustedPlayer(int amount)
@@ -106,10 +107,12 @@ public class LeaderboardManager : MonoBehaviour
         {
             if (leaderboardInfo[i].type == LeaderboardType.BustedPlayers)
             {
-                // Progress only changes in memory until the next tournament win calls Save.
+                // Progress is saved right after it changes.
                 SetLeaderboardProgress(leaderboardInfo[i], leaderboardInfo[i].progress + amount);
             }
         }
+
+        Save();
     }
 
     private void OnUserChipsChanged(long before, long current)
@@ -122,6 +125,7 @@ public class LeaderboardManager : MonoBehaviour
                 if(current > leaderboardInfo[i].progress)
                 {
                     SetLeaderboardProgress(leaderboardInfo[i], current);
+                    Save();
                 }
             }
         }

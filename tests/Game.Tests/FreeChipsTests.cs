@@ -31,6 +31,9 @@ public class FreeChipsTests
         Assert.Equal(chips + 1000000, PlayerManager.Instance.UserChips);
         Assert.Equal(1, Save.LoadInt("VideosWatchCount"));
         Assert.InRange(Save.LoadInt("WatchVideoIntervalTime") - TimeManager.Instance.RealTime, 82790, 82800);
+        // The leaderboards' best chip stack is kept at once, not only on the next trophy.
+        Assert.Contains(JsonUtility.FromJson<LeaderboardData>(Save.Load("LeaderboardData")).leaderboardInfo,
+            l => l.type == LeaderboardType.ChipStack && l.progress == chips + 1000000);
         // The reward's particles reach the HUD, whose chips label counts up to the new balance; a second video's too.
         for (int video = 1; video <= 2; video++)
         {
