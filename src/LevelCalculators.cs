@@ -24,7 +24,7 @@ public class LevelCalculators
         {
             return LEVELS[level - 1] - reputation;
         }
-        else if (level <= 1)
+        else if (level <= 0)
         {
             return LEVELS[0] - reputation;
         }
