@@ -140,6 +140,7 @@ public class MiniMenuButton : MonoBehaviour
         for (int i = 0; i < m_MiniMenuSubButtonBases.Count; i++)
         {
             m_MiniMenuSubButtonBases[i].GetComponent<RectTransform>().DOKill();
+            m_MiniMenuSubButtonBases[i].GetComponent<CanvasGroup>().DOKill();
         }
         m_SideImage.DOKill();
     }

@@ -193,6 +193,7 @@ namespace IxdeTo.PokerWorld.Buttons
             for (int i = 0; i < m_MiniMenuSubButtonBases.Count; i++)
             {
                 m_MiniMenuSubButtonBases[i].GetComponent<RectTransform>().DOKill();
+                m_MiniMenuSubButtonBases[i].GetComponent<CanvasGroup>().DOKill();
             }
 
             m_SideImage.DOKill();
