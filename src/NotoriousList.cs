@@ -342,9 +342,8 @@ public class NotoriousList : MonoBehaviour
     {
         NotoriousPlayer notoriousPlayerAboveUser = null;
 
-        // The check is greater than 1, so at position 1 this returns null even though a rival
-        // exists at index 0.
-        if (UserNotoriousPosition > 1)
+        // At position 0 there is no rival above the user, so this returns null.
+        if (UserNotoriousPosition > 0)
             notoriousPlayerAboveUser = GetPlayer(UserNotoriousPosition - 1);
 
         return notoriousPlayerAboveUser;
