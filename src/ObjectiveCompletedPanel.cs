@@ -117,6 +117,8 @@ public class ObjectiveCompletedPanel : MonoBehaviour
         _claimButton.transform.DOKill();
         _rays[0].DOKill();
         _rays[1].DOKill();
+        _rays[0].transform.DOKill();
+        _rays[1].transform.DOKill();
         rewardHolder.transform.DOKill();
         m_chipsOnSide[0].DOKill();
         m_chipsOnSide[1].DOKill();

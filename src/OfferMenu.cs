@@ -84,6 +84,8 @@ public class OfferMenu : BaseMenu
         // Kills running tweens before resetting so a tween cannot overwrite the reset transform.
         DOTween.Kill(_offerPanel);
         DOTween.Kill(_flashBackground);
+        DOTween.Kill(_rays.transform);
+        DOTween.Kill(_glow);
         ResetOfferPanel();
     }
 
