@@ -55,9 +55,8 @@ public class ObjectiveMessage : MonoBehaviour
         SetMessageInteractable(false);
         m_MessageCG.alpha = 0;
 
-        // Assumes an active objective already exists here; later reads go through
-        // GetCurrentAmount, which returns 0 when there is none.
-        m_LastAmount = Singleton<ObjectivesManager>.Instance.GetActiveObjective().currentAmount;
+        // Reads go through GetCurrentAmount, which returns 0 when there is no active objective.
+        m_LastAmount = GetCurrentAmount();
 
         ObjectivesManager.OnObjectiveProgressChanged += OnObjectiveProgressChanged;
         ObjectivesManager.OnObjectivesManagerStateChanged += OnObjectivesManagerStateChanged;
