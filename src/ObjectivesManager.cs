@@ -525,9 +525,14 @@ public class ObjectivesManager : Singleton<ObjectivesManager>
         else
         {
             _saveData = JsonUtility.FromJson<ObjectivesSaveData>(jsonData);
-            // Parsed with the current culture, in the same format Save writes. A change of device
-            // locale can break this parse.
-            _lastDayPlayed = Convert.ToDateTime(_saveData.lastDayPlayed);
+            // Parsed with the current culture, in the same format Save writes. If a change of device
+            // locale makes this parse fail, the next interval treats the day as new. Save has already
+            // shifted the stamp like the time in OnInterval.
+            DateTime lastDayPlayed;
+            if (DateTime.TryParse(_saveData.lastDayPlayed, out lastDayPlayed))
+            {
+                _lastDayPlayed = lastDayPlayed;
+            }
         }
         SetObjectiveState();
     }

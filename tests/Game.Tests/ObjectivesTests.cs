@@ -12,6 +12,21 @@ public class ObjectivesTests
     static ObjectiveData Config(string id) { return ObjectivesConfig.objectDataList.Find(o => o.id == id); }
 
     [Fact]
+    public void ASavedDayInAnotherDateFormatCountsAsANewDayAndObjectivesStillProgress()
+    {
+        string prefs = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", System.Guid.NewGuid() + ".json");
+        PlayerPrefs.StoragePath = prefs;
+        PlayerPrefs.SetInt("IntroAnimationDone", 1);
+        PlayerPrefs.SetString("ObjectivesSaveData", "{\"lastDayPlayed\":\"31/12/2025 23:00:00\",\"selectedNewObjectivesCount\":3,\"introduced\":true}");
+        using var run = new GameRun(prefs);
+        ObjectivesManager objectives = ObjectivesManager.Instance;
+        Assert.True(objectives.AreThereNewObjectives());
+        objectives.ActivateObjective(new ObjectiveData { id = "allin", objectiveType = ObjectiveType.POKERACTION_ALLIN, targetAmount = 2, duration = 3600 });
+        GameEvents.UserAllin();
+        Assert.Equal(1, objectives.GetActiveObjective().currentAmount);
+    }
+
+    [Fact]
     public void ProgressCountsTheActiveObjectivesOwnEventsUpToItsTargetBeforeTheDeadline()
     {
         using var run = new GameRun();
