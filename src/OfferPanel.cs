@@ -61,10 +61,11 @@ public class OfferPanel : MonoBehaviour
 
 
     /// <summary>
-    /// Static, so the first downloaded sprite is reused by every OfferPanel instance, and later
-    /// offers show it even if their imageUrl differs.
+    /// Static, so the last downloaded sprite is reused by every OfferPanel instance whose offer
+    /// has the same imageUrl.
     /// </summary>
     private static Sprite _loadedRemoteImage;
+    private static string _loadedRemoteImageUrl;
 
     public static Action OnParticlesReachDestination;
     public static Action OnPurchaseCompleted;
@@ -230,7 +231,7 @@ public class OfferPanel : MonoBehaviour
     private void ShowRemoteImage(string imageUrl)
     {
         // Reuses the cached sprite instantly with no fade; only the first download fades in.
-        if(_loadedRemoteImage != null)
+        if(_loadedRemoteImage != null && _loadedRemoteImageUrl == imageUrl)
         {
             this._remoteImage.gameObject.SetActive(true);
             this._remoteImage.sprite = _loadedRemoteImage;
@@ -243,6 +244,7 @@ public class OfferPanel : MonoBehaviour
             {
                 // The pivot (0,0) anchors the sprite at its bottom-left corner.
                 _loadedRemoteImage = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
+                _loadedRemoteImageUrl = imageUrl;
 
                 this._remoteImage.gameObject.SetActive(true);
                 this._remoteImage.sprite = _loadedRemoteImage;
