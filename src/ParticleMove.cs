@@ -89,12 +89,7 @@ public class ParticleMove : MonoBehaviour
             var point = target.position;
             for (int i = 0; i < particleList.Length; i++)
             {
-                IEnumerable<Vector3> points = Interpolate.NewBezier(Interpolate.Ease(Interpolate.EaseType.EaseInOutSine), new[] { transform.position, Vector3.zero }, 3);
-
-                foreach (var p in points)
-                {
-                    particleList[i].position = p;
-                }
+                particleList[i].position = Vector3.Lerp(particleList[i].position, new Vector3(point.x, point.y, particleList[i].position.z), Time.deltaTime * movementSpeed);
 
                 particleList[i].rotation3D = Vector3.Lerp(particleList[i].rotation3D, particleList[i].rotation3D + new Vector3(0, rotateSpeed, 0), Time.deltaTime * movementSpeed);
                 // Compares in the XY plane only, because the target takes the particle's own z.
