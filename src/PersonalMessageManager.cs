@@ -68,6 +68,7 @@ public class PersonalMessageManager : Singleton<PersonalMessageManager>
         GameEvents.OnTournamentLost += OnTournamentLost;
         MapEvents.OnClickedTrophy += OnClickedTrophy;
         MapEvents.OnStartedClusterUnlockAnimation += OnStartedClusterUnlockAnimation;
+        GameEvents.OnClusterAnimationCompleted += OnClusterAnimationCompleted;
         GameEvents.OnTournamentFinished += OnTournamentFinished;
 
         BaseMenu.OnMenuOpened += OnMenuOpened;
@@ -136,8 +137,8 @@ public class PersonalMessageManager : Singleton<PersonalMessageManager>
         GameEvents.OnTournamentLost -= OnTournamentLost;
         MapEvents.OnClickedTrophy -= OnClickedTrophy;
         MapEvents.OnStartedClusterUnlockAnimation -= OnStartedClusterUnlockAnimation;
-        // The completed-animation handler is never subscribed in Init, so
-        // OnClusterAnimationCompleted does not run.
+        // The completed-animation handler is subscribed in Init alongside the
+        // unlock-animation handler.
         GameEvents.OnClusterAnimationCompleted -= OnClusterAnimationCompleted;
         GameEvents.OnTournamentFinished -= OnTournamentFinished;
 
