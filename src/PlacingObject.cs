@@ -21,7 +21,7 @@ public class PlacingObject : MonoBehaviour
         var rotation = new Quaternion();
         // The ray points back toward the parent's origin, and the object turns to face the normal
         // of the surface it hits.
-        if (Physics.Raycast(transform.position, -transform.localPosition, out hit))
+        if (Physics.Raycast(transform.position, (transform.parent != null ? transform.parent.position : Vector3.zero) - transform.position, out hit))
         { 
             rotation.SetLookRotation(hit.normal);
             transform.rotation = rotation;
