@@ -196,7 +196,7 @@ public class EndNotoriousPokerPopup : BaseMenu
 		{
 			num = 1f;
 		}
-		long num2 = (long)Mathf.Lerp(0f, targetAmount, num);
+		long num2 = (long)(targetAmount * (double)num);
 		chipsWonText.text = UITools.ShortFormatNumber(num2) + " " + LanguageManager.GetText("CHIPS");
 		// Called every frame with the full target, not the counted value.
 		chipRewardImages.Show(targetAmount);

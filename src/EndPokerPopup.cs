@@ -307,7 +307,7 @@ public class EndPokerPopup : BaseMenu
             percentage = 1;
 
         // Example: target 1000, duration 1, timer 0.25 gives 250.
-        long current = (long)Mathf.Lerp(0, targetAmount, percentage);
+        long current = (long)(targetAmount * (double)percentage);
         chipsWonText.text = UITools.ShortFormatNumber(current) + " " + LanguageManager.GetText("CHIPS");
 
         if(current == targetAmount)

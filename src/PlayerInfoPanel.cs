@@ -410,7 +410,10 @@ public class PlayerInfoPanel : MonoBehaviour
 		else
 		{
 			var fichesStack = FichesCalculator.GetFichesStackData(amount);
-			m_FicheStack.SetStackValue(fichesStack);
+			if (m_FicheStack != null)
+				m_FicheStack.SetStackValue(fichesStack);
+			else
+				Debug.Log("no FicheStack :(");
 		}
 		
 	}
@@ -436,7 +439,7 @@ public class PlayerInfoPanel : MonoBehaviour
 		if (lerp > 1)
 			lerp = 1;
 
-		currentAmount = (long)Mathf.Lerp((long)currentAmount, (long)targetAmount, lerp);
+		currentAmount = currentAmount + (long)((targetAmount - currentAmount) * (double)lerp);
 		playerChips.text = UITools.ShortFormatNumber(currentAmount, true);
 
 		if (currentAmount == targetAmount)
@@ -974,7 +977,7 @@ public class PlayerInfoPanel : MonoBehaviour
 
 		if(_info.BigStackBully == false)
 		{
-			if(prevBigStackBully == true)
+			if(prevBigStackBully == true && bigStackBullyEffect != null)
 			{
 				bigStackBullyEffect.transform.DOScale(0, 0.4f).SetEase(Ease.OutBack);
 				bigStackBullyShine.transform.DOScale(0, 0.4f).SetEase(Ease.OutSine);

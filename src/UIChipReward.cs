@@ -74,7 +74,7 @@ public class UIChipReward : MonoBehaviour {
         if (t > 1)
             t = 1;
 
-        long currentAmount = (long)Mathf.Lerp(0, targetAmount, t);
+        long currentAmount = (long)(targetAmount * (double)t);
 
         value.text = _prefix + UITools.ShortFormatNumber(currentAmount, true, 10000, 3);
 
