@@ -250,7 +250,7 @@ public class PokerEngine : MonoBehaviour
                 for (int j = 0; j < cols; j++)
                 {
                     // Only row 0 of the distribution is this table, and its 1 entries mark
-                    // occupied seats. Every entry in later rows, empty or not, takes the next
+                    // occupied seats. Every occupied entry in later rows takes the next
                     // player for the other tables, so count walks TotalPlayers in order.
                     if (i == 0)
                     {
@@ -262,7 +262,7 @@ public class PokerEngine : MonoBehaviour
                             count++;
                         }
                     }
-                    else
+                    else if (seatDistribution[i][j] == 1)
                     {
                         mGameData.OtherTablePlayers.Add(mGameData.TotalPlayers[count]);
 
@@ -1179,6 +1179,10 @@ public class PokerEngine : MonoBehaviour
             {
                 mGameData.OtherTablePlayers.Add(p);
             }
+            else
+            {
+                mPlayerRankList.Add(p);
+            }
 
             UpdatePlayerInfoStack(p.PlayerId, p.Stack);
         }
@@ -1298,6 +1302,8 @@ public class PokerEngine : MonoBehaviour
     private void reset()
     {
         mStopped = false;
+        mHumanPlayerBusted = false;
+        mPlayerRankList = new List<PokerPlayerInfo>();
         mGameData.RoundNumber = 0;
 
         if(mGameData.CurrentChipsPerPot != null)
