@@ -190,11 +190,11 @@ public class PokerPositions : MonoBehaviour
 
 		counter = dotCounter;
 		offsetDegrees2 = middleAmount;
-		// Remaining dots go on the bottom edge moving right, with no end check, so every requested
+		// Remaining dots go on the bottom edge moving left, with no end check, so every requested
 		// seat gets a position.
 		for (int i = counter; i < amount; ++i)
 		{
-			float value = ((i - counter) * dotPerimeter) + (mStraightLength / 2f) - offsetDegrees2;
+			float value = -((i - counter) * dotPerimeter) + (mStraightLength / 2f) - offsetDegrees2;
 			
 			position.x = value;			
 			position.y = -mRadius;				
