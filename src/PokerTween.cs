@@ -42,6 +42,8 @@ public class PokerTween : MonoBehaviour
 
 		RectTransform rt = GetChips().GetComponent<RectTransform>();
 		rt.anchoredPosition = from;
+		if (amount <= 0)
+			rt.localScale = Vector3.zero;
 		rt.DOAnchorPos(to, duration, false).OnStart(delegate
 		{
 			// A zero or negative amount still runs the move and the callback, but the chip stays
@@ -90,6 +92,8 @@ public class PokerTween : MonoBehaviour
 			rt.localScale = new Vector3(0.6f, 0.6f, 1f);
 			rt.transform.DOScale(0.8f, 0.25f).SetEase(Ease.InOutSine);
 		}
+		else
+			rt.localScale = Vector3.zero;
 
 		// The path move starts only after a 0.75 second delay, which leaves time for the 0.25
 		// second grow from 0.6 to 0.8 scale to finish first.
