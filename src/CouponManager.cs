@@ -105,12 +105,13 @@ public class CouponManager : Singleton<CouponManager>
         byte[] byteArray = Encoding.UTF8.GetBytes(postData);
         wr.ContentType = "application/x-www-form-urlencoded";
         wr.ContentLength = byteArray.Length;
-        Stream dataStream = wr.GetRequestStream();
-        dataStream.Write(byteArray, 0, byteArray.Length);
-        dataStream.Close();
+        Stream dataStream;
         WebResponse response;
         try
         {
+            dataStream = wr.GetRequestStream();
+            dataStream.Write(byteArray, 0, byteArray.Length);
+            dataStream.Close();
             response = wr.GetResponse();
         }
         catch (WebException ex)

@@ -31,12 +31,12 @@ public class PostRequest : MonoBehaviour {
         byte[] byteArray = System.Text.Encoding.UTF8.GetBytes(postData);
         request.ContentType = "application/x-www-form-urlencoded";
         request.ContentLength = byteArray.Length;
-        // Writing the body and getting the response block the main thread. Only the response step
-        // is inside the try, so a WebException from connecting or writing is not caught.
-        Stream dataStream = request.GetRequestStream();
-        dataStream.Write(byteArray, 0, byteArray.Length);
-        dataStream.Close();
+        // Writing the body and getting the response block the main thread. Both steps are inside
+        // the try, so a WebException from connecting or writing is reported through OnError.
         try {
+            using (Stream dataStream = request.GetRequestStream()) {
+                dataStream.Write(byteArray, 0, byteArray.Length);
+            }
             WebResponse response = request.GetResponse();
             // Any status other than 200 is an error with an empty message; that response is not
             // closed.
