@@ -83,6 +83,11 @@ public class RaiseValues
                     sliderValues.Add(_raiseValue);
                 }
             }
+
+            if (sliderValues[sliderValues.Count - 1] >= endValue)
+            {
+                break;
+            }
         }
     }
 
