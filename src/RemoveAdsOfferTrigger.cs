@@ -71,10 +71,10 @@ public class RemoveAdsOfferTrigger : MonoBehaviour
         if (_remoteSetting == null) return;
         if (showedAd == false) return;
         if (_offerManager.HasActiveOffer()) return;
-        // Fires when the count leaves remainder 1, so with an interval of 5 it fires on the 1st,
-        // 6th and 11th ad. An interval of 1 gives remainder 0 every time, so it never fires, and 0
-        // throws.
-        if (AdManager.Instance.InterstitialShownCount % _remoteSetting.intervalShowAds == 1) CreateOfferAndAddToShop();
+        // Fires when the count leaves the same remainder as 1, so with an interval of 5 it fires on the 1st,
+        // 6th and 11th ad. An interval of 1 fires on every ad, and 0 turns the trigger off.
+        if (_remoteSetting.intervalShowAds == 0) return;
+        if (AdManager.Instance.InterstitialShownCount % _remoteSetting.intervalShowAds == 1 % _remoteSetting.intervalShowAds) CreateOfferAndAddToShop();
     }
 
 
