@@ -90,9 +90,12 @@ public class ScreenShotManager : Singleton<ScreenShotManager>
         }
 
         // ReadPixels copies from the active render texture, so that must be set before the read.
+        RenderTexture previousActive = RenderTexture.active;
         RenderTexture.active = renderTexture;
         texture2D.ReadPixels(new Rect(0, 0, texture2D.width, texture2D.height), 0, 0);
         texture2D.Apply();
+        RenderTexture.active = previousActive;
+        Destroy(renderTexture);
 
         prevScenarioScreen = texture2D;
         m_ScreenShotSprite = Sprite.Create(prevScenarioScreen, new Rect(0f, 0f, prevScenarioScreen.width, prevScenarioScreen.height), new Vector2(0.5f, 0.5f));
