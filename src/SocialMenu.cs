@@ -160,7 +160,10 @@ public class SocialMenu : BaseMenu
                 SetTabActive(m_menuTab);
             }
             
-            ActivateTabLines();
+            if (!m_IsFriendOfFriend)
+            {
+                ActivateTabLines();
+            }
         }
     }
 
@@ -218,6 +221,10 @@ public class SocialMenu : BaseMenu
         {
             // Clicking the tab that is already open does nothing.
             if (_activeContent != null && _activeContent.tabType == tab) {
+                if (m_IsFriendOfFriend)
+                {
+                    HideAllTabs();
+                }
                 return;
             }
         }
