@@ -210,6 +210,16 @@ public class SoundManager : MonoBehaviour
         {
             audioSource.Play();
         }
+
+        if (audioDict == null)
+        {
+            audioDict = new Dictionary<AudioSource, float>();
+        }
+
+        if (!audioDict.ContainsKey(audioSource))
+        {
+            audioDict.Add(audioSource, audioSource.volume);
+        }
         
         audioSource.mute = MuteAudio;
     }
@@ -270,7 +280,7 @@ public class SoundManager : MonoBehaviour
         CheckMuteAllAudio();
     }
 
-    public void PlaySoundAtSpot(Spot spot, string transformName, float delay = 0.0f, float volume = 0.0f, float pitch = 1.0f)
+    public void PlaySoundAtSpot(Spot spot, string transformName, float delay = 0.0f, float volume = -1, float pitch = 1.0f)
     {
         AudioSource spotAudioSource = spot.gameObject.GetComponent<AudioSource>();
 
@@ -322,7 +332,11 @@ public class SoundManager : MonoBehaviour
             return;
         }
 
+        // Sources of a scene that has since unloaded are destroyed and skipped.
         foreach (KeyValuePair<AudioSource, float> entry in audioDict) {
+            if (entry.Key == null) {
+                continue;
+            }
             entry.Key.GetComponent<AudioSource> ().mute = MuteAudio;
         }
     }
