@@ -352,9 +352,8 @@ public class Spinner : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
     {
         for (int i = 0; i < m_SpinnerItems.Count; i++)
         {
-            // Items are matched by amount, so the first item with the winning amount is used even
-            // when a different prize type shares that amount; null comes back when none match.
-            if (m_SpinnerItems[i].data.amount == itemData.amount)
+            // Items are matched by amount and prize type; null comes back when none match.
+            if (m_SpinnerItems[i].data.amount == itemData.amount && m_SpinnerItems[i].data.type == itemData.type)
             {
                 return m_SpinnerItems[i];
             }
@@ -387,7 +386,7 @@ public class Spinner : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
     {
         for (int i = 0; i < m_SpinnerItems.Count; i++)
         {
-            if (spinnerItem.data.amount == m_SpinnerItems[i].data.amount)
+            if (spinnerItem.data.amount == m_SpinnerItems[i].data.amount && spinnerItem.data.type == m_SpinnerItems[i].data.type)
             {
                 return i;
             }
