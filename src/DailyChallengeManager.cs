@@ -323,7 +323,14 @@ public class DailyChallengeManager : Singleton<DailyChallengeManager>
 
         // A string that JsonUtility cannot turn into an object falls back to fresh data instead of
         // leaving data null.
-        data = JsonUtility.FromJson<DailyChallengeData>(jsonString);
+        try
+        {
+            data = JsonUtility.FromJson<DailyChallengeData>(jsonString);
+        }
+        catch (ArgumentException)
+        {
+            data = null;
+        }
         if (data == null)
             CreateNewData();
     }

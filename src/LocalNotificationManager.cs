@@ -149,7 +149,14 @@ public class LocalNotificationManager : Singleton<LocalNotificationManager>
 			this.Save();
 			return;
 		}
-		this._data = JsonUtility.FromJson<LocalNotificationSaveData>(text);
+		try
+		{
+			this._data = JsonUtility.FromJson<LocalNotificationSaveData>(text);
+		}
+		catch (ArgumentException)
+		{
+			this._data = null;
+		}
 		if (this._data == null)
 		{
 			this._data = new LocalNotificationSaveData();

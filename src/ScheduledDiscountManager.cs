@@ -116,7 +116,14 @@ public class ScheduledDiscountManager : Singleton<ScheduledDiscountManager>
             return;
         }
 
-        _discountData = JsonUtility.FromJson<DiscountData>(content);
+        try
+        {
+            _discountData = JsonUtility.FromJson<DiscountData>(content);
+        }
+        catch (ArgumentException)
+        {
+            _discountData = null;
+        }
 
         if (_discountData == null)
         {

@@ -599,7 +599,14 @@ public class SpinnerManager
             return;
         }
 
-        _progressData = JsonUtility.FromJson<SpinnerProgressData>(content);
+        try
+        {
+            _progressData = JsonUtility.FromJson<SpinnerProgressData>(content);
+        }
+        catch (ArgumentException)
+        {
+            _progressData = null;
+        }
 
         if (_progressData == null)
         {

@@ -86,4 +86,18 @@ public class SpinnerTests
         using (var again = new GameRun(prefs))
             Assert.Equal(SpinState.Cooldown, SpinnerManager.Instance.spinButtonState);
     }
+
+    [Fact]
+    public void AnUnreadableSavedTrackStartsANewOneAndTheWheelOpens()
+    {
+        string prefs = Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid() + ".json");
+        PlayerPrefs.StoragePath = prefs;
+        PlayerPrefs.SetInt("IntroAnimationDone", 1);
+        PlayerPrefs.SetString("SpinnerProgressData", "{\"index\":");
+        using var run = new GameRun(prefs);
+        Assert.Equal(0, SpinnerManager.Instance.progressData.index);
+        run.Tap("SpinHUDButton.OnClick");
+        run.Wait(2);
+        Assert.True(MenuManager.Instance.MenuOpen("SpinMenu"));
+    }
 }
