@@ -39,14 +39,13 @@ public class SteamRequest : MonoBehaviour
 		request.ContentType = "application/x-www-form-urlencoded";
 		request.ContentLength = postBytes.Length;
 
-		// The request body is written synchronously, so the calling frame blocks until the request
-		// and response finish.
-		Stream requestStream = request.GetRequestStream();
-		requestStream.Write( postBytes, 0, postBytes.Length );
-		requestStream.Close();
-
-
 		try {
+			// The request body is written synchronously, so the calling frame blocks until the request
+			// and response finish.
+			Stream requestStream = request.GetRequestStream();
+			requestStream.Write( postBytes, 0, postBytes.Length );
+			requestStream.Close();
+
 			// Get the response
 			var httpResponse = request.GetResponse() as HttpWebResponse;
 
@@ -109,7 +108,7 @@ public class SteamRequest : MonoBehaviour
 					chain.ChainPolicy.RevocationFlag = X509RevocationFlag.EntireChain;
 					chain.ChainPolicy.RevocationMode = X509RevocationMode.Online;
 					chain.ChainPolicy.UrlRetrievalTimeout = new TimeSpan (0, 1, 0);
-					chain.ChainPolicy.VerificationFlags = X509VerificationFlags.AllFlags;
+					chain.ChainPolicy.VerificationFlags = X509VerificationFlags.NoFlag;
 
 					bool chainIsValid = chain.Build ((X509Certificate2)certificate);
 					if(!chainIsValid) {
