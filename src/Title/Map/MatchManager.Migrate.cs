@@ -531,6 +531,7 @@ using UnityEngine;
             else
             {
                 spot = _currentSpot;
+                match = _pokerSave.matchInfo;
             }
 
             if (CheckAllowedToPlayMatch(spot))
