@@ -325,16 +325,16 @@ public class TrophyAnimation : MonoBehaviour
             case FireworkType.Firework:
                 GameObject firework = Instantiate(_fireworkPrefab, transform, false);
                 _fireworkParticles.Add(firework);
-                // Left inactive while the pool scan treats only inactive objects as free.
-                // GetFirework returns it without activating it.
-                firework.SetActive(false);
+                // Activated here, since the pool scan treats only inactive objects as free.
+                // GetFirework returns it as it is.
+                firework.SetActive(true);
                 StartCoroutine(ObjectDespawnWithDelay(firework, timeToDisable));
                 return firework;
 
             case FireworkType.Light:
                 GameObject light = Instantiate(_fireworkLightPrefab, transform, false);
                 _fireworkLightParticles.Add(light);
-                light.SetActive(false);
+                light.SetActive(true);
                 StartCoroutine(ObjectDespawnWithDelay(light, timeToDisable));
                 return light;
         }
