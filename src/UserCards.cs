@@ -39,6 +39,11 @@ public class UserCards : MonoBehaviour
     {
     }
 
+    void OnDisable()
+    {
+        _animating = false;
+    }
+
     /// <summary>
     /// index must be 0 or 1; these arrays hold two cards.
     /// </summary>
@@ -244,7 +249,7 @@ public class UserCards : MonoBehaviour
 
     /// <summary>
     /// Clears the fold lock after the delay; if the object is disabled first the coroutine stops
-    /// and the lock stays on.
+    /// and OnDisable clears the lock.
     /// </summary>
     private IEnumerator SetAnimating(float delay, bool animating)
     {
