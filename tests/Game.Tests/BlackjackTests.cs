@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J5: from the map's boat to the blackjack table, a round played, saved and resumed, and back to the map.</summary>
+/// <summary>From the map's boat to the blackjack table, a round played, saved and resumed, and back to the map.</summary>
 [Collection("game")]
 public class BlackjackTests
 {

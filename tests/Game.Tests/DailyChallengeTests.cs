@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>J4: the daily challenge from the free-chips menu, played to its end; index, cooldown and expiry are saved.</summary>
+/// <summary>The daily challenge from the free-chips menu, played to its end; index, cooldown and expiry are saved.</summary>
 [Collection("game")]
 public class DailyChallengeTests
 {

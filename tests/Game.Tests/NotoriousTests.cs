@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>J3: a notorious challenge from the map, played to its end; a win climbs the ladder.</summary>
+/// <summary>A notorious challenge from the map, played to its end; a win climbs the ladder.</summary>
 [Collection("game")]
 public class NotoriousTests
 {

@@ -105,7 +105,7 @@ public class PokerRulesTests
     }
 }
 
-/// <summary>J2: a match at a map spot, played through the game from the world map to its end and back.</summary>
+/// <summary>A match at a map spot, played through the game from the world map to its end and back.</summary>
 [Collection("game")]
 public class PokerTests
 {
