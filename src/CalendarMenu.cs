@@ -86,9 +86,9 @@ public class CalendarMenu : BaseMenu
 	{
 		// Half the safe area inset shifts the corner buttons inward; with an inset of 60 both move
 		// by 30.
-		float num = Singleton<SafeAreaManager>.Instance.SafeArea.x / 2f;
-		this.m_CloseButtonRect.anchoredPosition = new Vector3(-15f - num, -15f, 0f);
-		this.m_RemindMeRect.anchoredPosition = new Vector3(25f + num, -55f, 0f);
+		float halfSafeAreaInset = Singleton<SafeAreaManager>.Instance.SafeArea.x / 2f;
+		this.m_CloseButtonRect.anchoredPosition = new Vector3(-15f - halfSafeAreaInset, -15f, 0f);
+		this.m_RemindMeRect.anchoredPosition = new Vector3(25f + halfSafeAreaInset, -55f, 0f);
 		// Without remote art, only the title area is prepared and the loader polls;
 		// CreateCalendarDays runs again once images arrive.
 		if (!Singleton<CalendarManager>.Instance.HasLoadedRemoteImages())
@@ -117,17 +117,17 @@ public class CalendarMenu : BaseMenu
 		}
 		// The end-day item is appended after all regular days, so its child index equals the day
 		// count.
-		CalendarDayItem item2 = UnityEngine.Object.Instantiate<CalendarDayItem>(this.m_EndDayItem, Vector3.zero, Quaternion.identity);
-		item2.transform.SetParent(this.m_ContentHolder, false);
-		item2.Init(Singleton<CalendarManager>.Instance.EndDay, this.m_CalendarSettings);
+		CalendarDayItem endDayItem = UnityEngine.Object.Instantiate<CalendarDayItem>(this.m_EndDayItem, Vector3.zero, Quaternion.identity);
+		endDayItem.transform.SetParent(this.m_ContentHolder, false);
+		endDayItem.Init(Singleton<CalendarManager>.Instance.EndDay, this.m_CalendarSettings);
 		this.PrepareForAnimation(false);
 		base.StartCoroutine(this.Animate());
 	}
 
 	private void UpdateBottomText()
 	{
-		int num = 50;
-		int num2 = 40;
+		int headerFontSize = 50;
+		int counterFontSize = 40;
 		string text = "";
 		RectTransform rectTransform = (RectTransform)this.m_BottomText.gameObject.transform;
 		// On 4:3 screens the text box is made shorter (120 instead of 200).
@@ -139,7 +139,7 @@ public class CalendarMenu : BaseMenu
 		{
 			rectTransform.sizeDelta = new Vector2(0f, 200f);
 		}
-		text = text + "<size=" + num + ">";
+		text = text + "<size=" + headerFontSize + ">";
 		text += LanguageManager.GetText("CLAIM_DAYS_GIFT").ToUpper();
 		text += "\n";
 		text += LanguageManager.GetText("CLAIM_ALL_DAYS_GIFT", new string[]
@@ -147,7 +147,7 @@ public class CalendarMenu : BaseMenu
 			LanguageManager.GetText(ItemLibrary.GetName(Singleton<CalendarManager>.Instance.AllDaysClaimedReward)).ToUpper()
 		}).ToUpper();
 		text += "</size>\n";
-		text = text + "<size=" + num2 + "><color=#D20C21FF>";
+		text = text + "<size=" + counterFontSize + "><color=#D20C21FF>";
 		// The counter shows claimed over total regular days, for example 3/30; the end day is not
 		// counted.
 		text = text + LanguageManager.GetText("DAYS_CLAIMED").ToUpper() + ": " + this.m_ClaimedDays + "/" + this.m_CalendarDays.Count;
@@ -251,9 +251,9 @@ public class CalendarMenu : BaseMenu
 	private IEnumerator Animate()
 	{
 		float extraAdd = Singleton<SafeAreaManager>.Instance.SafeArea.x / 2f;
-		float num5 = extraAdd / 1.5f;
-		this.m_ContentHolder.GetComponent<HorizontalLayoutGroup>().padding.left = (int)(35f + num5);
-		this.m_ContentHolder.GetComponent<HorizontalLayoutGroup>().padding.right = (int)(35f + num5);
+		float extraPadding = extraAdd / 1.5f;
+		this.m_ContentHolder.GetComponent<HorizontalLayoutGroup>().padding.left = (int)(35f + extraPadding);
+		this.m_ContentHolder.GetComponent<HorizontalLayoutGroup>().padding.right = (int)(35f + extraPadding);
 		this.ScrollToPos(this.m_CurrentDay);
 		yield return new WaitForEndOfFrame();
 		if (DateTime.Now < Singleton<CalendarManager>.Instance.GetEndRewardDay())
@@ -270,10 +270,10 @@ public class CalendarMenu : BaseMenu
 		{
 			if (i >= this.m_CurrentDay - this.m_AnimatingDays && i <= this.m_CurrentDay + this.m_AnimatingDays)
 			{
-				CalendarDayItem component = this.m_ContentHolder.GetChild(i).GetComponent<CalendarDayItem>();
+				CalendarDayItem dayItem = this.m_ContentHolder.GetChild(i).GetComponent<CalendarDayItem>();
 				// The current day, or the end day once the reward period is over, grows to 1.1 to
 				// stand out.
-				if ((component.calendarDay != null && component.calendarDay == Singleton<CalendarManager>.Instance.GetDay(Singleton<CalendarManager>.Instance.CurrentDayIndex)) || (component.EndDay && DateTime.Now >= Singleton<CalendarManager>.Instance.GetEndRewardDay()))
+				if ((dayItem.calendarDay != null && dayItem.calendarDay == Singleton<CalendarManager>.Instance.GetDay(Singleton<CalendarManager>.Instance.CurrentDayIndex)) || (dayItem.EndDay && DateTime.Now >= Singleton<CalendarManager>.Instance.GetEndRewardDay()))
 				{
 					this.m_ContentHolder.GetChild(i).gameObject.transform.DOScale(1.1f, 0.33f).SetEase(Ease.OutBack);
 				}
@@ -322,38 +322,38 @@ public class CalendarMenu : BaseMenu
 	{
 		// Layout must be current, or child positions read below may be stale.
 		Canvas.ForceUpdateCanvases();
-		Vector2 a = this.m_ScrollRectEx.transform.InverseTransformPoint(this.m_ScrollRectEx.content.position) - this.m_ScrollRectEx.transform.InverseTransformPoint(target.position);
-		float num = snapHorizontal ? a.x : this.m_ScrollRectEx.content.anchoredPosition.x;
-		float num2 = snapVertical ? a.y : this.m_ScrollRectEx.content.anchoredPosition.y;
+		Vector2 targetOffset = this.m_ScrollRectEx.transform.InverseTransformPoint(this.m_ScrollRectEx.content.position) - this.m_ScrollRectEx.transform.InverseTransformPoint(target.position);
+		float newX = snapHorizontal ? targetOffset.x : this.m_ScrollRectEx.content.anchoredPosition.x;
+		float newY = snapVertical ? targetOffset.y : this.m_ScrollRectEx.content.anchoredPosition.y;
 		Rect rect = this.m_ScrollRectEx.transform.GetComponent<RectTransform>().rect;
 		if (snapHorizontal)
 		{
 			float width = rect.width;
 			// Example: content 2000 wide, viewport 800, gives a limit of 600 either way.
-			float num3 = this.m_ScrollRectEx.content.rect.width / 2f - width / 2f;
-			if (num > num3)
+			float limitX = this.m_ScrollRectEx.content.rect.width / 2f - width / 2f;
+			if (newX > limitX)
 			{
-				num = num3;
+				newX = limitX;
 			}
-			else if (num < -num3)
+			else if (newX < -limitX)
 			{
-				num = -num3;
+				newX = -limitX;
 			}
 		}
 		if (snapVertical)
 		{
 			float height = rect.height;
-			float num4 = this.m_ScrollRectEx.content.rect.height / 2f - height / 2f;
-			if (num2 > num4)
+			float limitY = this.m_ScrollRectEx.content.rect.height / 2f - height / 2f;
+			if (newY > limitY)
 			{
-				num2 = num4;
+				newY = limitY;
 			}
-			else if (num2 < -num4)
+			else if (newY < -limitY)
 			{
-				num2 = -num4;
+				newY = -limitY;
 			}
 		}
-		this.m_ScrollRectEx.content.anchoredPosition = new Vector2(num, num2);
+		this.m_ScrollRectEx.content.anchoredPosition = new Vector2(newX, newY);
 	}
 
 	/// <summary>
