@@ -36,17 +36,17 @@ public class MatchEndHandler
 
 		Spot currentSpot = Singleton<MatchManager>.Instance.CurrentSpot;
 		bool matchWon = Singleton<MatchManager>.Instance.CheckMatchWon(currentSpot, rank);
-		long num = Singleton<MatchManager>.Instance.GetChipsPrize(currentSpot, rank);
-		int num2 = Singleton<MatchManager>.Instance.GetTicketPrize(currentSpot, rank);
-		float num3 = Singleton<MatchManager>.Instance.GetReputationPrize(currentSpot, rank);
+		long chipsPrize = Singleton<MatchManager>.Instance.GetChipsPrize(currentSpot, rank);
+		int ticketPrize = Singleton<MatchManager>.Instance.GetTicketPrize(currentSpot, rank);
+		float reputationPrize = Singleton<MatchManager>.Instance.GetReputationPrize(currentSpot, rank);
 
 		// Cash games ignore the spot's prize table: the player keeps the final stack as chips and
 		// always counts as a winner.
 		if (matchInfo.pokerType == PokerType.CASH_GAME)
 		{
-			num = user.Stack;
-			num2 = 0;
-			num3 = 0f;
+			chipsPrize = user.Stack;
+			ticketPrize = 0;
+			reputationPrize = 0f;
 			matchWon = true;
 		}
 		// Leaving the table runs after the cash-game branch, so it overrides it: no prize at all,
@@ -55,11 +55,11 @@ public class MatchEndHandler
 		{
 			matchWon = false;
 			rank = -1;
-			num = 0L;
-			num2 = 0;
-			num3 = 0f;
+			chipsPrize = 0L;
+			ticketPrize = 0;
+			reputationPrize = 0f;
 		}
-		long num4 = num;
+		long chipsWon = chipsPrize;
 		if (PlayerManager.Instance == null)
 		{
 			Debug.LogError("[MatchEndHandler] PlayerManager.Instance = null");
@@ -67,47 +67,47 @@ public class MatchEndHandler
 		}
 
 		UserInfo userInfo = PlayerManager.Instance.UserInfo;
-		PlayerManager.Instance.UserReputation += num3;
+		PlayerManager.Instance.UserReputation += reputationPrize;
 		// Reputation is credited as a float but reported as an int, so 2.7 is added to the total
 		// while the event gets 2.
-		GameEvents.UserReputationWon((int)num3);
+		GameEvents.UserReputationWon((int)reputationPrize);
 		// Counts every settled match, including one the player left.
 		userInfo.matchesPlayed++;
-		PlayerManager.Instance.UserChips += num4;
-		GameEvents.UserChipsWon((int)num4);
+		PlayerManager.Instance.UserChips += chipsWon;
+		GameEvents.UserChipsWon((int)chipsWon);
 		// Only positive amounts are reported as a source, and only for the listed spot types; any
 		// other spot type credits without a source event.
-		if (num4 > 0)
+		if (chipsWon > 0)
 		{
 			switch (currentSpot.spotType)
 			{
 			case SpotType.Normal:
 			case SpotType.MainSpot:
-				GameEvents.Source(SourceType.WIN_TOURNAMENT, ShopProductCurrencyType.CHIPS, (int)num4);
+				GameEvents.Source(SourceType.WIN_TOURNAMENT, ShopProductCurrencyType.CHIPS, (int)chipsWon);
 				break;
 			case SpotType.NotoriousSpot:
-				GameEvents.Source(SourceType.WIN_WORLD_TOP10, ShopProductCurrencyType.CHIPS, (int)num4);
+				GameEvents.Source(SourceType.WIN_WORLD_TOP10, ShopProductCurrencyType.CHIPS, (int)chipsWon);
 				break;
 			case SpotType.DailyChallengeSpot:
-				GameEvents.Source(SourceType.WIN_DAILY_CHALLENGE, ShopProductCurrencyType.CHIPS, (int)num4);
+				GameEvents.Source(SourceType.WIN_DAILY_CHALLENGE, ShopProductCurrencyType.CHIPS, (int)chipsWon);
 				break;
 			}
 		}
-		PlayerManager.Instance.UserTickets += num2;
-		GameEvents.UserTicketsWon(num2);
-		if (num2 > 0)
+		PlayerManager.Instance.UserTickets += ticketPrize;
+		GameEvents.UserTicketsWon(ticketPrize);
+		if (ticketPrize > 0)
 		{
 			switch (currentSpot.spotType)
 			{
 			case SpotType.Normal:
 			case SpotType.MainSpot:
-				GameEvents.Source(SourceType.WIN_TOURNAMENT, ShopProductCurrencyType.TICKET, num2);
+				GameEvents.Source(SourceType.WIN_TOURNAMENT, ShopProductCurrencyType.TICKET, ticketPrize);
 				break;
 			case SpotType.NotoriousSpot:
-				GameEvents.Source(SourceType.WIN_WORLD_TOP10, ShopProductCurrencyType.TICKET, num2);
+				GameEvents.Source(SourceType.WIN_WORLD_TOP10, ShopProductCurrencyType.TICKET, ticketPrize);
 				break;
 			case SpotType.DailyChallengeSpot:
-				GameEvents.Source(SourceType.WIN_DAILY_CHALLENGE, ShopProductCurrencyType.TICKET, num2);
+				GameEvents.Source(SourceType.WIN_DAILY_CHALLENGE, ShopProductCurrencyType.TICKET, ticketPrize);
 				break;
 			}
 		}
@@ -119,24 +119,24 @@ public class MatchEndHandler
 		{
 			if (currentSpot2.spotType == SpotType.NotoriousSpot)
 			{
-				MenuManager.Instance.Show<EndNotoriousPokerPopup>(num4, num3, num2, rank, Singleton<MatchManager>.Instance.CurrentSpot, matchWon);
+				MenuManager.Instance.Show<EndNotoriousPokerPopup>(chipsWon, reputationPrize, ticketPrize, rank, Singleton<MatchManager>.Instance.CurrentSpot, matchWon);
 			}
 			else
 			{
-				MenuManager.Instance.Show<EndPokerPopup>(num4, num3, num2, rank, Singleton<MatchManager>.Instance.CurrentSpot, matchWon);
+				MenuManager.Instance.Show<EndPokerPopup>(chipsWon, reputationPrize, ticketPrize, rank, Singleton<MatchManager>.Instance.CurrentSpot, matchWon);
 			}
 		}
 		else if (currentSpot2.spotType == SpotType.NotoriousSpot)
 		{
-			MenuManager.Instance.Show<EndNotoriousPokerLostPopup>(num4, num3, num2, rank, Singleton<MatchManager>.Instance.CurrentSpot, matchWon);
+			MenuManager.Instance.Show<EndNotoriousPokerLostPopup>(chipsWon, reputationPrize, ticketPrize, rank, Singleton<MatchManager>.Instance.CurrentSpot, matchWon);
 		}
 		else if (currentSpot2.spotType == SpotType.MainSpot)
 		{
-			MenuManager.Instance.Show<EndMainPokerLostPopup>(num4, num3, num2, rank, Singleton<MatchManager>.Instance.CurrentSpot);
+			MenuManager.Instance.Show<EndMainPokerLostPopup>(chipsWon, reputationPrize, ticketPrize, rank, Singleton<MatchManager>.Instance.CurrentSpot);
 		}
 		else
 		{
-			MenuManager.Instance.Show<EndPokerLostPopup>(num4, num3, num2, rank, Singleton<MatchManager>.Instance.CurrentSpot);
+			MenuManager.Instance.Show<EndPokerLostPopup>(chipsWon, reputationPrize, ticketPrize, rank, Singleton<MatchManager>.Instance.CurrentSpot);
 		}
 		// Saving comes after the popup is opened, so the credited totals are persisted even while
 		// the end screen is animating.
@@ -145,11 +145,11 @@ public class MatchEndHandler
 
 	private PokerPlayerInfo GetUser(List<PokerPlayerInfo> players)
 	{
-		for (int num = 0; num < players.Count; num++)
+		for (int i = 0; i < players.Count; i++)
 		{
-			if (players[num].PlayerId == PlayerManager.Instance.UserInfo.PlayerId)
+			if (players[i].PlayerId == PlayerManager.Instance.UserInfo.PlayerId)
 			{
-				return players[num];
+				return players[i];
 			}
 		}
 		return null;
