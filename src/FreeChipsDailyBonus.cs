@@ -92,9 +92,9 @@ public class FreeChipsDailyBonus : MonoBehaviour
         SetCounter();
     }
 
-    private void OnSceneLoaded(Scene arg0, LoadSceneMode arg1)
+    private void OnSceneLoaded(Scene scene, LoadSceneMode arg1)
     {
-        if (arg0.name == "WorldSceneNewV3")
+        if (scene.name == "WorldSceneNewV3")
         {
             SceneManager.sceneLoaded -= OnSceneLoaded;
             SetCounter();
@@ -128,18 +128,18 @@ public class FreeChipsDailyBonus : MonoBehaviour
     {
         // The fraction of the window that has elapsed. With a start of 0, an end of 86400 and a
         // target of 6000, at 43200 s the fraction is 0.5, giving 3000 chips.
-        float num = (float)(Singleton<TimeManager>.Instance.RealTime - StartTime) / (float)(EndTime - StartTime);
+        float elapsedFraction = (float)(Singleton<TimeManager>.Instance.RealTime - StartTime) / (float)(EndTime - StartTime);
         _targetAmountToCollect = TargetAmount;
-        _amountToCollect = num * (float)_targetAmountToCollect;
+        _amountToCollect = elapsedFraction * (float)_targetAmountToCollect;
         // Chips gained per second. For 6000 over 86400 s that is about 0.069.
         _amountToAdd = (float)_targetAmountToCollect / (float)(EndTime - StartTime);
         progressBar.value = _amountToCollect / (float)TargetAmount;
         // This is the same remaining-time label update as HeartBeat, except that "COLLECT NOW" is
         // a literal here rather than a LanguageManager lookup.
-        int num2 = EndTime - Singleton<TimeManager>.Instance.RealTime;
-        if (num2 > 0)
+        int secondsLeft = EndTime - Singleton<TimeManager>.Instance.RealTime;
+        if (secondsLeft > 0)
         {
-            timeLeftUntilFull.text = "IN " + TimeSpan.FromSeconds(num2);
+            timeLeftUntilFull.text = "IN " + TimeSpan.FromSeconds(secondsLeft);
             timeLeftUntilFull.color = UITools.COLOR_BLUE;
         }
         else
@@ -182,10 +182,10 @@ public class FreeChipsDailyBonus : MonoBehaviour
             _amountToCollect = TargetAmount;
         }
         progressBar.value = _amountToCollect / (float)TargetAmount;
-        int num = EndTime - Singleton<TimeManager>.Instance.RealTime;
-        if (num > 0)
+        int secondsLeft = EndTime - Singleton<TimeManager>.Instance.RealTime;
+        if (secondsLeft > 0)
         {
-            timeLeftUntilFull.text = "IN " + TimeSpan.FromSeconds(num);
+            timeLeftUntilFull.text = "IN " + TimeSpan.FromSeconds(secondsLeft);
             timeLeftUntilFull.color = UITools.COLOR_BLUE;
         }
         else
@@ -239,17 +239,17 @@ public class FreeChipsDailyBonus : MonoBehaviour
         {
             _amountToCollect = TargetAmount;
         }
-        long num = (long)_amountToCollect;
-        if (num != 0L)
+        long chipsToCollect = (long)_amountToCollect;
+        if (chipsToCollect != 0L)
         {
             // The amount is zeroed before crediting, and after crediting a new 24-hour window
             // starts from now.
             _amountToCollect = 0f;
-            PlayerManager.Instance.UserChips += num;
+            PlayerManager.Instance.UserChips += chipsToCollect;
             // The amount is cast to int for the event; the other calls take the long value.
-            GameEvents.Source(SourceType.FREE_DAILY_BONUS, ShopProductCurrencyType.CHIPS, (int)num);
-            rewardParticles.MoveParticles(ParticleTarget.Chips, num, 0.5f, null);
-            GameEvents.FreeChipsEarned(num);
+            GameEvents.Source(SourceType.FREE_DAILY_BONUS, ShopProductCurrencyType.CHIPS, (int)chipsToCollect);
+            rewardParticles.MoveParticles(ParticleTarget.Chips, chipsToCollect, 0.5f, null);
+            GameEvents.FreeChipsEarned(chipsToCollect);
             CancelInvoke("HeartBeat");
             SetNewSaveData();
             StartCounter();
