@@ -77,10 +77,10 @@ public class EndNotoriousPokerPopup : BaseMenu
 		Singleton<NotificationManager>.Instance.AddLock(base.name);
 		// Argument order must match the Show call in MatchEndHandler: chips, reputation (float),
 		// tickets, rank, spot, won flag.
-		long num = (long)args[0];
-		float num2 = (float)args[1];
-		int num3 = (int)args[2];
-		int num4 = (int)args[3];
+		long chipsWon = (long)args[0];
+		float reputationWon = (float)args[1];
+		int ticketsWon = (int)args[2];
+		int rank = (int)args[3];
 		Spot spot = (Spot)args[4];
 		_matchWon = (bool)args[5];
 		chipHolder.SetActive(value: false);
@@ -89,7 +89,7 @@ public class EndNotoriousPokerPopup : BaseMenu
 		base.Show(args);
 		SoundManager.Instance.PlayMusic("PokerEndWon");
 		// Reputation is cut to an int here, so a prize under 1 shows no reputation holder.
-		StartCoroutine(ShowMatchWon(spot, num4, num, num3, (int)num2));
+		StartCoroutine(ShowMatchWon(spot, rank, chipsWon, ticketsWon, (int)reputationWon));
 	}
 
 	private void OnEnable()
@@ -107,15 +107,15 @@ public class EndNotoriousPokerPopup : BaseMenu
 
 	private void HideAll()
 	{
-		Color color = new Color(1f, 1f, 1f, 0f);
+		Color transparent = new Color(1f, 1f, 1f, 0f);
 		DOTweenModuleUI.DOFade(chipsWonText, 0f, 0f);
 		DOTweenModuleUI.DOFade(ticketsWonText, 0f, 0f);
-		reputationWonText.color = color;
-		repReward.image.color = color;
+		reputationWonText.color = transparent;
+		repReward.image.color = transparent;
 		continueButton.transform.localScale = Vector3.zero;
 		background.alpha = 0f;
-		darkTop.color = color;
-		darkBottom.color = color;
+		darkTop.color = transparent;
+		darkBottom.color = transparent;
 		title.transform.localScale = Vector3.zero;
 		subtitle.GetComponent<RectTransform>().localScale = Vector3.zero;
 		messageObj.GetComponent<CanvasGroup>().alpha = 0f;
@@ -191,16 +191,16 @@ public class EndNotoriousPokerPopup : BaseMenu
 	private void CountUp()
 	{
 		timer += Time.deltaTime;
-		float num = timer / duration;
-		if (num > 1f)
+		float progress = timer / duration;
+		if (progress > 1f)
 		{
-			num = 1f;
+			progress = 1f;
 		}
-		long num2 = (long)(targetAmount * (double)num);
-		chipsWonText.text = UITools.ShortFormatNumber(num2) + " " + LanguageManager.GetText("CHIPS");
+		long countedAmount = (long)(targetAmount * (double)progress);
+		chipsWonText.text = UITools.ShortFormatNumber(countedAmount) + " " + LanguageManager.GetText("CHIPS");
 		// Called every frame with the full target, not the counted value.
 		chipRewardImages.Show(targetAmount);
-		if (num2 == targetAmount)
+		if (countedAmount == targetAmount)
 		{
 			chipRewardImages.AddParticles();
 			show = false;
@@ -210,24 +210,24 @@ public class EndNotoriousPokerPopup : BaseMenu
 
 	private string GetSuffixOf(int i)
 	{
-		string empty = string.Empty;
+		string suffix = string.Empty;
 		if (i == 1)
 		{
-			empty = LanguageManager.GetText("ST");
+			suffix = LanguageManager.GetText("ST");
 		}
 		else if (i == 2)
 		{
-			empty = LanguageManager.GetText("ND");
+			suffix = LanguageManager.GetText("ND");
 		}
 		else if (i == 3)
 		{
-			empty = LanguageManager.GetText("RD");
+			suffix = LanguageManager.GetText("RD");
 		}
 		else
 		{
-            empty = LanguageManager.GetText("TH");
+            suffix = LanguageManager.GetText("TH");
 		}
-		return empty;
+		return suffix;
 	}
 
 	public void OkClicked()
