@@ -28,15 +28,15 @@ public class SpotText : MonoBehaviour
         {
             // Alpha is solidDistance / max(distance − baseDistance, solidDistance). Within 6 units
             // the alpha is 1. At 12 units it is 2 / 8 = 0.25.
-            float num = Vector3.Distance(ClusterDetector.Pointer, base.transform.position) - baseDistance;
-            if (num < solidDistance)
+            float distanceBeyondBase = Vector3.Distance(ClusterDetector.Pointer, base.transform.position) - baseDistance;
+            if (distanceBeyondBase < solidDistance)
             {
-                num = solidDistance;
+                distanceBeyondBase = solidDistance;
             }
-            float num2 = solidDistance / num;
+            float alpha = solidDistance / distanceBeyondBase;
             if (TMProSpotName != null)
             {
-                TMProSpotName.color = new Color(1f, 1f, 1f, num2);
+                TMProSpotName.color = new Color(1f, 1f, 1f, alpha);
             }
         }
     }
