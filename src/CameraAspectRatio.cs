@@ -30,25 +30,25 @@ public class CameraAspectRatio : MonoBehaviour
 		{
 			return;
 		}
-		float num = (float)Screen.width / (float)Screen.height / this._targetaspect;
-		if (num < 1f)
+		float scaleHeight = (float)Screen.width / (float)Screen.height / this._targetaspect;
+		if (scaleHeight < 1f)
 		{
-			Rect rect = this._camera.rect;
-			rect.width = 1f;
-			rect.height = num;
-			rect.x = 0f;
-			rect.y = (1f - num) / 2f;
-			this._camera.rect = rect;
+			Rect letterboxRect = this._camera.rect;
+			letterboxRect.width = 1f;
+			letterboxRect.height = scaleHeight;
+			letterboxRect.x = 0f;
+			letterboxRect.y = (1f - scaleHeight) / 2f;
+			this._camera.rect = letterboxRect;
 			return;
 		}
 		// Wider screens shrink the width instead: 21:9 gives about 0.76 width, centered.
-		float num2 = 1f / num;
-		Rect rect2 = this._camera.rect;
-		rect2.width = num2;
-		rect2.height = 1f;
-		rect2.x = (1f - num2) / 2f;
-		rect2.y = 0f;
-		this._camera.rect = rect2;
+		float scaleWidth = 1f / scaleHeight;
+		Rect pillarboxRect = this._camera.rect;
+		pillarboxRect.width = scaleWidth;
+		pillarboxRect.height = 1f;
+		pillarboxRect.x = (1f - scaleWidth) / 2f;
+		pillarboxRect.y = 0f;
+		this._camera.rect = pillarboxRect;
 	}
 
 	private float _targetaspect = 1.7777778f;
