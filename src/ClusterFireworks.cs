@@ -164,13 +164,13 @@ public class ClusterFireworks : MonoBehaviour
 
 			// Scaling by 1.01 pushes the light slightly outward from the origin along the hit
 			// point, off the surface.
-			pos = new Vector3(hit.point.x, hit.point.y, hit.point.z) * 1.01f; ;
+			pos = new Vector3(hit.point.x, hit.point.y, hit.point.z) * 1.01f;
 
-			var obj2 = Instantiate(_fireworkLightPrefab, pos, targetRotation);
-            obj2.transform.SetParent(transform, true);
-            obj2.transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);
+			var fireworkLight = Instantiate(_fireworkLightPrefab, pos, targetRotation);
+            fireworkLight.transform.SetParent(transform, true);
+            fireworkLight.transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);
 
-            var anotherSys = obj2.GetComponent<ParticleSystem>();
+            var anotherSys = fireworkLight.GetComponent<ParticleSystem>();
             // Alpha falls with distance; at hit.distance 2.25 the alpha is halved, and below 1.25
             // it exceeds the base alpha.
             anotherSys.startColor = new Color(gizmoColor.r, gizmoColor.g, gizmoColor.b, gizmoColor.a / (hit.distance - 0.25f));

@@ -243,15 +243,15 @@ public class ShopManager : MonoBehaviour
         // Rounds the price ratio down to one decimal before scaling the base amount, then floors
         // the surplus to a multiple of 5. Example: base 1.99 for 1000, target 4.99 for 3000 gives
         // ratio 2.5, expected 2500, surplus 20%.
-        float f = Mathf.FloorToInt(10f * targetPrice / basePrice) / 10f * baseCurrencyAmount;
-        int num = Mathf.FloorToInt(100f * (targetCurrencyAmount - f) / f / 5f) * 5;
+        float expectedAmount = Mathf.FloorToInt(10f * targetPrice / basePrice) / 10f * baseCurrencyAmount;
+        int percentageFree = Mathf.FloorToInt(100f * (targetCurrencyAmount - expectedAmount) / expectedAmount / 5f) * 5;
         // Surpluses under 5% are shown as no bonus at all, so tiny or negative differences never
         // produce a label.
-        if (num < 5)
+        if (percentageFree < 5)
         {
-            num = 0;
+            percentageFree = 0;
         }
-        return num;
+        return percentageFree;
     }
 
 	public float TotalMoneySpend
@@ -307,8 +307,8 @@ public class ShopManager : MonoBehaviour
 		int index2 = Mathf.CeilToInt(comfortIndex);
 		float price = shopProductList[index].price;
 		float price2 = shopProductList[index2].price;
-		float num = price + (price2 - price) * (comfortIndex - (float)index);
-		return boughtAmount * num;
+		float interpolatedPrice = price + (price2 - price) * (comfortIndex - index);
+		return boughtAmount * interpolatedPrice;
 	}
 
 	private float ChipsProductBoughtAmount
@@ -518,15 +518,15 @@ public class ShopManager : MonoBehaviour
 		}
 		private set
 		{
-			int num = Singleton<SaveAndLoadProxy>.Instance.LoadInt(SHOPUPDATEINDEX_SAVEKEY);
+			int savedIndex = Singleton<SaveAndLoadProxy>.Instance.LoadInt(SHOPUPDATEINDEX_SAVEKEY);
 			// Saves and notifies only on a real change, and fires OnShopUpdated only for a
 			// one-step increase.
-			if (num != value)
+			if (savedIndex != value)
 			{
 				Singleton<SaveAndLoadProxy>.Instance.SaveInt(SHOPUPDATEINDEX_SAVEKEY, value);
-				if (value > 0 && value == num + 1 && OnShopUpdated != null)
+				if (value > 0 && value == savedIndex + 1 && OnShopUpdated != null)
 				{
-					OnShopUpdated(GetChipRewardIncreasePercentage(num, value));
+					OnShopUpdated(GetChipRewardIncreasePercentage(savedIndex, value));
 				}
 			}
 		}
@@ -669,40 +669,40 @@ public class ShopManager : MonoBehaviour
         {
             offerData.minShopProductIndex = minOfferIndex;
         }
-        int num = 0;
+        int productIndex = 0;
         if (offerData.type == OfferType.OUT_OF_TICKETS)
         {
             // Offers are pitched one pack above the rounded-up comfort index.
-            num = Mathf.CeilToInt(TicketsProductComfortIndex + 1f);
+            productIndex = Mathf.CeilToInt(TicketsProductComfortIndex + 1f);
         }
         else if (offerData.type == OfferType.SPIN_TOKEN)
         {
-            num = GetOfferProductIndex(offerData);
+            productIndex = GetOfferProductIndex(offerData);
         }
         else
         {
-            num = Mathf.CeilToInt(ChipsProductComfortIndex + 1f);
+            productIndex = Mathf.CeilToInt(ChipsProductComfortIndex + 1f);
         }
-        if (offerData.minShopProductIndex > num)
+        if (offerData.minShopProductIndex > productIndex)
         {
-            num = offerData.minShopProductIndex;
+            productIndex = offerData.minShopProductIndex;
         }
         // Bonuses above 100% are allowed only for the lowest packs, except spin token offers.
-        if (offerData.type != OfferType.SPIN_TOKEN && num > 1 && offerData.increasePercentage > 100)
+        if (offerData.type != OfferType.SPIN_TOKEN && productIndex > 1 && offerData.increasePercentage > 100)
         {
             offerData.increasePercentage = 100;
         }
         if (offerData.type == OfferType.OUT_OF_TICKETS)
         {
-            return GetTicketForOffer(offerData, offerData.increasePercentage, num);
+            return GetTicketForOffer(offerData, offerData.increasePercentage, productIndex);
         }
         if (offerData.type == OfferType.OUT_OF_CHIPS)
         {
-            return GetChipsForOffer(offerData, offerData.increasePercentage, num, false);
+            return GetChipsForOffer(offerData, offerData.increasePercentage, productIndex, false);
         }
         if (offerData.type == OfferType.SPIN_TOKEN)
         {
-            ShopProduct chipsForOffer = GetChipsForOffer(offerData, offerData.increasePercentage, num, true);
+            ShopProduct chipsForOffer = GetChipsForOffer(offerData, offerData.increasePercentage, productIndex, true);
             chipsForOffer.currencyType = ShopProductCurrencyType.SPIN_TOKEN;
             chipsForOffer.productType = offerData.productType;
             chipsForOffer.productAmount = offerData.productAmount;
@@ -714,8 +714,8 @@ public class ShopManager : MonoBehaviour
         // Combined offers split the bonus between both currencies. Example: 100% becomes
         // (200/2)-100 = 0%, so each half gets the base pack's amount.
         int increasePercentage = (100 + offerData.increasePercentage) / 2 - 100;
-        ShopProduct chipsForOffer2 = GetChipsForOffer(offerData, increasePercentage, num, false);
-        ShopProduct ticketForOffer = GetTicketForOffer(offerData, increasePercentage, num);
+        ShopProduct chipsForOffer2 = GetChipsForOffer(offerData, increasePercentage, productIndex, false);
+        ShopProduct ticketForOffer = GetTicketForOffer(offerData, increasePercentage, productIndex);
         chipsForOffer2.currencyType = ShopProductCurrencyType.CHIPS;
         chipsForOffer2.tickets = ticketForOffer.tickets;
         return chipsForOffer2;
