@@ -157,7 +157,7 @@ public class DecisionInterface : MonoBehaviour
 
         chipBet = minimalBet;
         betAmount.text = UITools.ShortFormatNumber(minimalBet, true, 10000, 3);
-        callAmount.text = UITools.ShortFormatNumber(call, true, 1000, 3); ;
+        callAmount.text = UITools.ShortFormatNumber(call, true, 1000, 3);
 
 
         // With nothing left to raise above the minimum, the indicator is pinned to the top and

@@ -276,7 +276,7 @@ public class Spinner : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
             m_TransformsToScale[i].DOScale(1.3f, 0.5f).SetEase(Ease.InOutExpo);
         }
 
-        SoundManager.Instance.PlaySound("TrophyGold", 0, 0.2f); ;
+        SoundManager.Instance.PlaySound("TrophyGold", 0, 0.2f);
         SoundManager.Instance.PlaySound("Bust");
         SoundManager.Instance.PlaySound("NotoriousClimbing");
 
