@@ -83,8 +83,8 @@ public class FreeChipsDailyChallenge : MonoBehaviour
         else
         {
             // Otherwise it shows the time left until the daily challenge ends.
-            int num = data.dailyChallengeEndTime - Singleton<TimeManager>.Instance.RealTime;
-            timerText.text = LanguageManager.GetText("X_TO_COMPLETE_CHALLENGE").Replace("{0}", UITools.FormatTimeSeconds(num));
+            int secondsLeft = data.dailyChallengeEndTime - Singleton<TimeManager>.Instance.RealTime;
+            timerText.text = LanguageManager.GetText("X_TO_COMPLETE_CHALLENGE").Replace("{0}", UITools.FormatTimeSeconds(secondsLeft));
         }
     }
 
