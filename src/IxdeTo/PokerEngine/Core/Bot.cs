@@ -101,13 +101,13 @@ namespace IxdeTo.PokerEngine.Core
                     break;
             }
             // About 20% of bots start nervous, 20% steamy and 60% unaltered.
-            double num = PokerMath.RandomDouble(0.0, 100.0);
-            if (num < 20.0)
+            double alterationRoll = PokerMath.RandomDouble(0.0, 100.0);
+            if (alterationRoll < 20.0)
             {
                 // conf must be set before this, which the switch above guarantees.
                 makeCharacterAlteration("nervous");
             }
-            else if (num < 40.0)
+            else if (alterationRoll < 40.0)
             {
                 makeCharacterAlteration("steamy");
             }
@@ -144,26 +144,26 @@ namespace IxdeTo.PokerEngine.Core
 
         private string GetRoundStateToString(RoundState roundState)
         {
-            string text = "";
+            string stateKind = "";
             switch (roundState)
             {
                 case RoundState.Flop:
-                    text = "flop";
+                    stateKind = "flop";
                     break;
                 case RoundState.PreFlop:
-                    text = "preflop";
+                    stateKind = "preflop";
                     break;
                 case RoundState.River:
-                    text = "river";
+                    stateKind = "river";
                     break;
                 case RoundState.Turn:
-                    text = "turn";
+                    stateKind = "turn";
                     break;
                 default:
                     Debug.LogError((object)("ERROR GetRoundStateToString -> roundState = " + roundState));
                     break;
             }
-            return text;
+            return stateKind;
         }
 
         private List<InfoRO> GetChanceArray()
@@ -180,15 +180,15 @@ namespace IxdeTo.PokerEngine.Core
         {
             _raiseValues.CreateSteps(gameData.bigBlindAmount, gameData.MinimalBet, pokerPlayerInfo.Stack);
             pokerGameData = gameData;
-            bool flag = false;
+            bool needsRecalculation = false;
             // Chips still needed to match the highest total bet, capped at the stack, so a short
             // stack is treated as a call for everything it has.
-            long num = pokerGameData.CurrentHighestTotalBet - pokerPlayerInfo.TotalBet;
-            if (num > pokerPlayerInfo.Stack)
+            long amountToCall = pokerGameData.CurrentHighestTotalBet - pokerPlayerInfo.TotalBet;
+            if (amountToCall > pokerPlayerInfo.Stack)
             {
-                num = pokerPlayerInfo.Stack;
+                amountToCall = pokerPlayerInfo.Stack;
             }
-            string text = GetRoundStateToString(pokerGameData.RoundState);
+            string stateKind = GetRoundStateToString(pokerGameData.RoundState);
             if (playerBehavior.nervous == 0.0)
             {
                 playerBehavior.nervous = 0.0;
@@ -199,27 +199,27 @@ namespace IxdeTo.PokerEngine.Core
             {
                 playerBehavior.nervous = 0.0;
             }
-            GeneralInfoObject generalInfoObj = getGeneralInfoObj(num, text);
+            GeneralInfoObject generalInfoObj = getGeneralInfoObj(amountToCall, stateKind);
             // The chance data and the derived categories are rebuilt only when the street or the
             // round number changes. Later decisions on the same street reuse winFeel, cat, possCat
             // and the other cached values.
-            if (lastStateAsked != text)
+            if (lastStateAsked != stateKind)
             {
-                flag = true;
+                needsRecalculation = true;
                 chance_array = new List<InfoRO>();
             }
             else if (lastRoundAsked != pokerGameData.RoundNumber)
             {
-                flag = true;
+                needsRecalculation = true;
                 chance_array = new List<InfoRO>();
             }
             if (lastRoundAsked != pokerGameData.RoundNumber)
             {
                 playerAction = new PlayerAction();
             }
-            lastStateAsked = text;
+            lastStateAsked = stateKind;
             lastRoundAsked = pokerGameData.RoundNumber;
-            if (flag)
+            if (needsRecalculation)
             {
                 if (chance_array.Count == 0)
                 {
@@ -232,25 +232,25 @@ namespace IxdeTo.PokerEngine.Core
                 possCat = processRankObject.possCat;
                 oppDiff = feelObj.oppDiff;
                 oppDiffPerc = feelObj.oppDiffPerc;
-                chanceCat = processWinFeel(feelObj.winFeelPerc, text);
-                cat = combineFeelAndPossibility(chanceCat, processRankObject.possCat, text);
+                chanceCat = processWinFeel(feelObj.winFeelPerc, stateKind);
+                cat = combineFeelAndPossibility(chanceCat, processRankObject.possCat, stateKind);
             }
-            long val = num;
-            if (val > pokerPlayerInfo.Stack)
+            long callAmount = amountToCall;
+            if (callAmount > pokerPlayerInfo.Stack)
             {
-                val = pokerPlayerInfo.Stack;
+                callAmount = pokerPlayerInfo.Stack;
             }
             PokerAction action = PokerAction.CHECK;
             long raiseAmount = 0L;
-            bool flag2 = false;
-            if (num != 0)
+            bool decidedToCall = false;
+            if (amountToCall != 0)
             {
-                if (decideToCall(generalInfoObj, text))
+                if (decideToCall(generalInfoObj, stateKind))
                 {
-                    flag2 = true;
+                    decidedToCall = true;
                     action = PokerAction.CALL;
-                    raiseAmount = val;
-                    generalInfoObj.toSpend -= val;
+                    raiseAmount = callAmount;
+                    generalInfoObj.toSpend -= callAmount;
                 }
                 else
                 {
@@ -259,13 +259,13 @@ namespace IxdeTo.PokerEngine.Core
             }
             // Raising is considered only when not folding. A raise amount of 0 leaves the call or
             // check unchanged.
-            if (action != PokerAction.FOLD && decideToRaise(generalInfoObj, text, false))
+            if (action != PokerAction.FOLD && decideToRaise(generalInfoObj, stateKind, false))
             {
-                int raiseAmount2 = getRaiseAmount(generalInfoObj, text);
-                if (raiseAmount2 > 0)
+                int extraRaise = getRaiseAmount(generalInfoObj, stateKind);
+                if (extraRaise > 0)
                 {
                     action = PokerAction.RAISE;
-                    raiseAmount += raiseAmount2;
+                    raiseAmount += extraRaise;
                 }
             }
             // Bluffing is considered after a check, a call or a fold, but never after a normal
@@ -274,11 +274,11 @@ namespace IxdeTo.PokerEngine.Core
             {
                 // A bluff raise is used only when it is larger than the amount needed to call. It
                 // also replaces the amount entirely rather than adding to it.
-                long num2 = decideToBluffRaise(generalInfoObj, text, generalInfoObj.raiseRankingBase);
-                if (num2 > num)
+                long bluffRaiseAmount = decideToBluffRaise(generalInfoObj, stateKind, generalInfoObj.raiseRankingBase);
+                if (bluffRaiseAmount > amountToCall)
                 {
                     action = PokerAction.RAISE;
-                    raiseAmount = num2;
+                    raiseAmount = bluffRaiseAmount;
                 }
             }
             long stack = pokerPlayerInfo.Stack;
@@ -288,32 +288,32 @@ namespace IxdeTo.PokerEngine.Core
             {
                 raiseAmount = stack;
             }
-            // num4 is the part above the call. If it is below the minimal bet, it is topped up
+            // aboveCall is the part above the call. If it is below the minimal bet, it is topped up
             // when the extra is at most 10% of the amount or under 30% of the minimal bet.
             // Otherwise the raise is dropped. Example: call 100, amount 250, minimal bet 200 gives
             // an extra of 50. That is 20% of 250 and 25% of 200, so the amount becomes 300.
             if (action == PokerAction.RAISE && raiseAmount < stack)
             {
                 long minimalBet = pokerGameData.MinimalBet;
-                long num3 = raiseAmount;
-                long num4 = num3 - num;
-                if (num4 < minimalBet)
+                long amountBeforeTopUp = raiseAmount;
+                long aboveCall = amountBeforeTopUp - amountToCall;
+                if (aboveCall < minimalBet)
                 {
-                    long num5 = minimalBet - num4;
-                    long num6 = stack - raiseAmount;
-                    long num7 = ((num6 < num5) ? num6 : num5);
-                    double num8 = (double)(num7 * 100) / (double)num3;
-                    double num9 = (double)(num7 * 100) / (double)minimalBet;
-                    if (num8 <= 10.0 || num9 < 30.0)
+                    long shortfall = minimalBet - aboveCall;
+                    long stackLeft = stack - raiseAmount;
+                    long topUp = ((stackLeft < shortfall) ? stackLeft : shortfall);
+                    double topUpPercOfAmount = (double)(topUp * 100) / (double)amountBeforeTopUp;
+                    double topUpPercOfMinimalBet = (double)(topUp * 100) / (double)minimalBet;
+                    if (topUpPercOfAmount <= 10.0 || topUpPercOfMinimalBet < 30.0)
                     {
-                        raiseAmount += num7;
+                        raiseAmount += topUp;
                     }
                     else
                     {
-                        raiseAmount = num;
+                        raiseAmount = amountToCall;
                         // When the top-up is refused, the action becomes CHECK if nothing is owed,
                         // CALL if the bot had decided to call, and FOLD otherwise.
-                        action = ((num == 0) ? PokerAction.CHECK : (flag2 ? PokerAction.CALL : PokerAction.FOLD));
+                        action = ((amountToCall == 0) ? PokerAction.CHECK : (decidedToCall ? PokerAction.CALL : PokerAction.FOLD));
                     }
                 }
             }
@@ -355,13 +355,13 @@ namespace IxdeTo.PokerEngine.Core
             RaisedInfo raisedInfo = getAmountRaisedInfo();
             // The bet unit is the larger of the round's relevant bet and the big blind. Every
             // "blind amount" figure divides by this unit.
-            long num = ((_relevantBet < pokerGameData.bigBlindAmount) ? pokerGameData.bigBlindAmount : _relevantBet);
-            GeneralInfoObject obj = new GeneralInfoObject
+            long betUnit = ((_relevantBet < pokerGameData.bigBlindAmount) ? pokerGameData.bigBlindAmount : _relevantBet);
+            GeneralInfoObject infoObj = new GeneralInfoObject
             {
-                bigBlindBet = num,
+                bigBlindBet = betUnit,
                 toCall = __chipsNeededToCall,
                 toSpend = pokerPlayerInfo.Stack,
-                blindAmountToCall = PokerMath.RoundToLong((double)__chipsNeededToCall / (double)num),
+                blindAmountToCall = PokerMath.RoundToLong((double)__chipsNeededToCall / (double)betUnit),
                 playersRaisedInTurn = GetPlayerRaisedInRound(),
                 playersTotal = pokerGameData.Players.Count,
                 playersStillPlaying = GetPlayerPlayingAmount(),
@@ -373,53 +373,53 @@ namespace IxdeTo.PokerEngine.Core
                 totalTableBet = pokerGameData.CurrentTotalChipsInPot,
                 profitOnTable = pokerGameData.CurrentTotalChipsInPot - pokerPlayerInfo.TotalBet
             };
-            if (obj.playersAmount_aHead > obj.playersTotal)
+            if (infoObj.playersAmount_aHead > infoObj.playersTotal)
             {
-                obj.playersAmount_aHead = obj.playersTotal;
+                infoObj.playersAmount_aHead = infoObj.playersTotal;
             }
-            obj.playersAmountBeforeMe = obj.playersStillPlaying - 1 - obj.playersAmount_aHead;
+            infoObj.playersAmountBeforeMe = infoObj.playersStillPlaying - 1 - infoObj.playersAmount_aHead;
             // Pot plus the call, as a percentage of what the bot has in after calling. Example:
             // pot 300, own total 50, call 50 gives 350 * 100 / 100 = 350.
-            obj.investPerc = (obj.totalTableBet + __chipsNeededToCall) * 100 / obj.ownTotalValueOnTable;
-            if (__chipsNeededToCall == 0 || obj.ownTotalRoundBet == 0)
+            infoObj.investPerc = (infoObj.totalTableBet + __chipsNeededToCall) * 100 / infoObj.ownTotalValueOnTable;
+            if (__chipsNeededToCall == 0 || infoObj.ownTotalRoundBet == 0)
             {
-                obj.percToCall = 0f;
+                infoObj.percToCall = 0f;
             }
             else
             {
                 // The integer division happens before rounding, so this is a whole percentage of
                 // the bot's own total bet.
-                obj.percToCall = Mathf.Round((float)((long)obj.toCall * 100 / obj.ownTotalRoundBet));
+                infoObj.percToCall = Mathf.Round((float)((long)infoObj.toCall * 100 / infoObj.ownTotalRoundBet));
                 // With less than one bet unit left, the call percentage is capped at 50.
-                if (obj.toSpend < obj.bigBlindBet && obj.percToCall > 50f)
+                if (infoObj.toSpend < infoObj.bigBlindBet && infoObj.percToCall > 50f)
                 {
-                    obj.percToCall = 50f;
+                    infoObj.percToCall = 50f;
                 }
             }
-            obj.raisedThisTurn = raisedInfo.timesRaisedInTurn;
-            obj.ranking_baToCall = rankBaToCall(obj.blindAmountToCall, __stateKind);
+            infoObj.raisedThisTurn = raisedInfo.timesRaisedInTurn;
+            infoObj.ranking_baToCall = rankBaToCall(infoObj.blindAmountToCall, __stateKind);
             // The bot ranks 10 when nobody acts after it and 0 when every other player still in
             // acts after it.
-            obj.ranking_position = rankPosition(obj.playersAmount_aHead, obj.playersStillPlaying - 1);
-            obj.ranking_stillPlaying = rankStillPlaying(obj.playersStillPlaying - 1, obj.playersTotal - 1);
+            infoObj.ranking_position = rankPosition(infoObj.playersAmount_aHead, infoObj.playersStillPlaying - 1);
+            infoObj.ranking_stillPlaying = rankStillPlaying(infoObj.playersStillPlaying - 1, infoObj.playersTotal - 1);
             // Chips in after calling, expressed in bet units.
-            obj.ranking_alreadyEnoughIn = rankAlreadyEnoughIn(PokerMath.Round(obj.inAfterCall / obj.bigBlindBet), __stateKind);
-            obj.ranking_alreadyRaised = rankAlreadyRaised(obj.playersRaisedInTurn, obj.playersStillPlaying, __stateKind, obj.blindAmountToCall);
-            obj.ranking_state = rankState(__stateKind);
-            obj.ranking_history_raise = rankHistoryRaise(obj.playersStillPlaying - 1, __stateKind);
+            infoObj.ranking_alreadyEnoughIn = rankAlreadyEnoughIn(PokerMath.Round(infoObj.inAfterCall / infoObj.bigBlindBet), __stateKind);
+            infoObj.ranking_alreadyRaised = rankAlreadyRaised(infoObj.playersRaisedInTurn, infoObj.playersStillPlaying, __stateKind, infoObj.blindAmountToCall);
+            infoObj.ranking_state = rankState(__stateKind);
+            infoObj.ranking_history_raise = rankHistoryRaise(infoObj.playersStillPlaying - 1, __stateKind);
             double irritation = playerBehavior.irritation;
-            obj.steamyInflPerc = 0f;
+            infoObj.steamyInflPerc = 0f;
             // Irritation maps to an influence of 0, 80 (steamy) or 100 (tilt), which later shifts
             // the call limit and the raise ranking.
             if (irritation >= conf.steamyObj.steamyLevel)
             {
-                obj.steamyInflPerc = 80f;
+                infoObj.steamyInflPerc = 80f;
                 if (irritation >= conf.steamyObj.tiltLevel)
                 {
-                    obj.steamyInflPerc = 100f;
+                    infoObj.steamyInflPerc = 100f;
                 }
             }
-            return obj;
+            return infoObj;
         }
 
         /// <summary>
@@ -428,17 +428,17 @@ namespace IxdeTo.PokerEngine.Core
         /// </summary>
         private bool CheckIfRaiseCanBeAllin(int ownPlayerId, long __betToAdd)
         {
-            long num = ((long)pokerPlayerInfo.TotalBet + __betToAdd);
-            long num2 = 0L;
-            long num3 = 0L;
+            long ownTotalAfterBet = ((long)pokerPlayerInfo.TotalBet + __betToAdd);
+            long otherRoundBet = 0L;
+            long otherStack = 0L;
             for (int i = 0; i < pokerGameData.Players.Count; i++)
             {
                 PokerPlayerInfo pokerPlayerInfo = pokerGameData.Players[i];
                 if (pokerPlayerInfo.PlayerId != ownPlayerId && pokerPlayerInfo.LastAction != PokerAction.FOLD)
                 {
-                    num2 = pokerPlayerInfo.RoundBet;
-                    num3 = pokerPlayerInfo.Stack;
-                    if (num2 + num3 > num)
+                    otherRoundBet = pokerPlayerInfo.RoundBet;
+                    otherStack = pokerPlayerInfo.Stack;
+                    if (otherRoundBet + otherStack > ownTotalAfterBet)
                     {
                         return false;
                     }
@@ -449,34 +449,34 @@ namespace IxdeTo.PokerEngine.Core
 
         private int getAmountPlayersAhead(int playerIndex)
         {
-            int num = 0;
-            int num2 = 0;
-            bool flag = false;
+            int playersAhead = 0;
+            int steps = 0;
+            bool wrapped = false;
             // Walks the seats circularly, starting after the bot and wrapping to seat 0 once. The
             // counter stops the loop after 20 steps.
             for (int i = playerIndex + 1; i != playerIndex; i++)
             {
-                num2++;
+                steps++;
                 if (i >= pokerGameData.Players.Count)
                 {
-                    if (flag)
+                    if (wrapped)
                     {
                         break;
                     }
                     i = 0;
-                    flag = true;
+                    wrapped = true;
                 }
                 PokerPlayerInfo player = pokerGameData.Players[i];
                 if (checkIfPlayerShouldBeAsked(player) == "ask")
                 {
-                    num++;
+                    playersAhead++;
                 }
-                if (num2 > 20)
+                if (steps > 20)
                 {
                     break;
                 }
             }
-            return num;
+            return playersAhead;
         }
 
         /// <summary>
@@ -544,28 +544,28 @@ namespace IxdeTo.PokerEngine.Core
 
         private int GetPlayerPlayingAmount()
         {
-            int num = 0;
+            int playingCount = 0;
             for (int i = 0; i < pokerGameData.Players.Count; i++)
             {
                 if (pokerGameData.Players[i].LastAction != PokerAction.FOLD)
                 {
-                    num++;
+                    playingCount++;
                 }
             }
-            return num;
+            return playingCount;
         }
 
         private int GetPlayersAllinAmount()
         {
-            int num = 0;
+            int allInCount = 0;
             for (int i = 0; i < pokerGameData.Players.Count; i++)
             {
                 if (pokerGameData.Players[i].LastAction == PokerAction.ALLIN)
                 {
-                    num++;
+                    allInCount++;
                 }
             }
-            return num;
+            return allInCount;
         }
 
         private int GetPlayerIndex(PokerPlayerInfo pokerPlayerInfo)
@@ -575,13 +575,13 @@ namespace IxdeTo.PokerEngine.Core
 
         private int GetPlayerRaisedInRound()
         {
-            int num = 0;
+            int raisesInRound = 0;
             for (int i = 0; i < pokerGameData.Players.Count; i++)
             {
                 PokerPlayerInfo pokerPlayerInfo = pokerGameData.Players[i];
-                num += pokerPlayerInfo.RoundTimesRaised;
+                raisesInRound += pokerPlayerInfo.RoundTimesRaised;
             }
-            return num;
+            return raisesInRound;
         }
 
         /// <summary>
@@ -595,9 +595,9 @@ namespace IxdeTo.PokerEngine.Core
             {
                 return 0;
             }
-            int num = __lookup_array.Length;
+            int length = __lookup_array.Length;
             int result = 0;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < length; i++)
             {
                 if (__value <= __lookup_array[i])
                 {
@@ -620,16 +620,16 @@ namespace IxdeTo.PokerEngine.Core
 
         private double rankPosition(int __playersHead, int __playersTotal)
         {
-            double num = (double)(__playersHead * 10) / (double)__playersTotal;
-            return 10.0 - num;
+            double aheadScaled = (double)(__playersHead * 10) / (double)__playersTotal;
+            return 10.0 - aheadScaled;
         }
 
         private double rankStillPlaying(int __stillPlaying, int __playersTotal)
         {
             // Fewer opponents left gives a higher ranking. Example: 2 of 6 opponents left gives 10
             // - 20/6, about 6.7.
-            double num = (double)(__stillPlaying * 10) / (double)__playersTotal;
-            return 10.0 - num;
+            double stillPlayingScaled = (double)(__stillPlaying * 10) / (double)__playersTotal;
+            return 10.0 - stillPlayingScaled;
         }
 
         private double rankState(string __state)
@@ -654,11 +654,11 @@ namespace IxdeTo.PokerEngine.Core
             }
             // Raises this turn and raises in total are averaged per opponent still in the hand.
             // Each is bucketed and inverted, and the two results are averaged.
-            double num = ((raisedInfo.timesRaisedInTurn != 0) ? ((double)raisedInfo.timesRaisedInTurn / (double)__stillPlaying) : 0.0);
-            double num2 = ((raisedInfo.timesRaised != 0) ? ((double)raisedInfo.timesRaised / (double)__stillPlaying) : 0.0);
-            int num3 = 10 - lookupRankingInArray(num, conf.GetRank_State(__state).hist_raiseTurn_array);
-            int num4 = 10 - lookupRankingInArray(num2, conf.GetRank_State(__state).hist_raiseRound_array);
-            return (double)(num3 + num4) / 2.0;
+            double raisesInTurnPerPlayer = ((raisedInfo.timesRaisedInTurn != 0) ? ((double)raisedInfo.timesRaisedInTurn / (double)__stillPlaying) : 0.0);
+            double raisesTotalPerPlayer = ((raisedInfo.timesRaised != 0) ? ((double)raisedInfo.timesRaised / (double)__stillPlaying) : 0.0);
+            int raiseTurnRanking = 10 - lookupRankingInArray(raisesInTurnPerPlayer, conf.GetRank_State(__state).hist_raiseTurn_array);
+            int raiseRoundRanking = 10 - lookupRankingInArray(raisesTotalPerPlayer, conf.GetRank_State(__state).hist_raiseRound_array);
+            return (double)(raiseTurnRanking + raiseRoundRanking) / 2.0;
         }
 
         private double rankAlreadyEnoughIn(double __baInAfterCall, string __stateKind)
@@ -678,13 +678,13 @@ namespace IxdeTo.PokerEngine.Core
             }
             // Raises this turn as a percentage of players left, capped at 100, then bucketed into
             // an index from 0 to 10 for the per-street table.
-            double num = PokerMath.Round((double)(__amountRaisedThisTurn * 100) / (double)__playersLeft);
-            if (num > 100.0)
+            double raisedPerc = PokerMath.Round((double)(__amountRaisedThisTurn * 100) / (double)__playersLeft);
+            if (raisedPerc > 100.0)
             {
-                num = 100.0;
+                raisedPerc = 100.0;
             }
-            long num2 = PokerMath.RoundToLong(num / 10.0);
-            double result = conf.GetNegRatingAlreadyRaised_State(__stateKind)[num2];
+            long raisedIndex = PokerMath.RoundToLong(raisedPerc / 10.0);
+            double result = conf.GetNegRatingAlreadyRaised_State(__stateKind)[raisedIndex];
             // Calls of one bet unit or less ignore earlier raises.
             if (__blindAmountToCall <= 1)
             {
@@ -692,12 +692,12 @@ namespace IxdeTo.PokerEngine.Core
             }
             // The penalty scales with the call size and reaches full weight at 7 bet units.
             // Example: 3 units gives 300/7, about 42.9%.
-            double num3 = __blindAmountToCall * 100 / 7.0;
-            if (num3 > 100.0)
+            double callWeightPerc = __blindAmountToCall * 100 / 7.0;
+            if (callWeightPerc > 100.0)
             {
-                num3 = 100.0;
+                callWeightPerc = 100.0;
             }
-            result = num3 * result / 100.0;
+            result = callWeightPerc * result / 100.0;
             return result;
         }
 
@@ -706,24 +706,24 @@ namespace IxdeTo.PokerEngine.Core
             // The first chance entry drives the feel and the last drives the possibility, so the
             // list must not be empty.
             PlayerFeelObject playerFeelObject = processRankingToFeel(__ranking_array[0]);
-            int num = processRankingToPossibility(__ranking_array[__ranking_array.Count - 1]);
-            int num2 = processRankingToPossibility(__ranking_array[__ranking_array.Count - 1], _other: true);
+            int ownPossibility = processRankingToPossibility(__ranking_array[__ranking_array.Count - 1]);
+            int otherPossibility = processRankingToPossibility(__ranking_array[__ranking_array.Count - 1], _other: true);
             // Own possibility is lowered by 1 or 2 when others look stronger, and raised by 1 when
             // own is more than 3 categories ahead.
-            int num3 = num - num2;
-            if (num3 < -3)
+            int possibilityDiff = ownPossibility - otherPossibility;
+            if (possibilityDiff < -3)
             {
-                num -= 2;
+                ownPossibility -= 2;
             }
-            else if (num3 < -1)
+            else if (possibilityDiff < -1)
             {
-                num--;
+                ownPossibility--;
             }
-            else if (num3 > 3)
+            else if (possibilityDiff > 3)
             {
-                num++;
+                ownPossibility++;
             }
-            return new ProcessRankObject(playerFeelObject, num);
+            return new ProcessRankObject(playerFeelObject, ownPossibility);
         }
 
         private PlayerFeelObject processRankingToFeel(InfoRO __rankingObj)
@@ -733,17 +733,17 @@ namespace IxdeTo.PokerEngine.Core
             double otherHigh = __rankingObj.otherHigh;
             // Win feel is 100 minus the others' high value as a percentage of their ranking.
             // Example: high 20 of ranking 80 gives 75.
-            double num = 100.0 - otherHigh * 100.0 / otherRanking;
+            double winFeelPerc = 100.0 - otherHigh * 100.0 / otherRanking;
             // Both ratios are 0 when the bot's own ranking is 0.
-            double num2 = ((ownRanking != 0.0) ? (otherRanking * 100.0 / ownRanking) : 0.0);
-            double num3 = ((ownRanking != 0.0) ? (ownRanking * 100.0 / otherRanking) : 0.0);
+            double otherChanceFeelPerc = ((ownRanking != 0.0) ? (otherRanking * 100.0 / ownRanking) : 0.0);
+            double oppDiffPerc = ((ownRanking != 0.0) ? (ownRanking * 100.0 / otherRanking) : 0.0);
             double oppDiff = ownRanking - otherRanking;
             return new PlayerFeelObject
             {
-                winFeelPerc = num,
-                otherChanceFeelPerc = num2,
+                winFeelPerc = winFeelPerc,
+                otherChanceFeelPerc = otherChanceFeelPerc,
                 oppDiff = oppDiff,
-                oppDiffPerc = num3
+                oppDiffPerc = oppDiffPerc
             };
         }
 
@@ -753,7 +753,7 @@ namespace IxdeTo.PokerEngine.Core
             {
                 return 0;
             }
-            double[] array = __stateKind switch
+            double[] feelArray = __stateKind switch
             {
                 "preflop" => conf.rank_preflop.ranking_feel_array,
                 "flop" => conf.rank_flop.ranking_feel_array,
@@ -761,11 +761,11 @@ namespace IxdeTo.PokerEngine.Core
                 "river" => conf.rank_river.ranking_feel_array,
                 _ => conf.rank_preflop.ranking_feel_array,
             };
-            int num = array.Length;
+            int length = feelArray.Length;
             int result = 0;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < length; i++)
             {
-                if (__winFeel <= array[i])
+                if (__winFeel <= feelArray[i])
                 {
                     break;
                 }
@@ -776,13 +776,13 @@ namespace IxdeTo.PokerEngine.Core
 
         private int processRankingToPossibility(InfoRO __rankingObj, bool _other = false)
         {
-            double num = ((!_other) ? __rankingObj.ownRanking : __rankingObj.otherRanking);
+            double ranking = ((!_other) ? __rankingObj.ownRanking : __rankingObj.otherRanking);
             int[] rankingToPossibility_array = conf.rankingToPossibility_array;
-            int num2 = rankingToPossibility_array.Length;
+            int length = rankingToPossibility_array.Length;
             int result = 0;
-            for (int i = 0; i < num2; i++)
+            for (int i = 0; i < length; i++)
             {
-                if (num <= (double)rankingToPossibility_array[i])
+                if (ranking <= (double)rankingToPossibility_array[i])
                 {
                     break;
                 }
@@ -799,25 +799,25 @@ namespace IxdeTo.PokerEngine.Core
                 return 0;
             }
             feelAndPosObj = conf.GetFeelAndPosArray_State(__stateKind);
-            int num = 0;
-            int num2 = 0;
-            int num3 = 0;
+            int weightSum = 0;
+            int weightedSum = 0;
+            int weight = 0;
             if (feelAndPosObj != null)
             {
-                num3 = feelAndPosObj[0];
+                weight = feelAndPosObj[0];
             }
-            num += num3;
-            num2 += num3 * __feelCat;
-            num3 = 0;
+            weightSum += weight;
+            weightedSum += weight * __feelCat;
+            weight = 0;
             if (feelAndPosObj != null)
             {
-                num3 = feelAndPosObj[1];
+                weight = feelAndPosObj[1];
             }
-            num += num3;
-            num2 += num3 * __possCat;
+            weightSum += weight;
+            weightedSum += weight * __possCat;
             // Ceiling of the weighted mean of the feel and possibility categories, using the
             // per-street weights. It also stores the result in cat.
-            return cat = PokerMath.CeilToInt((double)num2 / (double)num);
+            return cat = PokerMath.CeilToInt((double)weightedSum / (double)weightSum);
         }
 
         private bool decideToCall(GeneralInfoObject __infoObj, string __stateKind)
@@ -826,7 +826,7 @@ namespace IxdeTo.PokerEngine.Core
             {
                 return false;
             }
-            double num = 0.0;
+            double limitInfluence = 0.0;
             // When more than 90% of the bot's money is already in, it always calls.
             if ((double)(__infoObj.ownTotalRoundBet * 100) / (double)(__infoObj.ownTotalRoundBet + pokerPlayerInfo.Stack) > 90.0)
             {
@@ -839,11 +839,11 @@ namespace IxdeTo.PokerEngine.Core
             }
             // The call limit moves with the call size. The influence share of callLimit is
             // subtracted by half and added back in proportion to BA/12. Example: callLimit 5 and
-            // influence 40 give num 2. Then 0 units gives 4, 6 units gives 5 and 12 units gives 6.
+            // influence 40 give limitInfluence 2. Then 0 units gives 4, 6 units gives 5 and 12 units gives 6.
             double num3 = __infoObj.blindAmountToCall * 100 / 12.0;
-            num = (double)conf.callLimitInfluence * conf.callLimit / 100.0;
-            double num4 = num3 * num / 100.0;
-            double num5 = conf.callLimit - num / 2.0 + num4;
+            limitInfluence = (double)conf.callLimitInfluence * conf.callLimit / 100.0;
+            double addedInfluence = num3 * limitInfluence / 100.0;
+            double callLimit = conf.callLimit - limitInfluence / 2.0 + addedInfluence;
             if (__infoObj.blindAmountToCall > 1)
             {
                 PlayerToManyCalledObject playerToManyCalledObject = null;
@@ -870,26 +870,26 @@ namespace IxdeTo.PokerEngine.Core
                 {
                     num3 = 100.0;
                 }
-                double num6 = num3 * playerToManyCalledObject.infl / 100.0;
-                double num7 = __infoObj.blindAmountToCall * 100 / playerToManyCalledObject.ba;
-                if (num7 > 100.0)
+                double calledIncrease = num3 * playerToManyCalledObject.infl / 100.0;
+                double baPerc = __infoObj.blindAmountToCall * 100 / playerToManyCalledObject.ba;
+                if (baPerc > 100.0)
                 {
-                    num7 = 100.0;
+                    baPerc = 100.0;
                 }
-                num6 = num7 * num6 / 100.0;
-                num5 += num5 * num6;
+                calledIncrease = baPerc * calledIncrease / 100.0;
+                callLimit += callLimit * calledIncrease;
             }
             // The limit is capped at 8 before the steamy reduction. It is then clamped to the
             // range 0–8 after the memory adjustment.
-            if (num5 > 8.0)
+            if (callLimit > 8.0)
             {
-                num5 = 8.0;
+                callLimit = 8.0;
             }
             if (__infoObj.steamyInflPerc > 0f)
             {
                 // Steamy or tilt lowers the limit, so the bot calls more.
-                double num8 = __infoObj.steamyInflPerc * conf.steamyObj.InflMax_call / 100.0;
-                num5 -= num8;
+                double steamyReduction = __infoObj.steamyInflPerc * conf.steamyObj.InflMax_call / 100.0;
+                callLimit -= steamyReduction;
             }
             if ((__infoObj.playersRaisedInTurn > 0 && __infoObj.blindAmountToCall > 1) || __stateKind == "preflop")
             {
@@ -898,84 +898,84 @@ namespace IxdeTo.PokerEngine.Core
                 MemoryInfo memoryInfo = pokerMemory.getMemoryInfo(pokerPlayerInfo.PlayerId, pokerGameData);
                 if (memoryInfo != null)
                 {
-                    float num9 = memoryInfo.average;
-                    float num10 = memoryInfo.averageAsked;
-                    double num11;
+                    float memAverage = memoryInfo.average;
+                    float memAverageAsked = memoryInfo.averageAsked;
+                    double maxMem;
                     if (__infoObj.playersRaisedInTurn > 0)
                     {
                         _ = conf.mem_reli;
-                        num11 = conf.maxMem;
+                        maxMem = conf.maxMem;
                     }
                     else
                     {
                         _ = conf.mem_reli_noRaise;
-                        num11 = conf.maxMem_noRaise;
+                        maxMem = conf.maxMem_noRaise;
                     }
                     // Reliability grows with how often the bot has been asked, relative to
                     // conf.mem_reli, capped at 100%.
-                    double num12 = (double)(num10 * 100f) / conf.mem_reli;
-                    if (num12 > 100.0)
+                    double reliabilityPerc = (double)(memAverageAsked * 100f) / conf.mem_reli;
+                    if (reliabilityPerc > 100.0)
                     {
-                        num12 = 100.0;
+                        reliabilityPerc = 100.0;
                     }
-                    double num13 = num12 * num11 / 100.0;
+                    double memWeight = reliabilityPerc * maxMem / 100.0;
                     // An average below 20 lowers the limit by up to the full memory weight at a
                     // gap of 30. Above 20, it raises the limit at half weight, and only when
                     // someone has raised.
-                    double num14 = Math.Round((double)(20f - num9));
-                    if (num14 > 0.0)
+                    double averageGap = Math.Round((double)(20f - memAverage));
+                    if (averageGap > 0.0)
                     {
-                        double num15 = num14 * 100.0 / 30.0;
-                        if (num15 > 100.0)
+                        double gapPerc = averageGap * 100.0 / 30.0;
+                        if (gapPerc > 100.0)
                         {
-                            num15 = 100.0;
+                            gapPerc = 100.0;
                         }
-                        double num16 = num15 * num13 / 100.0;
-                        num5 -= num16;
+                        double memAdjustment = gapPerc * memWeight / 100.0;
+                        callLimit -= memAdjustment;
                     }
                     else if (__infoObj.playersRaisedInTurn > 0)
                     {
-                        num14 *= -1.0;
-                        num13 /= 2.0;
-                        double num15 = num14 * 100.0 / 30.0;
-                        if (num15 > 100.0)
+                        averageGap *= -1.0;
+                        memWeight /= 2.0;
+                        double gapPerc = averageGap * 100.0 / 30.0;
+                        if (gapPerc > 100.0)
                         {
-                            num15 = 100.0;
+                            gapPerc = 100.0;
                         }
-                        double num16 = num15 * num13 / 100.0;
-                        num5 += num16;
+                        double memAdjustment = gapPerc * memWeight / 100.0;
+                        callLimit += memAdjustment;
                     }
                 }
             }
-            if (num5 > 8.0)
+            if (callLimit > 8.0)
             {
-                num5 = 8.0;
+                callLimit = 8.0;
             }
-            else if (num5 < 0.0)
+            else if (callLimit < 0.0)
             {
-                num5 = 0.0;
+                callLimit = 0.0;
             }
             // The call ranking is the weighted balance, reduced by raise pressure scaled from the
             // inverted raise ranking, and floored at 0.
-            double num17 = decideBalanceAverage(__infoObj, conf.decideConf["decision_balance_" + __stateKind + "_obj"], "toCall");
+            double toCallRanking = decideBalanceAverage(__infoObj, conf.decideConf["decision_balance_" + __stateKind + "_obj"], "toCall");
             if (__infoObj.ranking_alreadyRaised > 0.0)
             {
-                double num18 = decideBalanceAverage(__infoObj, conf.decideConf["decision_balance__raise_" + __stateKind + "_obj"], "toRaise");
-                double num19 = (10.0 - num18) * (__infoObj.ranking_alreadyRaised / 100.0);
-                num17 -= num19;
-                if (num17 < 0.0)
+                double raiseRanking = decideBalanceAverage(__infoObj, conf.decideConf["decision_balance__raise_" + __stateKind + "_obj"], "toRaise");
+                double raisePressure = (10.0 - raiseRanking) * (__infoObj.ranking_alreadyRaised / 100.0);
+                toCallRanking -= raisePressure;
+                if (toCallRanking < 0.0)
                 {
-                    num17 = 0.0;
+                    toCallRanking = 0.0;
                 }
             }
-            checkNervousChanges(__infoObj, num17, num5);
+            checkNervousChanges(__infoObj, toCallRanking, callLimit);
             // The bot calls when the ranking reaches the limit. Otherwise it may still make a
             // bluff call.
-            if (num17 >= num5)
+            if (toCallRanking >= callLimit)
             {
                 return true;
             }
-            if (decideToBluffCall(__infoObj, __stateKind, num17))
+            if (decideToBluffCall(__infoObj, __stateKind, toCallRanking))
             {
                 return true;
             }
@@ -999,30 +999,30 @@ namespace IxdeTo.PokerEngine.Core
             {
                 return false;
             }
-            double num = conf.bluffCallLimit;
+            double bluffCallLimit = conf.bluffCallLimit;
             if (__infoObj.playersStillPlaying > 3)
             {
                 // Each player beyond three raises the threshold by 1/12 of the base.
-                num += num / 12.0 * (double)(__infoObj.playersStillPlaying - 3);
+                bluffCallLimit += bluffCallLimit / 12.0 * (double)(__infoObj.playersStillPlaying - 3);
             }
             if (__infoObj.investPerc >= 140f)
             {
-                double num2 = 1.7;
-                double num3 = (double)__infoObj.percToCall * 100.0 / 350.0;
-                num += num3 * num2 / 100.0;
+                double maxIncrease = 1.7;
+                double percToCallScaled = (double)__infoObj.percToCall * 100.0 / 350.0;
+                bluffCallLimit += percToCallScaled * maxIncrease / 100.0;
             }
             // Calls of at most 20% of the stack lower the threshold by up to 1.4. Example: 10%
             // gives 50% of 1.4, which is 0.7.
-            long num4 = PokerMath.RoundToLong((double)__infoObj.toCall * 100.0 / (double)pokerPlayerInfo.Stack);
-            if (num4 <= 20)
+            long callStackPerc = PokerMath.RoundToLong((double)__infoObj.toCall * 100.0 / (double)pokerPlayerInfo.Stack);
+            if (callStackPerc <= 20)
             {
-                double num5 = 1.4;
-                double num6 = 100.0 - (double)num4 * 100.0 / 20.0;
-                num -= num6 * num5 / 100.0;
+                double maxReduction = 1.4;
+                double reductionPerc = 100.0 - (double)callStackPerc * 100.0 / 20.0;
+                bluffCallLimit -= reductionPerc * maxReduction / 100.0;
             }
             // The bot bluff-calls when cat is above the threshold, or on the river when possCat is
             // above 6.
-            if ((double)cat <= num)
+            if ((double)cat <= bluffCallLimit)
             {
                 if (__stateKind != "river" || (double)possCat <= 6.0)
                 {
@@ -1049,33 +1049,33 @@ namespace IxdeTo.PokerEngine.Core
             // The raise ranking is reduced by the slow-play amount, floored at 0, and stored
             // before the repeat-raise and steamy adjustments. getRaiseAmount uses that stored
             // value.
-            double num = decideBalanceAverage(__infoObj, conf.decideConf["decision_balance__raise_" + __stateKind + "_obj"], "toRaise");
-            double num2 = conf.decideConf["decision_balance__raise_" + __stateKind + "_obj"]["decideToRaiseAim"];
-            num2 *= conf.raiseModifier;
-            double num3 = calculateSlowPlay(num, num2, __stateKind, __infoObj);
-            num -= num3;
-            if (num <= 0.0)
+            double raiseRanking = decideBalanceAverage(__infoObj, conf.decideConf["decision_balance__raise_" + __stateKind + "_obj"], "toRaise");
+            double raiseAim = conf.decideConf["decision_balance__raise_" + __stateKind + "_obj"]["decideToRaiseAim"];
+            raiseAim *= conf.raiseModifier;
+            double slowPlayAmount = calculateSlowPlay(raiseRanking, raiseAim, __stateKind, __infoObj);
+            raiseRanking -= slowPlayAmount;
+            if (raiseRanking <= 0.0)
             {
-                num = 0.0;
+                raiseRanking = 0.0;
             }
-            __infoObj.decideToRaiseRanking = num;
-            int num4 = __infoObj.raisedThisTurn;
-            if (num4 > 1)
+            __infoObj.decideToRaiseRanking = raiseRanking;
+            int raisedThisTurn = __infoObj.raisedThisTurn;
+            if (raisedThisTurn > 1)
             {
-                double num5 = num * ((double)num4 / 10.0);
-                num -= num5;
-                if (num < 0.0)
+                double repeatReduction = raiseRanking * ((double)raisedThisTurn / 10.0);
+                raiseRanking -= repeatReduction;
+                if (raiseRanking < 0.0)
                 {
-                    num = 0.0;
+                    raiseRanking = 0.0;
                 }
             }
             if (__infoObj.steamyInflPerc > 0f)
             {
-                num += (double)__infoObj.steamyInflPerc * conf.steamyObj.InflMax_raise / 100.0;
+                raiseRanking += (double)__infoObj.steamyInflPerc * conf.steamyObj.InflMax_raise / 100.0;
             }
             // The final ranking is kept as the base for the bluff-raise decision.
-            __infoObj.raiseRankingBase = num;
-            if (num >= num2)
+            __infoObj.raiseRankingBase = raiseRanking;
+            if (raiseRanking >= raiseAim)
             {
                 return true;
             }
@@ -1091,20 +1091,20 @@ namespace IxdeTo.PokerEngine.Core
             // The rounded ranking indexes the per-street min and max tables, so it must stay
             // within their length.
             long index = PokerMath.RoundToLong(__infoObj.decideToRaiseRanking);
-            double num = conf.GetRaiseAmountMin_preflop_array(__stateKind)[index];
-            double num2 = conf.GetRaiseAmountMax_preflop_array(__stateKind)[index] - num;
-            double num3 = PokerMath.RandomDouble(0.0, num2);
+            double raiseMin = conf.GetRaiseAmountMin_preflop_array(__stateKind)[index];
+            double raiseRange = conf.GetRaiseAmountMax_preflop_array(__stateKind)[index] - raiseMin;
+            double randomPart = PokerMath.RandomDouble(0.0, raiseRange);
             // A random point between min and max, in bet units, rounded to 10 chips. Example: 2.5
             // units at a bet unit of 40 gives 100.
-            double num4 = PokerMath.Round((num + num3) * (double)__infoObj.bigBlindBet / 10.0) * 10.0;
+            double amount = PokerMath.Round((raiseMin + randomPart) * (double)__infoObj.bigBlindBet / 10.0) * 10.0;
             // Higher levels scale the amount by up to 1.4. Example: level 5 gives negLevelPerc 50
             // and a factor of 1.2, so 100 becomes 120.
-            num4 = PokerMath.Round(num4 * (1.0 + (double)(100 - negLevelPerc) * 0.4 / 100.0));
-            if (num4 <= 0.0)
+            amount = PokerMath.Round(amount * (1.0 + (double)(100 - negLevelPerc) * 0.4 / 100.0));
+            if (amount <= 0.0)
             {
-                num4 = 0.0;
+                amount = 0.0;
             }
-            return (int)num4;
+            return (int)amount;
         }
 
         private long decideToBluffRaise(GeneralInfoObject __infoObj, string __stateKind, double _raiseRanking)
@@ -1114,7 +1114,7 @@ namespace IxdeTo.PokerEngine.Core
                 return 0L;
             }
             long result = 0L;
-            double num = 0.0;
+            double bluffRanking = 0.0;
             // A probe or steal already recorded, or a slow play, blocks further bluff raises.
             // playerAction is created in Init and recreated in decide when the round number changes.
             if (playerAction.bluff == "probe" || playerAction.bluff == "steal")
@@ -1128,83 +1128,83 @@ namespace IxdeTo.PokerEngine.Core
             if (chanceCat >= 7 && otherChanceFeel > 150.0 && turnObj.playersRaised == 0)
             {
                 playerAction.bluff = "probe";
-                num = 1.0;
+                bluffRanking = 1.0;
             }
             else if ((double)chanceCat >= 6.4 && otherChanceFeel < 140.0 && (double)PokerMath.CeilToInt(PokerMath.RandomDouble(10.0)) < conf.bluffConfig.smallScareMax)
             {
                 playerAction.bluff = "probe";
-                num = 2.0;
+                bluffRanking = 2.0;
             }
             else if (oppDiff < 0.0 && chanceCat >= 5 && otherChanceFeel < 160.0 && playerAction.bluff != "badFuture" && PokerMath.CeilToInt(PokerMath.RandomDouble(5.0)) > 2)
             {
                 playerAction.bluff = "badFuture";
                 // Being further behind (oppDiff of -8 or less) gives a larger bluff strength, from
                 // 3 to 6 instead of 1 to 3.
-                num = ((!(oppDiff > -8.0)) ? (3.0 + PokerMath.Round(PokerMath.RandomDouble(3.0))) : (1.0 + PokerMath.Round(PokerMath.RandomDouble(2.0))));
+                bluffRanking = ((!(oppDiff > -8.0)) ? (3.0 + PokerMath.Round(PokerMath.RandomDouble(3.0))) : (1.0 + PokerMath.Round(PokerMath.RandomDouble(2.0))));
             }
             else if (possCat > 8 && chanceCat <= 6)
             {
                 playerAction.bluff = "goodFuture";
-                num = 2.0 + PokerMath.Round(PokerMath.RandomDouble(2.0));
+                bluffRanking = 2.0 + PokerMath.Round(PokerMath.RandomDouble(2.0));
             }
             else if (turnObj.playersRaised == 0 && cat >= 5 && (double)__infoObj.playersAmount_aHead <= -1.0 + (double)PokerMath.CeilToInt(PokerMath.RandomDouble(3.0)))
             {
                 if (PokerMath.Round(PokerMath.RandomDouble(10.0)) <= conf.bluffConfig.stealMax)
                 {
                     playerAction.bluff = "steal";
-                    num = 1.0 + PokerMath.Round(PokerMath.RandomDouble(3.0));
+                    bluffRanking = 1.0 + PokerMath.Round(PokerMath.RandomDouble(3.0));
                 }
                 else if (__infoObj.investPerc >= 240f)
                 {
                     playerAction.bluff = "steal";
-                    num = 2.0 + PokerMath.Round(PokerMath.RandomDouble(3.0));
+                    bluffRanking = 2.0 + PokerMath.Round(PokerMath.RandomDouble(3.0));
                 }
             }
             else if (turnObj.playersRaised == 0 && cat >= 3 && (double)__infoObj.playersAmount_aHead < 2.0 && (double)PokerMath.CeilToInt(PokerMath.RandomDouble(10.0)) < conf.bluffConfig.riskyStealMax)
             {
                 playerAction.bluff = "steal";
-                num = 1.0 + PokerMath.Round(PokerMath.RandomDouble(1.0));
+                bluffRanking = 1.0 + PokerMath.Round(PokerMath.RandomDouble(1.0));
             }
             else if (oppDiffPerc > 44.0 && otherChanceFeel < 500.0 && otherChanceFeel >= 180.0 && turnObj.playersRaised < 2)
             {
-                double num2 = PokerMath.Round(PokerMath.RandomDouble(10.0));
-                double num3 = conf.bluffConfig.fakeMax;
+                double fakeRoll = PokerMath.Round(PokerMath.RandomDouble(10.0));
+                double fakeMax = conf.bluffConfig.fakeMax;
                 // Steamy adds 1 to the fake-bluff cap, and tilt adds another 1.
                 if (__infoObj.steamyInflPerc >= 80f)
                 {
-                    num3 += 1.0;
+                    fakeMax += 1.0;
                 }
                 if (__infoObj.steamyInflPerc == 100f)
                 {
-                    num3 += 1.0;
+                    fakeMax += 1.0;
                 }
-                if (num2 <= num3)
+                if (fakeRoll <= fakeMax)
                 {
                     playerAction.bluff = "faking higher card";
-                    num = 2.0 + PokerMath.Round(PokerMath.RandomDouble(4.0));
+                    bluffRanking = 2.0 + PokerMath.Round(PokerMath.RandomDouble(4.0));
                 }
             }
             // A weak raise ranking or more than two players acting after the bot each lower the
             // bluff strength by 1, floored at 0.
             if (_raiseRanking < 2.0)
             {
-                num -= 1.0;
-                if (num < 0.0)
+                bluffRanking -= 1.0;
+                if (bluffRanking < 0.0)
                 {
-                    num = 0.0;
+                    bluffRanking = 0.0;
                 }
             }
             if ((double)__infoObj.playersAmount_aHead > 2.0)
             {
-                num -= 1.0;
-                if (num < 0.0)
+                bluffRanking -= 1.0;
+                if (bluffRanking < 0.0)
                 {
-                    num = 0.0;
+                    bluffRanking = 0.0;
                 }
             }
-            if (num > 0.0)
+            if (bluffRanking > 0.0)
             {
-                result = getBluffRaiseAmount(__infoObj, __stateKind, num);
+                result = getBluffRaiseAmount(__infoObj, __stateKind, bluffRanking);
             }
             return result;
         }
@@ -1216,37 +1216,37 @@ namespace IxdeTo.PokerEngine.Core
                 return 0L;
             }
             long index = PokerMath.RoundToLong(__bluffRanking);
-            double num = conf.bluffConfig.raiseMin[__stateKind][index] * conf.bluffRaiseModifier;
-            double num2 = PokerMath.RandomDouble(conf.bluffConfig.raiseMax[__stateKind][index] * conf.bluffRaiseModifier - num);
+            double raiseMin = conf.bluffConfig.raiseMin[__stateKind][index] * conf.bluffRaiseModifier;
+            double randomPart = PokerMath.RandomDouble(conf.bluffConfig.raiseMax[__stateKind][index] * conf.bluffRaiseModifier - raiseMin);
             // The bluff strength indexes per-street tables in bet units. The amount is a random
             // point between min and max, times the bet unit.
-            long num3 = PokerMath.RoundToLong((num + num2) * (double)__infoObj.bigBlindBet);
-            if (num3 <= 0)
+            long amount = PokerMath.RoundToLong((raiseMin + randomPart) * (double)__infoObj.bigBlindBet);
+            if (amount <= 0)
             {
-                num3 = 0L;
+                amount = 0L;
             }
-            return num3;
+            return amount;
         }
 
         private double decideBalanceAverage(GeneralInfoObject __infoObj, DecideBalanceObject __balanceObj, string __debugName)
         {
             // The swing allowed around cat is 5 at cat 0 and shrinks to 0 at cat 10. At a swing of
             // 0 or less, the method returns 10.
-            double num = (double)((10 - cat) * 5) / 10.0;
-            if (num <= 0.0)
+            double swing = (double)((10 - cat) * 5) / 10.0;
+            if (swing <= 0.0)
             {
                 return 10.0;
             }
-            double num2 = 0.0;
-            double num3 = 0.0;
+            double weightSum = 0.0;
+            double weightedSum = 0.0;
             foreach (KeyValuePair<string, double> item in __balanceObj)
             {
                 double value = __infoObj.GetValue(item.Key);
-                double value2 = item.Value;
-                num3 += value * value2;
-                num2 += value2;
+                double weight = item.Value;
+                weightedSum += value * weight;
+                weightSum += weight;
             }
-            if (num2 == 0.0)
+            if (weightSum == 0.0)
             {
                 // With all weights at zero, the result is cat itself.
                 return cat;
@@ -1254,15 +1254,15 @@ namespace IxdeTo.PokerEngine.Core
             // The weighted mean, on a 0–10 scale, is turned into a shift from -swing/2 to
             // +swing/2. Example: cat 4 gives a swing of 3, and a mean of 6 gives -1.5 + 1.8 = 0.3,
             // so the result is 4.3. A mean of 5 leaves cat unchanged.
-            double num4 = num3 / num2 * 100.0 / 10.0;
-            double num5 = -1.0 * (num / 2.0) + num4 * num / 100.0;
-            num5 = PokerMath.Round(num5 * 100.0) / 100.0;
-            double num6 = (double)cat + num5;
-            if (num6 < 0.0)
+            double meanPerc = weightedSum / weightSum * 100.0 / 10.0;
+            double shift = -1.0 * (swing / 2.0) + meanPerc * swing / 100.0;
+            shift = PokerMath.Round(shift * 100.0) / 100.0;
+            double balance = (double)cat + shift;
+            if (balance < 0.0)
             {
-                num6 = 0.0;
+                balance = 0.0;
             }
-            return num6;
+            return balance;
         }
 
         private long calculateSlowPlay(double __raiseRanking, double __aim, string __state, GeneralInfoObject __infoObj)
@@ -1292,14 +1292,14 @@ namespace IxdeTo.PokerEngine.Core
                     return 0L;
                 }
             }
-            long num = 2L;
-            int num2 = conf.slowPlayRandomMin;
+            long slowPlayAmount = 2L;
+            int randomRange = conf.slowPlayRandomMin;
             // On the river the base is 0 and the random range is larger. When last to act, the bot
             // never slow-plays.
             if (__state == "river")
             {
-                num = 0L;
-                num2 = conf.slowPlayRandomMax;
+                slowPlayAmount = 0L;
+                randomRange = conf.slowPlayRandomMax;
                 if (__infoObj.playersAmount_aHead == 0)
                 {
                     return 0L;
@@ -1307,62 +1307,62 @@ namespace IxdeTo.PokerEngine.Core
             }
             // The value returned is subtracted from the raise ranking. Any non-zero value marks
             // the action as slow play, which then blocks bluff raises.
-            num += PokerMath.RoundToLong(PokerMath.RandomDouble(num2));
-            if (num == 0)
+            slowPlayAmount += PokerMath.RoundToLong(PokerMath.RandomDouble(randomRange));
+            if (slowPlayAmount == 0)
             {
                 return 0L;
             }
             playerAction.slowPlay = true;
-            return num;
+            return slowPlayAmount;
         }
 
         public void addSteamy(bool __badBeat = false, bool _closedCards = false, bool defaultLose = false, string _reason = "")
         {
-            long num = ((_relevantBet >= pokerGameData.bigBlindAmount) ? _relevantBet : pokerGameData.bigBlindAmount);
+            long betUnit = ((_relevantBet >= pokerGameData.bigBlindAmount) ? _relevantBet : pokerGameData.bigBlindAmount);
             // The loss is measured in bet units of the bot's total bet.
-            long num2 = PokerMath.RoundToLong((double)pokerPlayerInfo.TotalBet / (double)num);
-            double num3 = (__badBeat ? conf.steamyObj.maxBaBadBeat : conf.steamyObj.maxBa);
+            long lossUnits = PokerMath.RoundToLong((double)pokerPlayerInfo.TotalBet / (double)betUnit);
+            double maxBa = (__badBeat ? conf.steamyObj.maxBaBadBeat : conf.steamyObj.maxBa);
             // The increase step is scaled by the bet units relative to maxBa (or maxBaBadBeat) and
             // divided by stepDevider. A result of 0 still gives a minimum of 0.5.
-            double num4 = PokerMath.RoundToLong(num2 * 100 / num3 / conf.steamyObj.stepDevider);
-            if (num4 == 0.0)
+            double stepScale = PokerMath.RoundToLong(lossUnits * 100 / maxBa / conf.steamyObj.stepDevider);
+            if (stepScale == 0.0)
             {
-                num4 = 0.5;
+                stepScale = 0.5;
             }
-            double num5 = 0.0;
+            double irritationIncrease = 0.0;
             if (__badBeat)
             {
-                num5 = num4 * conf.steamyObj.stepBadBeat;
+                irritationIncrease = stepScale * conf.steamyObj.stepBadBeat;
             }
             else if (_closedCards)
             {
-                num5 = num4 * conf.steamyObj.stepClosed;
+                irritationIncrease = stepScale * conf.steamyObj.stepClosed;
             }
             else
             {
-                num5 = num4 * conf.steamyObj.step;
+                irritationIncrease = stepScale * conf.steamyObj.step;
             }
             // Ordinary losses under 10 are boosted by 1.6. Default losses are cut to 40% and
             // capped at 13.
             if (!defaultLose)
             {
-                if (num5 < 10.0)
+                if (irritationIncrease < 10.0)
                 {
-                    num5 = PokerMath.Round(num5 * 1.6);
+                    irritationIncrease = PokerMath.Round(irritationIncrease * 1.6);
                 }
             }
             else
             {
-                num5 = PokerMath.Round(num5 * 0.4);
-                if (num5 > 13.0)
+                irritationIncrease = PokerMath.Round(irritationIncrease * 0.4);
+                if (irritationIncrease > 13.0)
                 {
-                    num5 = 13.0;
+                    irritationIncrease = 13.0;
                 }
             }
             // altIrritation keeps only the latest increase, which didBigIrritationIncrease
             // compares with 10. Irritation is capped at 100.
-            playerBehavior.irritation += num5;
-            playerBehavior.altIrritation = num5;
+            playerBehavior.irritation += irritationIncrease;
+            playerBehavior.altIrritation = irritationIncrease;
             if (playerBehavior.irritation > 100.0)
             {
                 playerBehavior.irritation = 100.0;
@@ -1391,7 +1391,7 @@ namespace IxdeTo.PokerEngine.Core
 
         public void reduceSteamy(bool __goodCall = false, string _reason = "")
         {
-            double num = 0.0;
+            double reduction = 0.0;
             if (playerBehavior.irritation == 0.0)
             {
                 return;
@@ -1400,29 +1400,29 @@ namespace IxdeTo.PokerEngine.Core
             {
                 // A good call reduces irritation by reductionGoodCall per bet unit invested, up to
                 // 3 units. Zero units gives no reduction.
-                long num2 = ((_relevantBet >= pokerGameData.bigBlindAmount) ? _relevantBet : pokerGameData.bigBlindAmount);
-                long val = PokerMath.RoundToLong((double)pokerPlayerInfo.TotalBet / (double)num2);
-                if (val == 0)
+                long betUnit = ((_relevantBet >= pokerGameData.bigBlindAmount) ? _relevantBet : pokerGameData.bigBlindAmount);
+                long unitsInvested = PokerMath.RoundToLong((double)pokerPlayerInfo.TotalBet / (double)betUnit);
+                if (unitsInvested == 0)
                 {
                     return;
                 }
-                if (val > 3)
+                if (unitsInvested > 3)
                 {
-                    val = 3L;
+                    unitsInvested = 3L;
                 }
-                num = conf.steamyObj.reductionGoodCall * (double)val;
+                reduction = conf.steamyObj.reductionGoodCall * (double)unitsInvested;
             }
             else
             {
-                num = conf.steamyObj.reduction;
+                reduction = conf.steamyObj.reduction;
             }
             // Above the steamy level, the reduction is scaled by reductionRatioWhenSteamed.
             // Irritation is floored at 0.
             if (playerBehavior.irritation > conf.steamyObj.steamyLevel)
             {
-                num *= conf.steamyObj.reductionRatioWhenSteamed;
+                reduction *= conf.steamyObj.reductionRatioWhenSteamed;
             }
-            playerBehavior.irritation -= num;
+            playerBehavior.irritation -= reduction;
             if (playerBehavior.irritation < 0.0)
             {
                 playerBehavior.irritation = 0.0;
