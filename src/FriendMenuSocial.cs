@@ -111,7 +111,7 @@ public class FriendMenuSocial : SocialMenuContent
     private void OnLeaderboardLoaded()
     {
         // A leaderboard refresh while the tab is closed does nothing; the next Show rebuilds it
-        // anyway.
+        // anyway. A friend's friends list is not the leaderboard, so it stays as shown.
         if (gameObject.activeInHierarchy == false || m_IsFriend == true)
             return;
 
