@@ -135,8 +135,7 @@ public class BaseMenu : MonoBehaviour
             }
             else
             {
-                // If menuCanvas is not assigned, this branch throws whenever TouchAlpha is true.
-                if (touchAlpha)
+                if (touchAlpha && menuCanvas != null)
                     menuCanvas.alpha = 1;
             }
         }

@@ -95,8 +95,8 @@ public class ChestManager : Singleton<ChestManager>
     }
 
 	/// <summary>
-	/// Scaling and duplicate removal run before the empty check, so a chest holding only owned
-	/// avatars throws.
+	/// Duplicate removal runs after the empty check, so a chest holding only owned avatars opens
+	/// empty.
 	/// </summary>
 	public void OpenChest(Chest chest, SkinName skin, string openedBy, int region)
 	{
@@ -106,11 +106,11 @@ public class ChestManager : Singleton<ChestManager>
 		//adjust chips reward as per region
 		AdjustChipsRewardForRegion(chest.items, region);
 		
-		//remove duplicate player avatars
-		RemoveDuplicateAvatars(chest);
-		
 		if (chest.items.Count <= 0)
 			throw new Exception("Trying to open a chest that contains no items. Please fill the chest with items before opening it.");
+
+		//remove duplicate player avatars
+		RemoveDuplicateAvatars(chest);
 
 		chest.UpdateIcons();
 

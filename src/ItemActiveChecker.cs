@@ -92,19 +92,16 @@ public class ItemActiveChecker : MonoBehaviour
 
     private void Check() {
         m_ShortestTimePos = 0;
+        m_OfferIsShortest = false;
 
         // Walks backwards so that RemoveAt does not shift entries that have not been checked yet.
-        // Each pass overwrites m_OfferIsShortest, so the entry at index 0 is the one that decides
-        // it.
+        // Any live offer that ends before the discount makes the offers' timer the shortest.
         for (int i = m_ListWithOffers.Count - 1; i >= 0; i--) {
             if (m_ListWithOffers[i].expireTime <= TimeManager.Instance.RealTime) {
                 m_ListWithOffers.RemoveAt(i);
-                m_OfferIsShortest = false;
             } else if (ScheduledDiscountManager.Instance.GetDiscountActiveTimer > 0 && i < m_ListWithOffers.Count) {
                 if (m_ListWithOffers[i].expireTime - TimeManager.Instance.RealTime < ScheduledDiscountManager.Instance.GetDiscountActiveTimer) {
                     m_OfferIsShortest = true;
-                } else {
-                    m_OfferIsShortest = false;
                 }
             } else {
                 m_OfferIsShortest = true;

@@ -96,13 +96,11 @@ public class PlayerManager : MonoBehaviour {
     }
 
     public void SetDefaultAvatar() {
-        // The loop always breaks after the first entry, so the default avatar is set only when it
-        // is first in the list.
         foreach (PlayerInfo player in Instance.PlayerInfoList) {
             if (player.avatar.name == "avatar_player") {
                 UserAvatar = player.avatar;
+                break;
             }
-            break;
         }
     }
 

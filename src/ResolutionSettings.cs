@@ -46,16 +46,17 @@ public class ResolutionSettings : DropdownSettings
         // fullscreen mode picks the last entry in the list.
         GetResolutions();
 
+        // Check if there is a save value for the fullscreen value. It goes first, so that the saved
+        // resolution below replaces the largest one that fullscreen mode picks.
+        if (Singleton<SaveAndLoadProxy>.Instance.HasKey(m_FullscreenSaveKey))
+        {
+            SetFullscreenState(Singleton<SaveAndLoadProxy>.Instance.LoadInt(m_FullscreenSaveKey));
+        }
+
         // Check if there is a save value for the resolution index.
         if (Singleton<SaveAndLoadProxy>.Instance.HasKey(m_ResolutionSaveKey))
         {
             SetResolution(Singleton<SaveAndLoadProxy>.Instance.LoadInt(m_ResolutionSaveKey));
-        }
-
-        // Check if there is a save value for the fullscreen value.
-        if (Singleton<SaveAndLoadProxy>.Instance.HasKey(m_FullscreenSaveKey))
-        {
-            SetFullscreenState(Singleton<SaveAndLoadProxy>.Instance.LoadInt(m_FullscreenSaveKey));
         }
     }
 

@@ -120,5 +120,9 @@ public class CalendarTests
         Assert.Equal("megaSpinToken", Assert.Single(again).id);
         Assert.Equal(1, Inventory.Instance.GetItem("custom_avatar_1").amount);
         Assert.Equal(1, Inventory.Instance.GetItem("megaSpinToken").amount);
+        // A chest holding only an avatar the player owns opens empty.
+        var owned = new List<Item> { ItemLibrary.GetItem("custom_avatar_1") };
+        chests.OpenChest(1, owned, SkinName.black, "test", 1);
+        Assert.Empty(owned);
     }
 }

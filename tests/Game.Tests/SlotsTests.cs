@@ -31,6 +31,9 @@ public class SlotsTests
         var spins = new List<SpinResponseModel>();
         Action<SpinResponseModel> onSpin = spins.Add;
         Events.OnSpin += onSpin;
+        long[] betOptions = null;
+        Action<InitResponseModel> onStart = start => betOptions = start.betOptions;
+        Events.OnEngineStart += onStart;
         try
         {
             run.Tap("BoatButton");
@@ -39,6 +42,8 @@ public class SlotsTests
             run.Tap("PlayButton");
             run.Wait(4);
             Assert.Equal("Slots", run.Scene);
+            // 20000 chips is under the second bet tier's 40000, so the engine starts with the first tier's bets.
+            Assert.Equal(new long[] { 500, 1000, 2000, 5000 }, betOptions);
 
             // The free spin of the day costs nothing, pays on the region's free spin value and is next due in 23 h.
             long chips = PlayerManager.Instance.UserChips;
@@ -78,6 +83,7 @@ public class SlotsTests
         finally
         {
             Events.OnSpin -= onSpin;
+            Events.OnEngineStart -= onStart;
         }
     }
 

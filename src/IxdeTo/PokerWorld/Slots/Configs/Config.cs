@@ -92,8 +92,9 @@ namespace IxdeTo.PokerWorld.Slots.Configs
         }
 
         /// <summary>
-        /// Walks from the last config to the first and keeps the earliest one whose balanceRequired
-        /// is above the balance; with none, it keeps the last config. An empty list throws.
+        /// Walks from the last config to the first while the kept one's balanceRequired is above the
+        /// balance, so it keeps the highest tier the balance meets, or the first config when it meets
+        /// none. An empty list throws.
         /// </summary>
         public long[] GetBetOptionsFromBalance(long balance)
         {
@@ -106,7 +107,7 @@ namespace IxdeTo.PokerWorld.Slots.Configs
                 {
                     chosenConfig = betConfig;
                 }
-                else if (balance < betConfig.balanceRequired)
+                else if (balance < chosenConfig.balanceRequired)
                 {
                     chosenConfig = betConfig;
                 }
